@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ReleaseNotesButton : MonoBehaviour 
+{
+	public void ShowReleaseNotes()
+	{
+		PanelManager.Instance.EnableScreen(PanelID.ReleaseNotes);
+	}
+}
