@@ -5,6 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Warrior.Ability;
 using Warrior;
+using Ability = Warrior.Ability;
 
 /// <summary>
 /// Links an ability type to its button sprite and label.

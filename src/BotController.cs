@@ -544,7 +544,7 @@ public sealed class BotController : Controller
                     // pickup types are used by range in UpdateTargets.
                     if (controlledPlayer.health / controlledPlayer.maxHealth < stats.maxHealthPercentToUseHealthPickup)
                     {
-                        if (currentPickup.pickupType == Pickup.Types.HealthLarge || currentPickup.pickupType == Pickup.Types.HealthMedium || currentPickup.pickupType == Pickup.Types.Health)
+                        if (currentPickup.pickupType == Pickup.Types.HealthLarge || currentPickup.pickupType == Pickup.Types.HealthMedium || currentPickup.pickupType == Pickup.Types.HealthSmall)
                         {
                             UsePickup();
                         }
@@ -576,7 +576,7 @@ public sealed class BotController : Controller
             RpcAddEmote(onDeathEmotes[rand]);
         }
 
-        if (TutorialManager.instance && TutorialManager.instance.step is TutorialStep_StunBot)
+        if (TutorialManager.instance && TutorialManager.instance.step is TutorialStep_BlockBot)
         {
             StartCoroutine(DelayedRespawn());
         }
@@ -869,7 +869,7 @@ public sealed class BotController : Controller
             npcPip = LevelManager.GetClosestEntityToPositionInRadius(
                 position,
                 stats.detectionDistance * 2,
-                LevelManager.GridEntities.NPC_PIP) as NpcPip;
+                LevelManager.GridEntities.NPC_PIP, null) as NpcPip;
             if (npcPip && !npcPip.isCollected)
             {
                 Vector3 direction = npcPip.transform.position - position;
@@ -889,7 +889,7 @@ public sealed class BotController : Controller
             NPC npc = LevelManager.GetClosestEntityToPositionInRadius(
                 position,
                 stats.detectionDistance,
-                LevelManager.GridEntities.NPC) as NPC;
+                LevelManager.GridEntities.NPC, null) as NPC;
             if (npc)
             {
                 Vector3 direction = npc.transform.position - position;

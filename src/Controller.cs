@@ -1577,7 +1577,7 @@ public class Controller : MonoBehaviour
         if (!isBot)
         {
             if (controlledPlayer)
-                EventTextManager.instance.SpawnText(EventTextType.SCORE_GAIN, a_scoreToAdd, controlledPlayer.transform);
+                EventTextManager.instance.SpawnText(EventTextType.SCORE_GAIN, a_scoreToAdd, controlledPlayer.transform, true);
         }
     }
 

@@ -1,5 +1,4 @@
 using System;
-using Common.Tags;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

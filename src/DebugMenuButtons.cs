@@ -1,4 +1,3 @@
-using PlayFab;
 using UnityEngine;
 using dalratra;
 using Newtonsoft.Json;
@@ -133,7 +132,7 @@ public class DebugMenuButtons : MonoBehaviour
         PanelManager.Instance.DisableScreen(PanelID.MainMenu);
         // The searching screen is shown before PlayGame so the menu is already switched when
         // matchmaking starts.
-        Menu.instance.PlayGame(GameModeManager.GameMode.BATTLE_ROYALE);
+        Menu.instance.PlayGame(GameModeManager.GameMode.BATTLE_ROYALE, false);
     }
 
 

@@ -368,11 +368,11 @@ public class ForgeManager : MonoBehaviour
 
         GameModeManager.GameMode t_gameMode = GameModeManager.instance.gameMode;
 
-        if (t_gameMode == GameModeManager.GameMode.ELO)
+        if (t_gameMode == GameModeManager.GameMode.FREE_FOR_ALL)
         {
             SubtractForgeCountDown(0, Yodo1OnlineManager.FinishEloModeSubtractTime, 0);
         }
-        else if (t_gameMode == GameModeManager.GameMode.UNRANKED)
+        else if (t_gameMode == GameModeManager.GameMode.TEAM_5V5)
         {
             SubtractForgeCountDown(0, Yodo1OnlineManager.FinishEloModeSubtractTime, 0);
         }

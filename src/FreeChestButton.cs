@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using EnhancedFramework;
     
 /// <summary>
 /// Free chest button: clickable with the video badge once the UTC time passes PlayFab's next free

@@ -297,7 +297,7 @@ public class HUDScoreboard : MonoBehaviour
 			return;
 		}
 		controllers.Add(a_controller);
-		Transform transform = recyclePool.RetrieveOrCreate(entryPrefab, worldPositionStays: true).transform;
+		Transform transform = recyclePool.RetrieveOrCreate(entryPrefab, setActive: true).transform;
 		Helpers.ParentAndResetTransform(transform, freeForAllModeContainer.transform);
 		HUDScoreboardEntry component = transform.GetComponent<HUDScoreboardEntry>();
 		component.Init(a_controller, entriesToShow);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using pvp;
 
 /// <summary>
 /// Holds notification icons for the main menu scroll navigation.

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using dalratra;
-using pvp;
 using System;
 
 public class Menu : MonoBehaviour
@@ -203,7 +202,7 @@ public class Menu : MonoBehaviour
 
     public void PlayTutorial()
     {
-        PhotonNetworkManager.instance.StartTutorialGame();
+        PhotonNetworkManager.instance.StartTutorialGame(false, false);
     }
 
     public void JoinFriendsRoom()

@@ -1,4 +1,3 @@
-using collect;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

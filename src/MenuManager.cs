@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using dalratra;
-using pvp;
-using LobbyListManager = pvp.LobbyListManager;
-using SerializationExtensions = DarkTonic.MasterAudio.SerializationExtensions;
 using System;
 
 public class MenuManager : MonoBehaviour
@@ -57,7 +54,7 @@ public class MenuManager : MonoBehaviour
 
     if (TutorialManager.HasPlayedTutorial() == false)
     {
-      PhotonNetworkManager.instance.StartTutorialGame();
+      PhotonNetworkManager.instance.StartTutorialGame(false, false);
     }
 
     // playerArt is built to match playerPreviews index for index, spawning the previews if needed.

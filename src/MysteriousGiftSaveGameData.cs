@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Text;
 using dalratra;
 using System.Security.Cryptography;
-using BitStrings;
 
 /// <summary>
 /// Gift counters stored in PlayfabPrefs, with each write passing true to SetString/SetInt.

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using dalratra;
-using StaticStrings;
+using static StaticStrings;
 
 // This is the pickups button.
 public class PickupButton : VirtualStickRelay

@@ -1,4 +1,3 @@
-using CE.Recycling;
 using CE.Utils;
 using UnityEngine;
 

@@ -674,7 +674,7 @@ public class PlayfabManager : UnityEngine.MonoBehaviour
 			if( itemInfo == null )
 			{
 				alreadyHasItem = false;
-				SaveGameBase<SaveGameInventory>.Instance.AddItem( item );
+				if( purchaseSuccess ) SaveGameBase<SaveGameInventory>.Instance.AddItem( item );
 			}
 		}
 		if( alreadyHasItem )
@@ -683,6 +683,7 @@ public class PlayfabManager : UnityEngine.MonoBehaviour
 			purchaseSuccess = false;
 		}
 		//write purchase
+		if( purchaseSuccess )
 		switch( a_purchaseType )
 		{
 			case DailyStore.DailyStorePurchaseType.PACK:

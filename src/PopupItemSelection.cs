@@ -1,6 +1,5 @@
 using UnityEngine;
 using I2.Loc;
-using LowLevel;
 
 public class PopupItemSelection : MonoBehaviour
 {

@@ -70,7 +70,7 @@ public class RewardTaskManager : MonoBehaviour
                         _details.IsReceive = true;
                         switch (_details.taskType)
                         {
-                            case RewardTaskDetails.TaskType.SuvimalTime:
+                            case RewardTaskDetails.TaskType.BattleMaxLevel:
                             case RewardTaskDetails.TaskType.Rank:
                             case RewardTaskDetails.TaskType.Kill:
                             case RewardTaskDetails.TaskType.GetCoins:

@@ -1,11 +1,8 @@
 using System;
-using RenmeVia;
-using RenmeVia.GUITranslations;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using dalratra;
-using Spine;
 
 /// <summary>
 /// Panel for the tiered reward tasks. Tab 0 shows the bonuses already earned and the daily chest;

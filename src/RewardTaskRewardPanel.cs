@@ -1,4 +1,3 @@
-using PlayfabGlobals;
 using System;
 using dalratra;
 using UnityEngine;

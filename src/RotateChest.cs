@@ -1,4 +1,3 @@
-using RenmeVia;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -18,7 +17,7 @@ public class RotateChest : MonoBehaviour
     [SerializeField]
     private bool hasSpecificTouchArea = false;
 
-    private float targetX;
+    protected float targetX;
     private States state;
     private float timeToStartReturning;
 
@@ -85,7 +84,7 @@ public class RotateChest : MonoBehaviour
         }
     }
 
-    private void ScrollChestType()
+    protected virtual void ScrollChestType()
     {
         if (targetX > ScrollDistance)
         {

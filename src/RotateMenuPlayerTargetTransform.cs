@@ -1,4 +1,3 @@
-using RenmeVia;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

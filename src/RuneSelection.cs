@@ -416,7 +416,6 @@ public class RuneSelection : PopupItemSelection
             equippedRuneGroup.SetActive(false);
         }
 
-        SaveGameInventory.Instance.AddCurrency(sellCurrency, sellCost, false);
         RuneManager.OnRuneSold(selectedRuneIndex);
         AudioController.Play("UI_Rune_Sell");
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
-using Yodo1Social;
 using dalratra;
 
 public class SaveGameManager : SingletonMonoBehaviourInit<SaveGameManager>
@@ -79,6 +78,11 @@ public class SaveGameManager : SingletonMonoBehaviourInit<SaveGameManager>
     public static void DeleteSaveGame()
     {
         File.Delete(SaveGameFilePath);
+        // The saved objects go back to their empty state, so the Save that follows writes it.
+        foreach (ISaveGame _saveGame in m_saveGameList)
+        {
+            _saveGame.FromString(((ISaveGame)Activator.CreateInstance(_saveGame.GetType())).ToString());
+        }
     }
 
     /// <summary>

@@ -1,4 +1,3 @@
-using PlayfabGlobals;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using dalratra;
 
 /// <summary>
 /// Base for item menus: it checks funds, asks for confirmation, then reports whether the shop

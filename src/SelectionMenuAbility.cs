@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Warrior.Ability;
 using System.Collections.Generic;
+using dalratra;
 
 public class SelectionMenuAbility : SelectionMenu
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Analytics;
 using System.Collections.Generic;
 using System.Collections;
 using dalratra;

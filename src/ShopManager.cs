@@ -1,8 +1,6 @@
 using UnityEngine;
 using dalratra;
 using Yodo1JSON;
-using Valdedor.unity_iphone_native;
-using Valdedor.Events;
 
 public class ShopManager : Singleton<ShopManager>
 {

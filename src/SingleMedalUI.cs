@@ -21,7 +21,7 @@ public class SingleMedalUI : MonoBehaviour
 		transform = root.GetComponent<RectTransform>();
 	}
 
-	public void Populate(string a_medalId, bool a_addedToWaitList, int a_positionInList)
+	public void Populate(string a_medalId, bool wait, int a_positionInList)
 	{
 		// The sprite and name are only looked up again when the medal changes, so reused entries
 		// skip the lookup.
@@ -32,7 +32,7 @@ public class SingleMedalUI : MonoBehaviour
 			image.sprite = medalStats.Icon;
 			name.text = GUIUtils.GetTermTranslation(string.Format("MEDAL_{0}", medalStats.MedalId));
 		}
-		root.SetActive(!a_addedToWaitList);
+		root.SetActive(!wait);
 
 		// Entries at or beyond maxMedals stay in the layout but are fully transparent.
 		if(a_positionInList >= MedalsUI.instance.maxMedals)

@@ -146,7 +146,7 @@ public class SpawnPosManager : MonoBehaviour
                     {
                         zoneIndex = 0;
                     }
-                    else if (TutorialManager.instance.step is TutorialStep_StunBot)
+                    else if (TutorialManager.instance.step is TutorialStep_BlockBot)
                     {
                         zoneIndex = 1;
                     }

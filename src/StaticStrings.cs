@@ -326,6 +326,12 @@ public class StaticStrings
         public static string collectStatPipRadius = "CollectStatPipRadius";
         public static string MinTimeBetweenUsingBlock = "MinTimeBetweenUsingBlock";
         public static string BlockDuration = "BlockDuration";
+        public static string CameraEnemyPositionImpact = "CameraEnemyPositionImpact";
+        public static string CameraOrthoSizePerLevel = "CameraOrthoSizePerLevel";
+        public static string CameraInitialOrthoSize = "CameraInitialOrthoSize";
+        public static string CameraEnemyRadius = "CameraEnemyRadius";
+        public static string CameraLerpSpeed = "CameraLerpSpeed";
+        public static string NPCLaunchFromPlayerDuration = "NPCLaunchFromPlayerDuration";
     }
 
     public class UnsavedStatTypes

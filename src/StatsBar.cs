@@ -110,7 +110,7 @@ public sealed class StatsBar : HealthBar
 
 		if (!player.isBot)
 		{
-			string playerName = SaveGame.Instance.DisplayName;
+			string playerName = SaveGameAccountInfo.Instance.DisplayName;
 			SetName(playerName);
 		}
 	}
@@ -122,7 +122,7 @@ public sealed class StatsBar : HealthBar
 		string playerName = a_player.playerNameString;
 		if (!a_player.isBot)
 		{
-			playerName = SaveGame.Instance.DisplayName;
+			playerName = SaveGameAccountInfo.Instance.DisplayName;
 		}
 
 		SetName(playerName);

@@ -1,4 +1,3 @@
-using RalleTra;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using RalleTra;
 using dalratra;
 
 public class TimeRewardPanel : MonoBehaviour

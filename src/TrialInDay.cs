@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Valdedor.MAS;
 
 /// <summary>
 /// Offers a random equipment pack for one match in exchange for a rewarded video, limited per day
@@ -105,7 +104,7 @@ public class TrialInDay
                 IsFormTrialInDay = true;
                 // This uses the indices picked by PreviewBlob, so the preview must have run before
                 // the video finishes.
-                Equipment eq = new Equipment(colour, weapon, hat, face, tail);
+                Equipment eq = new Equipment(colour, weapon, hat, face, tail, Equipment.MakeFromPlayerPrefs().podium);
                 PlayerController.localInstance.RefreshBlob(eq);
                 PlayGameAction.Invoke();
             }
@@ -153,7 +152,7 @@ public class TrialInDay
         tail = 0;
         colour = -1;
         packStat = PackItemStats.packStatsTrial[RandomIndex()];
-        WeaponStats theStats = null;
+        UnlockableWeapon theStats = null;
 
         if (!string.IsNullOrEmpty(packStat.color))
             colour = Global.GetIndexOfItemWithId(SelectionMenuEquipment.EquipmentTypes.COLOR, packStat.color);

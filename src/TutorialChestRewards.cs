@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using dataTypes;
 using dalratra;
 
 public class TutorialChestRewards : Singleton<TutorialChestRewards>

@@ -268,7 +268,7 @@ public class TutorialManager : MonoBehaviour
 			NoviceGuide5thState = true;
 			Yodo1SdkManager.Instance.SwrveAnalyticsData("NoviceGuide.5thStep");
 			// The Elo lookup is used below for the rank-based event names.
-			LevelIconStats.LevelIcon levelIconStatsForElo = Singleton<LevelIconStats>.Instance.GetLevelIconStatsForElo(PlayerProfile.GetElo());
+			LevelIconStats.LevelIcon levelIconStatsForElo = Singleton<LevelIconStats>.Instance.GetLevelIconStatsForElo(PlayerProfile.GetElo(), PlayerProfile.GetStatInt(PlayerProfileStats.GamesRankedCompleted, 0));
 			Yodo1SdkManager.Instance.SwrveAnalyticsData("UserLevel" + "." + 1);
 			Yodo1SdkManager.Instance.SwrveUserAnalyticsData(new Dictionary<string, string>
 			{

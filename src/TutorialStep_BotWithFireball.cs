@@ -1,4 +1,5 @@
 using Warrior;
+using Ability = Warrior.Ability;
 using System.Collections;
 using UnityEngine;
 
@@ -37,7 +38,7 @@ public class TutorialStep_BotWithFireball : TutorialStep
 		base.Show();
 		// The bot is spawned through the network wrapper with locked movement and the
 		// inspector-set looks, and can use two abilities.
-		GameObject gameObject = PhotonWrapper.Instantiate(BotManager.instance.botController.name, Vector3.zero, Quaternion.identity);
+		GameObject gameObject = PhotonWrapper.Instantiate(BotManager.instance.botController.name, Vector3.zero, Quaternion.identity, false);
 		spawnedBot = gameObject.GetComponent<BotController>();
 		spawnedBot.SetMovementLocked(true);
 		spawnedBot.forcedColour = botColourIndex;
@@ -45,7 +46,7 @@ public class TutorialStep_BotWithFireball : TutorialStep
 		spawnedBot.forcedHat = botHatIndex;
 		spawnedBot.forcedFace = botFaceIndex;
 		spawnedBot.forcedTail = botTailIndex;
-		spawnedBot.SetAbilities(2);
+		spawnedBot.SetAbilities(2, 0);
 		PlayerController.localInstance.controlledPlayer.moveDirection = Helpers.Vec3Zero;
 		TutorialManager.instance.tips.RectPos(TutorialTips.Edge.BottomLeft);
 		StartCoroutine(DelayedSetBotName());
@@ -73,7 +74,7 @@ public class TutorialStep_BotWithFireball : TutorialStep
 		if (TutorialManager.instance.touchTutorialFire)
 		{
 			TutorialManager.instance.AdvanceStep();
-			spawnedBot.SetAbilities(0);
+			spawnedBot.SetAbilities(0, 0);
 		}
 	}
 }

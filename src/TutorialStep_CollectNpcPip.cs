@@ -13,7 +13,7 @@ public class TutorialStep_CollectNpcPip : TutorialStep
 	{
 		base.Show();
 		SmallBlobPool.instance.smallBlobParent.SetActive(true);
-		NPCSpawner.instance.SpawnMapBlob(BlobPrefab, false, new Vector3(0f, 0f, 0f));
+		NPCSpawner.instance.SpawnMapBlob(BlobPrefab, false, new Vector3(0f, 0f, 0f), 1);
 	}
 
 	private void Update()

@@ -28,7 +28,7 @@ public class TutorialStep_KillBotWithAttack : TutorialStep
 		base.Show();
 		// Spawned at one spot, then moved to (-10, 0, 1.5) one frame later, once controlledPlayer
 		// is available.
-		GameObject gameObject = PhotonWrapper.Instantiate(BotManager.instance.botController.name, new Vector3(-8f, 0f, -3f), Quaternion.identity);
+		GameObject gameObject = PhotonWrapper.Instantiate(BotManager.instance.botController.name, new Vector3(-8f, 0f, -3f), Quaternion.identity, false);
 		spawnedBot = gameObject.GetComponent<BotController>();
 		spawnedBot.SetMovementLocked(true);
 		spawnedBot.forcedColour = botColourIndex;
@@ -37,7 +37,7 @@ public class TutorialStep_KillBotWithAttack : TutorialStep
 		spawnedBot.forcedFace = botFaceIndex;
 		spawnedBot.forcedTail = botTailIndex;
 		// Zero abilities leaves the bot harmless, so the player learns only the basic attack.
-		spawnedBot.SetAbilities(0);
+		spawnedBot.SetAbilities(0, 0);
 		PlayerController.localInstance.controlledPlayer.moveDirection = Helpers.Vec3Zero;
 		StartCoroutine(DelayedSetBotName());
 	}

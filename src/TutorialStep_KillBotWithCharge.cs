@@ -26,7 +26,7 @@ public class TutorialStep_KillBotWithCharge : TutorialStep
 	public override void Show()
 	{
 		base.Show();
-		GameObject gameObject = PhotonWrapper.Instantiate(BotManager.instance.botController.name, Vector3.zero, Quaternion.identity);
+		GameObject gameObject = PhotonWrapper.Instantiate(BotManager.instance.botController.name, Vector3.zero, Quaternion.identity, false);
 		gameObject.transform.position = new Vector3(0f, 0f, 0f);
 		spawnedBot = gameObject.GetComponent<BotController>();
 		spawnedBot.SetMovementLocked(true);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using dalratra;
 
 /// <summary>
 /// This class handles state switches of the main GUI panels. Used in a button on the bottom of screen

@@ -3,10 +3,6 @@ using UnityEngine;
 using IxteZa;
 using System;
 using Yodo1JSON;
-using playfabsapce;
-using Game.Services;
-using TTSDK;
-using dalratra.Inspection;
 
 public class Yodo1SdkManager : MonoBehaviour
 {

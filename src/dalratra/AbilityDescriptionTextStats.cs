@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Warrior;
+using Ability = Warrior.Ability;
 
 namespace dalratra
 {

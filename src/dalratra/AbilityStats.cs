@@ -1,4 +1,5 @@
 using Warrior;
+using Ability = Warrior.Ability;
 
 namespace dalratra
 {
@@ -13,7 +14,7 @@ namespace dalratra
                 case Ability.EAbilityType.Slam:
                     if (GameModeManager.instance.inInfiniti)
                     {
-                        cooldown = InfinitiModeStats.Instance.GetDataForKey(isLocalPlayer ? InfinitiModeStats.Row._2 : InfinitiModeStats.Row._3).slamCooling;
+                        cooldown = InfinitiModeStats.Instance.GetDataForKey(isLocalPlayer ? InfinitiModeStats.Row.Player : InfinitiModeStats.Row.AI).slamCooling;
                     }
                     else
                     {
@@ -23,7 +24,7 @@ namespace dalratra
                 case Ability.EAbilityType.Dash:
                     if (GameModeManager.instance.inInfiniti)
                     {
-                        cooldown = InfinitiModeStats.Instance.GetDataForKey(isLocalPlayer ? InfinitiModeStats.Row._2 : InfinitiModeStats.Row._3).dashCooling;
+                        cooldown = InfinitiModeStats.Instance.GetDataForKey(isLocalPlayer ? InfinitiModeStats.Row.Player : InfinitiModeStats.Row.AI).dashCooling;
                     }
                     else
                     {
@@ -33,7 +34,7 @@ namespace dalratra
                 case Ability.EAbilityType.Fireball:
                     if (GameModeManager.instance.inInfiniti)
                     {
-                        cooldown = InfinitiModeStats.Instance.GetDataForKey(isLocalPlayer ? InfinitiModeStats.Row._2 : InfinitiModeStats.Row._3).fireballCooling;
+                        cooldown = InfinitiModeStats.Instance.GetDataForKey(isLocalPlayer ? InfinitiModeStats.Row.Player : InfinitiModeStats.Row.AI).fireballCooling;
                     }
                     else
                     {
@@ -43,7 +44,7 @@ namespace dalratra
                 case Ability.EAbilityType.Hook:
                     if (GameModeManager.instance.inInfiniti)
                     {
-                        cooldown = InfinitiModeStats.Instance.GetDataForKey(isLocalPlayer ? InfinitiModeStats.Row._2 : InfinitiModeStats.Row._3).hookCooling;
+                        cooldown = InfinitiModeStats.Instance.GetDataForKey(isLocalPlayer ? InfinitiModeStats.Row.Player : InfinitiModeStats.Row.AI).hookCooling;
                     }
                     else
                     {
@@ -53,7 +54,7 @@ namespace dalratra
                 case Ability.EAbilityType.JumpAttack:
                     if (GameModeManager.instance.inInfiniti)
                     {
-                        cooldown = InfinitiModeStats.Instance.GetDataForKey(isLocalPlayer ? InfinitiModeStats.Row._2 : InfinitiModeStats.Row._3).jumpCooling;
+                        cooldown = InfinitiModeStats.Instance.GetDataForKey(isLocalPlayer ? InfinitiModeStats.Row.Player : InfinitiModeStats.Row.AI).jumpCooling;
                     }
                     else
                     {
@@ -63,7 +64,7 @@ namespace dalratra
                 case Ability.EAbilityType.SpinAttack:
                     if (GameModeManager.instance.inInfiniti)
                     {
-                        cooldown = InfinitiModeStats.Instance.GetDataForKey(isLocalPlayer ? InfinitiModeStats.Row._2 : InfinitiModeStats.Row._3).spinCooling;
+                        cooldown = InfinitiModeStats.Instance.GetDataForKey(isLocalPlayer ? InfinitiModeStats.Row.Player : InfinitiModeStats.Row.AI).spinCooling;
                     }
                     else
                     {

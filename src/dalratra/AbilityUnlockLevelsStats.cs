@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 
 using Warrior;
+using Ability = Warrior.Ability;
 
 namespace dalratra
 {

@@ -1,0 +1,8 @@
+using System;
+using UnityEngine;
+using Malee;
+
+[Serializable]
+public class GameObjectList : ReorderableArray<GameObject>
+{
+}

@@ -1,0 +1,38 @@
+/// <summary>
+/// Screens owned by PanelManager; the value is the index into PanelManager.panels.
+/// </summary>
+public enum PanelID
+{
+	MainMenu,
+	Currency,
+	OptionButtons,
+	Chest,
+	Equipment,
+	Upgrades,
+	AbilitySelect,
+	RuneSelect,
+	Pregame,
+	HUD,
+	EOR,
+	Reconnecting,
+	Popups,
+	DialoguePopup,
+	Settings,
+	SearchingForGame = 15,
+	AccountLogin,
+	AccountLoginPopup,
+	Leaderboard,
+	ReleaseNotes,
+	DailyStore,
+	Share,
+	InviteRoom,
+	SpinningAnimator = 23,
+	SetNickName,
+	DailyRward,
+	TimeReward,
+	MysteriousGiftPanel,
+	RewardTaskRewardPanel,
+	ActivityTaskPanel,
+	SubscibeShowChest,
+	EquipmentChangeAbilityUI,
+}

@@ -1,0 +1,7 @@
+using System;
+using Malee;
+
+[Serializable]
+public class RuneColourList : ReorderableArray<RuneColour>
+{
+}
