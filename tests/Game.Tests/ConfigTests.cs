@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -22,6 +23,21 @@ namespace Game.Tests
             DefaultVariables.Instance.Load(false);
             Assert.Equal(60f, DefaultVariables.Instance.GetFloat("matchTime"));
             Directory.Delete(streaming, true);
+        }
+
+        [Fact]
+        public void PlayfabManagerLoadsEveryShippedSheet()
+        {
+            Resources.Register("csv", new TextAsset(""));
+            Resources.Register("csv1", new TextAsset(""));
+            RunPlayfab("LoadGameConfigs");
+
+            Assert.Empty(EngineHost.LoggedExceptions);
+            Assert.Empty(EngineHost.LoggedErrors);
+            Assert.Equal(1000, DefaultVariables.Instance.GetInt(StaticStrings.VariablesKeys.startingElo));
+            Assert.Equal(150, OutOfGameXPStats.Instance.GetXPToLevel(2));
+            Assert.Null(OutOfGameXPStats.Instance.GetChestRewardTypeForLevel(1));
+            Assert.Equal(0.25f, ChestStats.Instance.chestInfos[1].GetProbability1(ChestTypes.Rare));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -8,9 +9,12 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Each test starts from a fresh engine, a fresh persistentDataPath and fresh config singletons.
+    // Each test starts from a fresh engine, a fresh persistentDataPath and fresh singletons and save objects.
     public abstract class GameTest : IDisposable
     {
+        const BindingFlags AnyStatic = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        static readonly Type[] Singletons = { typeof(dalratra.Singleton<>), typeof(dalratra.SingletonMonoBehaviourInit<>), typeof(SaveGameBase<>) };
+
         protected readonly string persistentPath = Directory.CreateTempSubdirectory("game-test-").FullName;
 
         protected GameTest()
@@ -18,17 +22,25 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistentPath);
             Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", null);
             EngineHost.LogToConsole = false;
+            Restart();
+        }
+
+        // As a new start of the game: no objects, no singletons, no registered save objects; the files stay.
+        protected static void Restart()
+        {
             EngineHost.Reset();
             foreach (var type in typeof(Config).Assembly.GetTypes())
-            {
                 for (var t = type.BaseType; t != null; t = t.BaseType)
-                {
-                    if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(dalratra.Singleton<>))
-                    {
-                        t.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-                    }
-                }
-            }
+                    if (t.IsGenericType && Array.IndexOf(Singletons, t.GetGenericTypeDefinition()) >= 0)
+                        foreach (var f in t.GetFields(AnyStatic | BindingFlags.DeclaredOnly)) if (!f.IsInitOnly) f.SetValue(null, null);
+            ((IList)typeof(SaveGameManager).GetField("m_saveGameList", AnyStatic).GetValue(null)).Clear();
+        }
+
+        // Runs one of PlayfabManager's start-up steps (LoadGameConfigs, LoadSaveGame) on the game's PlayfabManager.
+        protected static void RunPlayfab(string step)
+        {
+            var manager = PlayfabManager.instance ? PlayfabManager.instance : new GameObject("PlayfabManager").AddComponent<PlayfabManager>();
+            typeof(PlayfabManager).GetMethod(step, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, BindingFlags.DoNotWrapExceptions, null, null, null);
         }
 
         public void Dispose()
