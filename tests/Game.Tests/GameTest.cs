@@ -25,7 +25,7 @@ namespace Game.Tests
             Restart();
         }
 
-        // As a new start of the game: no objects, no singletons, no registered save objects; the files stay.
+        // As a new start of the game: no objects, no singletons, no registered save objects, the stand-ins' switches off; the files stay.
         protected static void Restart()
         {
             EngineHost.Reset();
@@ -34,6 +34,20 @@ namespace Game.Tests
                     if (t.IsGenericType && Array.IndexOf(Singletons, t.GetGenericTypeDefinition()) >= 0)
                         foreach (var f in t.GetFields(AnyStatic | BindingFlags.DeclaredOnly)) if (!f.IsInitOnly) f.SetValue(null, null);
             ((IList)typeof(SaveGameManager).GetField("m_saveGameList", AnyStatic).GetValue(null)).Clear();
+            foreach (var type in typeof(Config).Assembly.GetTypes())
+                if (!type.ContainsGenericParameters)
+                    foreach (var f in type.GetFields(AnyStatic | BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral && !f.IsInitOnly && (typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(GameObject))) f.SetValue(null, null);
+            TTSDK.jumpID = PanelID.EOR;
+            TTSDK.isGameTotalTime_ABTest = false;
+            Yodo1U3dPayment.TestAnswerPaid = false;
+            Yodo1U3dUtils.OnlineConfig.Clear();
+            Environment.SetEnvironmentVariable("YODO1_ONLINE_CONFIG", null);
+            Yodo1U3dAnalytics.Events.Clear();
+            Yodo1LocalPushNotification.Scheduled.Clear();
+            TTAnalytics.Events.Clear();
+            TTAnalytics.AbTestConfigs.Clear();
+            Screen.SetResolution(1920, 1080, true);
         }
 
         // Runs one of PlayfabManager's start-up steps (LoadGameConfigs, LoadSaveGame) on the game's PlayfabManager.

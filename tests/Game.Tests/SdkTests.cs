@@ -9,8 +9,6 @@ namespace Game.Tests
     // J3, J20, J37-J41: the game's own SDK classes driven against the SDK stand-ins.
     public class SdkTests : GameTest
     {
-        public SdkTests() { StaticState.Reset(); }
-
         static T Add<T>(string name, Transform parent = null) where T : Component
         {
             var go = new GameObject(name, typeof(RectTransform));
@@ -50,22 +48,10 @@ namespace Game.Tests
             }
         }
 
-        static void LoadSave()
-        {
-            dalratra.SingletonMonoBehaviourInit<SaveGameManager>.Init();
-            SaveGameManager.Register(SaveGameBase<SaveGamePlayerData>.Instance);
-            SaveGameManager.Register(SaveGameBase<SaveGameAccountInfo>.Instance);
-            SaveGameManager.Register(SaveGameBase<SaveGameInventory>.Instance);
-            SaveGameManager.Register(SaveGameBase<SaveGamePlayerStats>.Instance);
-            SaveGameManager.Register(SaveGameBase<SavePlayerObtainEquipeCount>.Instance);
-            SaveGameManager.Register(SaveGameBase<SaveDailyRwardInfo>.Instance);
-            SaveGameManager.Load();
-        }
-
         static int Saved(CurrencyTypes currency)
         {
-            StaticState.ResetSave();
-            LoadSave();
+            Restart();
+            RunPlayfab("LoadSaveGame");
             return SaveGameInventory.Instance.GetCurrencyCount(currency);
         }
 
@@ -130,7 +116,7 @@ namespace Game.Tests
         public void J20_BuyingGemsForMoneyCreditsOnlyWhenTheStorePays()
         {
             dalratra.Singleton<ShopBundles>.Instance.Load(false);
-            LoadSave();
+            RunPlayfab("LoadSaveGame");
             var panels = Panels((PanelID.SpinningAnimator, false), (PanelID.Popups, false));
             Menu(panels);
             Add<Yodo1SdkManager>("Yodo1SdkManager");
@@ -185,7 +171,7 @@ namespace Game.Tests
         [Fact]
         public void J38_KTPlayRewardAddsCoinsAndGemsToTheSave()
         {
-            LoadSave();
+            RunPlayfab("LoadSaveGame");
             KTManager.CreateInstance();
 
             KTPlay.DispatchRewards(new KTPlayRewardsItem { typeId = "gems", value = 30 }, new KTPlayRewardsItem { typeId = "coins", value = 500 },
