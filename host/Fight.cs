@@ -1,0 +1,216 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+// "Game Scene Fight": the menu over the arena; the match (and the tutorial) run in it with a map loaded by GameModeManager.
+public static partial class Scenes
+{
+    static void BuildFight()
+    {
+        var rig = Make.Obj<CameraLerp>("CameraRig");
+        rig.Set("childCameras", new[] { Make.Obj<Camera>("Main Camera", rig.transform) }).Fill();
+        var game = Make.Obj<PhotonGameController>("GameController");
+        game.gameObject.AddComponent<SpawnPosManager>().Fill();
+        game.gameObject.AddComponent<RespawnManager>();
+        game.gameObject.AddComponent<BotManager>().Set("botController", Prefabs.BotController);
+        game.gameObject.AddComponent<NPCAnimationManager>();
+        game.gameObject.AddComponent<SmallBlobPool>();
+        var npcs = game.gameObject.AddComponent<NPCSpawner>();
+        npcs.npcPrefab = Prefabs.Npc;
+        npcs.Fill();
+
+        var ui = Make.Ui("UIContainer");
+        ui.AddComponent<PanelManager>();
+        var hud = BuildHud(ui.transform);
+        Make.Canvas("Canvas_AlwaysInFront", ui.transform);
+        BuildMenu(ui.transform, hud);
+        Make.Obj<EventSystem>("EventSystem");
+    }
+
+    static Panel Screen(string name, Transform parent, PanelID id, bool active = true, params PanelID[] companions)
+    {
+        var panel = Make.Ui<Panel>(name, parent, active);
+        panel.id = id;
+        panel.otherPanelsToShow = companions;
+        return panel;
+    }
+
+    static void BuildMenu(Transform ui, GameObject hud)
+    {
+        var canvas = Make.Canvas("Canvas_Main", ui);
+        var menuManager = canvas.AddComponent<MenuManager>();
+        canvas.AddComponent<DisableObjectWhenEnabled>().Set("objectsToDisable", new[] { hud });
+        var tasks = canvas.AddComponent<ActivityTaskManager>();
+        tasks.Set("activityTaskDesciptions", new List<ActivityTaskManager.ActivityTaskDesciption>
+        {
+            new ActivityTaskManager.ActivityTaskDesciption { type = ActivityTaskManager.AcitivityType.LonelyDog_1, mode = GameModeManager.GameMode.FREE_FOR_ALL, title = "LONELYDOG_1", requirementValue = 5 },
+            new ActivityTaskManager.ActivityTaskDesciption { type = ActivityTaskManager.AcitivityType.LonelyDog_2, mode = GameModeManager.GameMode.FREE_FOR_ALL, title = "LONELYDOG_2", requirementValue = 10 },
+        });
+        var scroller = canvas.AddComponent<ScreenScroller>();
+
+        var chest = Screen("Chest", canvas.transform, PanelID.Chest);
+        Make.Label("Title", chest.transform, "Chests");
+        var main = Screen("MainMenu", canvas.transform, PanelID.MainMenu, true, PanelID.Currency, PanelID.OptionButtons);
+        main.gameObject.AddComponent<CanvasGroup>();
+        var menu = main.gameObject.AddComponent<Menu>();
+        var upgrades = Screen("Upgrades", canvas.transform, PanelID.Upgrades);
+        Make.Label("Title", upgrades.transform, "Upgrades");
+        menuManager.abilityMenu = Make.Ui<SelectionMenuAbility>("Abilities", upgrades.transform).Fill();
+        scroller.scrollPanelList = new List<Panel> { chest, main, upgrades };
+        scroller.Set("startPanel", PanelID.MainMenu);
+
+        var play = Make.Button("PlayButton", main.transform, null, "Play");
+        var playCtrl = play.gameObject.AddComponent<PlayButtonCtrl>();
+        play.onClick.AddListener(playCtrl.Click_PlayGame);
+        playCtrl.Fill();
+        var profile = Make.Ui("Profile", main.transform);
+        Make.Ui<OwnPlayerLevelIcon>("LevelIcon", profile.transform);
+        Make.Ui("Name", profile.transform).AddComponent<ProfileNameUI>();
+        var notes = Make.Button("ReleaseNotesButton", main.transform, null, "News");
+        notes.onClick.AddListener(notes.gameObject.AddComponent<ReleaseNotesButton>().ShowReleaseNotes);
+        var upgradeBadge = Make.Ui("UpgradeBadge", main.transform);
+        var activity = Make.Ui<ActivityTaskButton>("ActivityTaskButton", main.transform).Fill();
+        menuManager.activityTaskButton = activity;
+        menuManager.obj = upgradeBadge;
+        menuManager.txt = Make.Label("Count", upgradeBadge.transform, "");
+        menuManager.dailyWarning = Make.Label("DailyRewardBadge", main.transform, "!").gameObject;
+        menuManager.TryskillTips = Make.Label("TrySkillTips", main.transform, "Try a skill").gameObject;
+        menuManager.Btn_Subscription = Make.Button("SubscriptionButton", main.transform, null, "Subscribe").gameObject;
+        menuManager.PropertyUI = Make.Ui<PropertyUI>("Property", main.transform).Fill().gameObject;
+        menu.firstBattleFTUE = Make.Label("FirstBattleFTUE", main.transform, "Tap Play to fight!").gameObject;
+        menu.force5v5FTUE = Make.Ui("Force5v5FTUE", main.transform, false);
+        menu.switchToEquipFTUE = Make.Ui("SwitchToEquipFTUE", main.transform, false);
+        menu.Set("scrollElementRectTransforms", new RectTransform[0]).Set("helpIcons", new Sprite[0]);
+
+        var bar = Make.Ui<UICurrencyController>("CurrencyBar", canvas.transform);
+        var currency = Screen("Currency", bar.transform, PanelID.Currency, false);
+        bar.Set("moveObjects", new[] { currency.gameObject }).Fill();
+        Make.Label("Coins", currency.transform, "").gameObject.AddComponent<HUDInvCoins>();
+        Make.Label("Gems", currency.transform, "").gameObject.AddComponent<HUDInvGems>();
+        Make.Label("PowerGel", currency.transform, "").gameObject.AddComponent<HUDInvPowerBlobs>();
+        var options = Screen("OptionButtons", canvas.transform, PanelID.OptionButtons, false);
+        Make.Button("SettingsButton", options.transform, null, "Settings");
+
+        var nav = Make.Ui<UIMainNav>("Nav", canvas.transform);
+        var buttons = new List<UIMainNavButton>();
+        foreach (var (name, id, label) in new[] { ("ChestButton", PanelID.Chest, "Chests"), ("MainMenuButton", PanelID.MainMenu, "Battle"), ("UpgradesButton", PanelID.Upgrades, "Upgrades") })
+        {
+            var button = Make.Button(name, nav.transform, null, label);
+            button.gameObject.AddComponent<Animator>();
+            var navButton = button.gameObject.AddComponent<UIMainNavButton>();
+            navButton.button = button;
+            navButton.targetPanelID = id;
+            navButton.objectsToDisableForFTUE = new GameObject[0];
+            button.onClick.AddListener(navButton.SetCurrentPanel);
+            buttons.Add(navButton);
+        }
+        nav.mainNavButtons = buttons.ToArray();
+        nav.Fill();
+        nav.gameObject.AddComponent<NavButtonNotifications>().Fill();
+        menuManager.fullScreenBlocker = Make.Ui("FullScreenBlocker", canvas.transform, false);
+
+        var releaseNotes = Screen("ReleaseNotes", canvas.transform, PanelID.ReleaseNotes, false);
+        var handler = releaseNotes.gameObject.AddComponent<ReleaseNotesHandler>();
+        menuManager.releaseNotesHandler = handler;
+        Make.Label("Notes", releaseNotes.transform, "").gameObject.AddComponent<PopulateTextFromFile>();
+        var close = releaseNotes.gameObject.AddComponent<PanelNotifier>();
+        close.transitions = new[] { new PanelNotifier.PanelTransition { panel = PanelID.ReleaseNotes, transition = "Off" } };
+        var closeButton = Make.Button("CloseButton", releaseNotes.transform, handler.SetReleaseNotesShown, "OK");
+        closeButton.onClick.AddListener(close.TransitionAll);
+
+        var nick = Screen("SetNickName", canvas.transform, PanelID.SetNickName, false);
+        var setNick = nick.gameObject.AddComponent<SetNickName>();
+        Make.Label("Prompt", nick.transform, "Choose your name");
+        var field = Make.Input("NameField", nick.transform, out var typed);
+        setNick.Set("inputField", field).Set("PlayerNameTxt", typed).Set("showName", Make.Label("ShownName", nick.transform, ""));
+        Make.Button("OkButton", nick.transform, setNick.NameSubmitted, "OK");
+
+        menuManager.popupController = Popups(ui.Find("Canvas_AlwaysInFront"), PopupWindowContainer.PopupIDs.Default, PopupWindowContainer.PopupIDs.SingleOption,
+            PopupWindowContainer.PopupIDs.LongSingleOption, PopupWindowContainer.PopupIDs.SingleOptionGreenButton, PopupWindowContainer.PopupIDs.SingleOptionWithBuyPFX);
+        menuManager.playerPreviews = new SpawnObjectOnCreate[0];
+        menuManager.playerPodiumPreviews = new Transform[0];
+        menuManager.Fill();
+    }
+
+    static GameObject BuildHud(Transform ui)
+    {
+        Make.Obj<Camera>("UICamera", ui).gameObject.AddComponent<UICamera>();
+        Screen("Pregame", ui, PanelID.Pregame, false);
+        Screen("Reconnecting", ui, PanelID.Reconnecting, false);
+        var canvas = Make.Canvas("Canvas_HUD", ui);
+        canvas.AddComponent<CanvasAccessor>();
+        canvas.AddComponent<Panel>().id = PanelID.HUD;
+        var hud = canvas.AddComponent<HUDManager>();
+        hud.playerControlsHierarchy = Make.Ui("PlayerControls", canvas.transform);
+        Stick("MoveStick", hud.playerControlsHierarchy.transform, VirtualStick.StickTypes.PlayerControl);
+        var buttons = Make.Ui<GameplayButtonsPanel>("GameplayButtons", canvas.transform);
+        hud.gameplayButtonsHierarchy = buttons.gameObject;
+        hud.Set("gameplayButtonsCanvasGroup", buttons.gameObject.AddComponent<CanvasGroup>()).Set("gameplayButtonsPanel", buttons);
+        hud.attackButtonHierarchy = Make.Ui<AttackButton>("AttackButton", buttons.transform).Fill().gameObject;
+        hud.ability1ButtonHierarchy = AbilityButton("Ability1Button", buttons.transform, 1);
+        hud.ability2ButtonHierarchy = AbilityButton("Ability2Button", buttons.transform, 2);
+        hud.pickupButtonHierarchy = Make.Ui<PickupButton>("PickupButton", buttons.transform).Fill().gameObject;
+        Make.Ui<BlockButton>("BlockButton", buttons.transform).Fill();
+        hud.buffButtionHierarchy = Make.Ui<VideoBuffButton>("BuffButton", buttons.transform).Fill().gameObject;
+        Stick("AimStick", buttons.transform, VirtualStick.StickTypes.WeaponAim);
+        Stick("AbilityStick", buttons.transform, VirtualStick.StickTypes.AbilityOrPickupAim);
+        Make.Ui<CancelStickAimButton>("CancelAimButton", buttons.transform);
+        buttons.Set("m_abilityButton1", hud.ability1ButtonHierarchy.AddComponent<CanvasGroup>()).Set("m_abilityButton2", hud.ability2ButtonHierarchy.AddComponent<CanvasGroup>())
+            .Set("m_attackButton", hud.attackButtonHierarchy.AddComponent<CanvasGroup>()).Set("m_PeckUpButton", hud.pickupButtonHierarchy.AddComponent<CanvasGroup>()).Fill();
+        hud.pauseButton = Make.Button("PauseButton", canvas.transform, null, "||");
+        Make.Ui<HUDScoreboard>("Scoreboard", canvas.transform).Set("entryPrefab", Prefabs.Prefab<HUDScoreboardEntry>("ScoreboardEntry", true).gameObject).Fill();
+        Make.Ui<NetworkPingIndicator>("Ping", canvas.transform).Fill();
+        Make.Ui<GamePreEndedPopup>("GamePreEnded", canvas.transform, false).Fill();
+        Make.Ui<MedalsUI>("Medals", canvas.transform).Fill();
+        Make.Ui<EventTextManager>("EventText", canvas.transform).Fill();
+        hud.statsBarOwnPlayer = Prefabs.StatsBar;
+        hud.statsBarBot = Prefabs.StatsBar;
+        hud.Fill(1);
+        BuildTutorial(canvas.transform);
+        return canvas;
+    }
+
+    static void Stick(string name, Transform parent, VirtualStick.StickTypes type)
+    {
+        Make.Ui<VirtualStick>(name, parent).Set("stickType", type).Fill();
+    }
+
+    static GameObject AbilityButton(string name, Transform parent, int slot)
+    {
+        var button = Make.Button(name, parent);
+        button.gameObject.AddComponent<AbilityButton>().Set("abilityNum", slot).Set("button", button).Fill();
+        return button.gameObject;
+    }
+
+    // The novice tutorial's steps, in the order they run, with the tips box and the skip button.
+    static void BuildTutorial(Transform hud)
+    {
+        var tutorial = Make.Ui<TutorialManager>("Tutorial", hud);
+        tutorial.SkipButton = Make.Button("SkipButton", tutorial.transform, tutorial.SkipTutorial, "Skip").gameObject;
+        tutorial.tips = Make.Ui<TutorialTips>("Tips", tutorial.transform).Fill();
+        var point = Prefabs.TutorialPoint;
+        Step<TutorialStep_MoveToPoint>("MoveToPoint", tutorial.transform, TutorialStep.HUDElementsToEnable.NoChange)
+            .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(0f, 0f, 6f)).Set("pointRadius", 1.5f).Set("artScaleMultiplier", 1f);
+        Step<TutorialStep_CollectNpcPip>("CollectNpcPip", tutorial.transform, TutorialStep.HUDElementsToEnable.CollectPip).Set("BlobPrefab", Prefabs.MapBlob);
+        Step<TutorialStep_MoveToPoint>("MoveToPoint2", tutorial.transform, TutorialStep.HUDElementsToEnable.NoChange)
+            .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(-6f, 0f, 0f)).Set("pointRadius", 1.5f).Set("artScaleMultiplier", 1f);
+        Step<TutorialStep_KillBotWithAttack>("KillBotWithAttack", tutorial.transform, TutorialStep.HUDElementsToEnable.AttackButton).Set("botName", "Dummy");
+        Step<TutorialStep_MoveToPoint>("KillEnemy", tutorial.transform, TutorialStep.HUDElementsToEnable.KillEnemy)
+            .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(6f, 0f, 0f)).Set("pointRadius", 1.5f).Set("artScaleMultiplier", 1f);
+        Step<TutorialStep_BotWithFireball>("BotWithFireball", tutorial.transform, TutorialStep.HUDElementsToEnable.BotWithFireball).Set("botName", "Blaze");
+        Step<TutorialStep_HiddenBotWithDash>("HiddenBotWithDash", tutorial.transform, TutorialStep.HUDElementsToEnable.HiddenBotWithDash)
+            .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(0f, 0f, -6f)).Set("pointRadius", 1.5f).Set("artScaleMultiplier", 1f);
+        Step<TutorialStep_PlayerUseFireBall>("PlayerUseFireBall", tutorial.transform, TutorialStep.HUDElementsToEnable.PlayerUseFireBall);
+        Step<TutorialStep_FinishTutorial>("FinishTutorial", tutorial.transform, TutorialStep.HUDElementsToEnable.FinishTutorial)
+            .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(0f, 0f, 0f)).Set("pointRadius", 1.5f).Set("artScaleMultiplier", 1f);
+        Step<TutorialStep_Gameplay>("Gameplay", tutorial.transform, TutorialStep.HUDElementsToEnable.Gameplay);
+    }
+
+    static T Step<T>(string name, Transform parent, TutorialStep.HUDElementsToEnable hud) where T : TutorialStep
+    {
+        var step = Make.Ui<T>(name, parent, false);
+        step.Set("hudElementToEnable", hud).Set("onCompleteAnalyticsEventName", "Tutorial" + name);
+        return step;
+    }
+}

@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+// The engine's part, for the command loop and for tests: start the game, tap, type, wait, read the screen.
+// The loop advances only on Wait, and a few frames after each tap or typed text, so a session is deterministic.
+public static class GameHost
+{
+    public const float Step = 1f / 30f;
+    const int FramesAfterInput = 3;
+
+    public static void Start()
+    {
+        EngineHost.BuildScenes = Scenes.BuildOrder;
+        EngineHost.SceneBuilder = Scenes.Build;
+        Prefabs.Register();
+        EngineHost.LoadScene(Scenes.BuildOrder[0]);
+        Frames(FramesAfterInput);
+    }
+
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++) EngineHost.Frame(Step);
+    }
+
+    public static void Wait(float seconds) { EngineHost.Run(seconds, Step); }
+
+    // Pointer down, up and click on the object at the path, as a touch gives them; false when it isn't shown.
+    public static bool Tap(string path)
+    {
+        var target = EngineHost.FindPath(path);
+        if (target == null || !target.activeInHierarchy) return false;
+        var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickCount = 1 };
+        Send(() => data.pointerPress = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler));
+        Send(() => ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler));
+        Send(() => ExecuteEvents.ExecuteHierarchy(data.pointerPress ?? target, data, ExecuteEvents.pointerClickHandler));
+        Frames(FramesAfterInput);
+        return true;
+    }
+
+    // As the event system does, an exception in a handler is logged and the input goes on.
+    static void Send(Action deliver)
+    {
+        try { deliver(); } catch (Exception e) { Debug.LogException(e); }
+    }
+
+    // Types into the input field at the path: its text and the Text that shows it.
+    public static bool Type(string path, string text)
+    {
+        var target = EngineHost.FindPath(path);
+        var field = target != null && target.activeInHierarchy ? target.GetComponent<InputField>() : null;
+        if (field == null) return false;
+        field.text = text;
+        foreach (var shown in target.GetComponentsInChildren<Text>(true)) shown.text = text;
+        Frames(FramesAfterInput);
+        return true;
+    }
+
+    // The player leaves the app: the OS pauses it, then it quits.
+    public static void Quit()
+    {
+        EngineHost.Broadcast("OnApplicationPause", true);
+        EngineHost.Broadcast("OnApplicationQuit");
+    }
+
+    // What the screen shows: under each Canvas, the active objects on it (scrolled-out screens left out) that show a text,
+    // take a tap or are a screen, one a line by path (the path `tap` takes).
+    public static string Screen()
+    {
+        var sb = new StringBuilder();
+        foreach (var root in EngineHost.Roots())
+            foreach (var canvas in root.GetComponentsInChildren<Canvas>())
+                if (!UnderCanvas(canvas.transform.parent))
+                {
+                    sb.Append(Path(canvas.transform)).Append('\n');
+                    foreach (Transform child in canvas.transform) Write(sb, child);
+                }
+        return sb.ToString();
+    }
+
+    static void Write(StringBuilder sb, Transform t)
+    {
+        if (!t.gameObject.activeSelf || OffScreen(t)) return;
+        var control = t.GetComponent<Selectable>();
+        var text = t.GetComponent<Text>();
+        if (control != null)
+        {
+            string kind = control is Toggle toggle ? (toggle.isOn ? "[x]" : "[ ]") : control is InputField ? "[field]" : "[button]";
+            var label = t.GetComponentInChildren<Text>();
+            sb.Append("  ").Append(Path(t)).Append(' ').Append(kind);
+            if (label != null && !string.IsNullOrEmpty(label.text)) sb.Append(" \"").Append(label.text.Replace("\n", " ")).Append('"');
+            sb.Append('\n');
+            return;
+        }
+        if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append("  ").Append(Path(t)).Append(": \"").Append(text.text.Replace("\n", " ")).Append("\"\n");
+        else if (t.GetComponent<Panel>() != null) sb.Append("  ").Append(Path(t)).Append('\n');
+        foreach (Transform child in t) Write(sb, child);
+    }
+
+    // A screen the menu has scrolled away: its anchors lie outside the canvas.
+    static bool OffScreen(Transform t)
+    {
+        return t is RectTransform r && (r.anchorMin.x >= 1f || r.anchorMax.x <= 0f || r.anchorMin.y >= 1f || r.anchorMax.y <= 0f);
+    }
+
+    static bool UnderCanvas(Transform t)
+    {
+        for (; t != null; t = t.parent) if (t.GetComponent<Canvas>() != null) return true;
+        return false;
+    }
+
+    public static string Path(Transform t)
+    {
+        return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+    }
+
+    public static IEnumerable<string> Problems()
+    {
+        foreach (var e in EngineHost.LoggedExceptions) yield return "Exception: " + e;
+        foreach (var e in EngineHost.LoggedErrors) yield return "Error: " + e;
+    }
+}

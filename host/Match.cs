@@ -1,0 +1,124 @@
+using System;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.UI;
+
+// The match's prefabs: the local and bot controllers with their effects, the Player bodies, stats bars and maps.
+public static partial class Prefabs
+{
+    static GameObject s_StatsBar, s_Npc;
+    static BotController s_BotController;
+
+    public static BotController BotController { get { return s_BotController ?? (s_BotController = (BotController)Controller<BotController>("BotController")); } }
+    public static GameObject TutorialPoint { get { return Art("TutorialPoint"); } }
+    public static GameObject MapBlob { get { return Art("MapBlob"); } }
+    public static GameObject StatsBar { get { return s_StatsBar ?? (s_StatsBar = MakeStatsBar()); } }
+
+    static void RegisterMatch()
+    {
+        Resources.Register("PlayerController", Controller<PlayerController>("PlayerController").gameObject);
+        Resources.Register("BotController", BotController.gameObject);
+        Resources.Register("Player", Body("Player", false));
+        Resources.Register("Player_Bot", Body("Player_Bot", true));
+        Resources.Register("LoadingPanel", LoadingPanel());
+        foreach (var rank in new[] { "RankIcon_Unranked", "RankIcon_Bronze", "RankIcon_Silver", "RankIcon_Gold", "RankIcon_Diamond" })
+            Resources.Register(rank, Art(rank));
+        foreach (GameModeManager.LevelMap map in Enum.GetValues(typeof(GameModeManager.LevelMap)))
+            if (map != GameModeManager.LevelMap.None) Resources.Register(map.ToString(), Art(map.ToString()));
+    }
+
+    // A prefab with one script, its inspector fields wired by Make.Fill.
+    public static T Prefab<T>(string name, bool ui = false, int depth = 0) where T : Component
+    {
+        using (EngineHost.Assets()) return (ui ? Make.Ui(name) : new GameObject(name)).AddComponent<T>().Fill(depth);
+    }
+
+    public static GameObject Npc { get { return s_Npc ?? (s_Npc = Prefab<NPC>("NPC").Set("artPrefab", Prefab<NPCArtContainer>("NPCArt").gameObject).gameObject); } }
+
+    static GameObject LoadingPanel()
+    {
+        using (EngineHost.Assets())
+        {
+            var panel = Make.Ui<LoadingPanel>("LoadingPanel");
+            panel.Set("loadingText", Make.Label("LoadingText", panel.transform, "Loading...").gameObject).Fill();
+            return panel.gameObject;
+        }
+    }
+
+    // A blank effect prefab, with the components the code reads from it.
+    static GameObject Pfx(string name, params Type[] components)
+    {
+        using (EngineHost.Assets()) return new GameObject(name, components);
+    }
+
+    public static GameObject WithReference(string name)
+    {
+        using (EngineHost.Assets())
+        {
+            var go = new GameObject(name, typeof(GameObjectReference));
+            var radius = new GameObject("Radius");
+            radius.transform.SetParent(go.transform, false);
+            go.GetComponent<GameObjectReference>().reference = radius;
+            return go;
+        }
+    }
+
+    static Controller Controller<T>(string name) where T : Controller
+    {
+        using (EngineHost.Assets())
+        {
+            var go = new GameObject(name);
+            var c = go.AddComponent<T>();
+            go.AddComponent<Warrior.Ability.AbilityComponent>();
+            c.levelUpPFX = Pfx("LevelUpPFX"); c.stunPFX = Pfx("StunPFX"); c.healPFX = Pfx("HealPFX"); c.healPickupPFX = Pfx("HealPickupPFX");
+            c.shieldPFX = Pfx("ShieldPFX"); c.spinHitPFX = Pfx("SpinHitPFX");
+            c.slamWarmupPFX = Pfx("SlamWarmupPFX", typeof(SlamWarmupDisplay)).GetComponent<SlamWarmupDisplay>().Fill();
+            c.flagHeldPFX = Pfx("FlagHeldPFX", typeof(Flag)); c.flagHeldPFX.GetComponent<Flag>().Fill();
+            c.preChargePFX = Pfx("PreChargePFX"); c.chargePFX = new[] { Pfx("ChargePFX1"), Pfx("ChargePFX2"), Pfx("ChargePFX3") };
+            c.counterPFX = Pfx("CounterPFX"); c.reachAttackImpactPFX = Pfx("ReachAttackImpactPFX"); c.spikeImpactPFX = Pfx("SpikeImpactPFX");
+            c.attackImpactPfx = Pfx("AttackImpactPFX"); c.counterImpactPfx = Pfx("CounterImpactPFX"); c.failedAttackImpactPfx = Pfx("FailedAttackImpactPFX");
+            c.blockedAttackImpactPfx = Pfx("BlockedAttackImpactPFX"); c.startFireballPFX = Pfx("StartFireballPFX"); c.startHookPFX = Pfx("StartHookPFX");
+            c.spawnPFX = Pfx("SpawnPFX"); c.abilityIndicator = Pfx("AbilityIndicator", typeof(AbilityDirectionIndicator)).GetComponent<AbilityDirectionIndicator>().Fill();
+            c.attack1Pfx = Pfx("Attack1PFX"); c.attack2Pfx = Pfx("Attack2PFX"); c.attack3Pfx = Pfx("Attack3PFX"); c.attack4Pfx = Pfx("Attack4PFX");
+            c.counterAttackPfx = Pfx("CounterAttackPFX"); c.blockStartPFX = Pfx("BlockStartPFX"); c.blockPFX = Pfx("BlockPFX", typeof(Animator));
+            c.successfulBlockPFX = WithReference("SuccessfulBlockPFX"); c.blockBrokenPFX = Pfx("BlockBrokenPFX"); c.novaPFX = WithReference("NovaPFX");
+            c.Set("spikePrefab", Pfx("Spike", typeof(Spike)));
+            if (c is BotController bot) { bot.Set("onKillEmotes", new byte[0]).Set("onDeathEmotes", new byte[0]); }
+            return c;
+        }
+    }
+
+    // The blob a controller drives: Player on the root, the art under it.
+    static GameObject Body(string name, bool bot)
+    {
+        using (EngineHost.Assets())
+        {
+            var go = new GameObject(name);
+            var player = go.AddComponent<Player>();
+            go.AddComponent<GrassHideable>();
+            if (bot) go.AddComponent<NavMeshAgent>();
+            var anchor = new GameObject("AboveHeadAnchor");
+            anchor.transform.SetParent(go.transform, false);
+            anchor.transform.localPosition = new Vector3(0f, 2f, 0f);
+            player.Set("aboveHeadAnchor", anchor.transform);
+            var art = new GameObject("Art");
+            art.transform.SetParent(go.transform, false);
+            var container = art.AddComponent<ArtContainer>();
+            var unit = new GameObject("Unit");
+            unit.transform.SetParent(art.transform, false);
+            container.artObject = unit.AddComponent<UnitArtObject>().Fill();
+            container.Set("renderersToNotFlashOnHit", new Renderer[0]).Fill();
+            return go;
+        }
+    }
+
+    static GameObject MakeStatsBar()
+    {
+        using (EngineHost.Assets())
+        {
+            var go = new GameObject("StatsBar", typeof(RectTransform));
+            go.AddComponent<StatsBar>().Fill();
+            return go;
+        }
+    }
+}

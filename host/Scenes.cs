@@ -1,0 +1,103 @@
+using System;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+// Builds each scene the code loads by name: only the objects, components and inspector values the game's code looks up; art is left blank.
+public static partial class Scenes
+{
+    public const string Privacy = "Privacy", Splash = "Splash", Fight = "Game Scene Fight";
+
+    // Build order: the code checks that Splash is index 1.
+    public static readonly string[] BuildOrder = { Privacy, Splash, Fight };
+
+    public static void Build(string name)
+    {
+        switch (name)
+        {
+            case Privacy: BuildPrivacy(); break;
+            case Splash: BuildSplash(); break;
+            case Fight: BuildFight(); break;
+            default: Debug.LogError("The host has no scene named " + name); break;
+        }
+    }
+
+    static void BuildPrivacy()
+    {
+        var canvas = Make.Canvas("Canvas");
+        var agreement = Make.Ui<PrivacyAgreement>("Privacy", canvas.transform);
+        var welcome = Make.Label("Welcome", agreement.transform, "Welcome");
+        var dialog = Make.Ui("Agreement", agreement.transform, false);
+        Make.Label("Message", dialog.transform, "Please read the privacy policy and agree to it to play.");
+        Make.Button("PolicyLink", dialog.transform, agreement.GoToWebview, "Privacy policy");
+        var toggle = Make.Ui<Toggle>("ConsentToggle", dialog.transform);
+        Make.Label("Text", toggle.transform, "I agree");
+        toggle.onValueChanged.AddListener(agreement.CheckAgree);
+        var play = Make.Button("PlayButton", dialog.transform, agreement.Agreen, "Play");
+        var cancel = Make.Button("CancelButton", dialog.transform, agreement.Cancel, "Quit");
+        var loading = Make.Label("LoadingTip", agreement.transform, "Loading...", false);
+        agreement.Set("buttons", new[] { toggle.gameObject, play.gameObject, cancel.gameObject })
+            .Set("privacy1", welcome.gameObject).Set("privacy2", dialog).Set("playButton", play).Set("loadingTip", loading.gameObject);
+        Make.Obj<EventSystem>("EventSystem");
+    }
+
+    static void BuildSplash()
+    {
+        Make.Obj<Global>("Global").Set("globalSettings", Prefabs.Settings());
+        var managers = Make.Obj<PhotonNetworkManager>("Managers");
+        managers.Set("playersPerMode", Prefabs.PlayersPerMode())
+            .Set("room2v2", new[] { Fight }).Set("room5v5", new[] { Fight }).Set("roomFFA", new[] { Fight })
+            .Set("roomBattleRoyale", new[] { Fight }).Set("roomTutorial", Fight).Set("roomFFATutorial", Fight);
+        Make.Obj<MusicManager>("Music", managers.transform).Set("audioMixer", new AudioMixer());
+        var snapshots = Make.Obj<AudioSnapshotManager>("AudioSnapshots", managers.transform);
+        snapshots.normal = new AudioMixerSnapshot(); snapshots.killed = new AudioMixerSnapshot();
+        snapshots.paused = new AudioMixerSnapshot(); snapshots.stunned = new AudioMixerSnapshot();
+        Make.Obj<GameModeManager>("GameMode", managers.transform);
+        Make.Obj<RewardTaskManager>("RewardTasks", managers.transform);
+        Make.Obj<ForgeManager>("Forge", managers.transform).m_itemRarityWeight = new System.Collections.Generic.List<ItemRarityWeight>
+        {
+            new ItemRarityWeight { m_rarity = ItemRarities.Common, m_weight = 60 }, new ItemRarityWeight { m_rarity = ItemRarities.Rare, m_weight = 25 },
+            new ItemRarityWeight { m_rarity = ItemRarities.Legendary, m_weight = 10 }, new ItemRarityWeight { m_rarity = ItemRarities.Mythic, m_weight = 5 },
+        };
+        Make.Obj<PlayfabManager>("PlayfabManager").fileName = new[] { "csv", "csv1", "csv2" };
+        Make.Obj<Yodo1SdkManager>("Yodo1SdkManager");
+
+        var canvas = Make.Canvas("Canvas");
+        canvas.AddComponent<PanelManager>();
+        Make.Ui<Panel>("AccountLogin", canvas.transform, false).id = PanelID.AccountLogin;
+        var login = Make.Ui<Panel>("AccountLoginPopup", canvas.transform, false);
+        login.id = PanelID.AccountLoginPopup;
+        var form = login.gameObject.AddComponent<AccountLoginPopup>();
+        form.Set("userNameField", Make.Input("UserName", login.transform, out _)).Set("displayNameField", Make.Input("DisplayName", login.transform, out _))
+            .Set("passwordField", Make.Input("Password", login.transform, out _)).Set("emailField", Make.Input("Email", login.transform, out _));
+        Make.Button("SubmitButton", login.transform, form.Submit, "OK");
+        Make.Ui<Panel>("SpinningAnimator", canvas.transform, false).id = PanelID.SpinningAnimator;
+        var splash = Make.Ui<SplashScreen>("Splash", canvas.transform);
+        Make.Label("Title", splash.transform, "Loading");
+        splash.Set("loadingBar", Make.Ui<Slider>("LoadingBar", splash.transform)).Set("inverseLerpSpeed", 0.1f);
+        splash.popupUI = Popups(canvas.transform, PopupWindowContainer.PopupIDs.SingleOption);
+        Make.Obj<EventSystem>("EventSystem");
+    }
+
+    // The Popups panel (hidden until a popup shows) with one container per layout asked for.
+    static PopupWindowUI Popups(Transform parent, params PopupWindowContainer.PopupIDs[] layouts)
+    {
+        var panel = Make.Ui<Panel>("Popups", parent, false);
+        panel.id = PanelID.Popups;
+        var ui = panel.gameObject.AddComponent<PopupWindowUI>();
+        foreach (var id in layouts)
+        {
+            var c = Make.Ui<PopupWindowContainer>(id.ToString(), panel.transform, false);
+            c.popupId = id;
+            c.titleText = Make.Label("Title", c.transform, "");
+            c.messageText = Make.Label("Message", c.transform, "");
+            c.confirmButton = Make.Button("ConfirmButton", c.transform);
+            c.buttonText = Make.Label("Text", c.confirmButton.transform, "OK");
+            if (id == PopupWindowContainer.PopupIDs.Default || id == PopupWindowContainer.PopupIDs.WithModel)
+                c.cancelButton = Make.Button("CancelButton", c.transform, null, "Cancel");
+        }
+        return ui;
+    }
+}
+
