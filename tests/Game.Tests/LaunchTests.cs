@@ -1,0 +1,215 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    // J1 launch, J6 main menu, J15 nickname: driven through the host as the player does (tap, type, wait, read the screen).
+    public class LaunchTests : GameTest, IDisposable
+    {
+        const string Consent = "Canvas/Privacy/Agreement/ConsentToggle", Agree = "Canvas/Privacy/Agreement/PlayButton";
+        const string Main = "UIContainer/Canvas_Main/", Front = "UIContainer/Canvas_AlwaysInFront/";
+
+        public LaunchTests() { NewProcess(); }
+
+        void IDisposable.Dispose()
+        {
+            Yodo1U3dUtils.OnlineConfig.Clear();
+            Dispose();
+        }
+
+        // A new process: a fresh engine, no config tables and no save in memory (the game keeps both in statics), empty static lists.
+        static void NewProcess()
+        {
+            EngineHost.Reset();
+            const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            foreach (var type in typeof(SaveGameManager).Assembly.GetTypes())
+            {
+                if (type.ContainsGenericParameters) continue;
+                foreach (var f in type.GetFields(Statics))
+                    if (!f.IsLiteral && f.GetValue(null) is System.Collections.ICollection list && list.GetType().GetMethod("Clear", Type.EmptyTypes) is MethodInfo clear) clear.Invoke(list, null);
+                for (var t = type.BaseType; t != null; t = t.BaseType)
+                    if (t.IsGenericType && (t.GetGenericTypeDefinition() == typeof(SaveGameBase<>) || t.GetGenericTypeDefinition() == typeof(dalratra.Singleton<>)))
+                        t.GetField(t.GetGenericTypeDefinition() == typeof(SaveGameBase<>) ? "s_Instance" : "instance", Statics).SetValue(null, null);
+            }
+        }
+
+        static void Launch()
+        {
+            GameHost.Start();
+            Assert.True(GameHost.Tap(Consent));
+            Assert.True(GameHost.Tap(Agree));
+            GameHost.Wait(5);
+        }
+
+        // A fresh save plays the novice tutorial; the remote switch OpenSkipTutorial offers its Skip button.
+        static void LaunchAndSkipTutorial()
+        {
+            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
+            Launch();
+            Assert.True(GameHost.Tap("UIContainer/Canvas_HUD/Tutorial/SkipButton"), string.Join("\n", GameHost.Problems()) + GameHost.Screen());
+            Assert.True(GameHost.Tap(Front + "Popups/Default/ConfirmButton"));
+            GameHost.Wait(5);
+        }
+
+        static bool Shown(string path) { return GameHost.Screen().Contains(path); }
+
+        static void NoExceptions() { Assert.Empty(EngineHost.LoggedExceptions); }
+
+        [Fact]
+        public void J1_ConsentThenTutorialThenMainMenu()
+        {
+            GameHost.Start();
+            Assert.Contains(Agree + " [button] \"Play\"", GameHost.Screen());
+            Assert.True(GameHost.Tap(Agree));
+            Assert.Equal("Privacy", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+            Assert.True(GameHost.Tap(Consent));
+            Assert.True(GameHost.Tap(Agree));
+            GameHost.Wait(5);
+            Assert.True(Shown("UIContainer/Canvas_HUD/Tutorial/Tips/Des"));
+            Assert.False(Shown(Main + "MainMenu/PlayButton"));
+
+            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
+            Assert.False(Shown("Tutorial/SkipButton"));
+            NewProcess();
+            LaunchAndSkipTutorial();
+            Assert.Contains(Main + "MainMenu/PlayButton [button] \"Play\"", GameHost.Screen());
+            Assert.True(Shown(Main + "SetNickName"));
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J1_SecondStartKeepsTheProgressOfTheFirst()
+        {
+            LaunchAndSkipTutorial();
+            SaveGameInventory.Instance.AddCurrency(CurrencyTypes.Coins, 250);
+            GameHost.Quit();
+
+            NewProcess();
+            Yodo1U3dUtils.OnlineConfig.Clear();
+            Launch();
+            var screen = GameHost.Screen();
+            Assert.Contains(Main + "MainMenu/PlayButton", screen);
+            Assert.Contains(Main + "CurrencyBar/Currency/Coins: \"00250\"", screen);
+            Assert.DoesNotContain("Tutorial", screen);
+            Assert.DoesNotContain(Main + "SetNickName", screen);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J1_WithoutNetworkTheSplashShowsItsPopupAndQuitsOnYes()
+        {
+            Application.internetReachability = NetworkReachability.NotReachable;
+            Launch();
+            Assert.Equal("Splash", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Contains("Canvas/Popups/SingleOption/Title: \"NETWORK_DISABLE\"", GameHost.Screen());
+            Assert.True(GameHost.Tap("Canvas/Popups/SingleOption/ConfirmButton"));
+            Assert.True(EngineHost.QuitRequested);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J6_NavButtonsSwitchTheShownScreen()
+        {
+            LaunchAndSkipTutorial();
+            Assert.False(Shown(Main + "Chest/Title"));
+            Assert.True(GameHost.Tap(Main + "Nav/ChestButton"));
+            GameHost.Wait(2);
+            Assert.True(Shown(Main + "Chest/Title"));
+            Assert.False(Shown(Main + "MainMenu/PlayButton"));
+            Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
+            GameHost.Wait(2);
+            Assert.True(Shown(Main + "Upgrades/Title"));
+            Assert.False(Shown(Main + "Chest/Title"));
+            // UIMainNav marks the main menu's button selected when the bar shows, and such a button takes no press.
+            Assert.False(EngineHost.FindPath(Main + "Nav/MainMenuButton").GetComponent<Button>().interactable);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J6_ReleaseNotesOpenAndClose()
+        {
+            LaunchAndSkipTutorial();
+            Assert.False(Shown(Main + "ReleaseNotes"));
+            Assert.True(GameHost.Tap(Main + "MainMenu/ReleaseNotesButton"));
+            Assert.Contains(Main + "ReleaseNotes/Notes: \"" + ReleaseNotes.Instance.GetReleaseNote().Split('\n')[0], GameHost.Screen());
+            Assert.True(GameHost.Tap(Main + "ReleaseNotes/CloseButton"));
+            Assert.False(Shown(Main + "ReleaseNotes"));
+            Assert.Equal(CurrentBundleVersion.BuildDate, PlayfabPrefs.GetString("ReleaseNotesShown"));
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J6_AQueuedPopupShowsAfterTheOneBeforeItCloses()
+        {
+            LaunchAndSkipTutorial();
+            var popups = MenuManager.instance.popupController;
+            var closed = new List<string>();
+            popups.PopupOrQueue(new PopupMessageBase.PopupInfo("FIRST", null, "one", "OK", PopupWindowContainer.PopupIDs.SingleOption, () => closed.Add("first")));
+            popups.PopupOrQueue(new PopupMessageBase.PopupInfo("SECOND", null, "two", "OK", PopupWindowContainer.PopupIDs.Default, null, () => closed.Add("second")));
+            Assert.Contains(Front + "Popups/SingleOption/Title: \"FIRST\"", GameHost.Screen());
+            Assert.False(Shown("Popups/Default/"));
+
+            Assert.True(GameHost.Tap(Front + "Popups/SingleOption/ConfirmButton"));
+            Assert.Contains(Front + "Popups/Default/Title: \"SECOND\"", GameHost.Screen());
+            Assert.False(Shown("Popups/SingleOption/"));
+            Assert.True(GameHost.Tap(Front + "Popups/Default/CancelButton"));
+            Assert.False(Shown(Front + "Popups"));
+            Assert.Equal(new[] { "first", "second" }, closed);
+        }
+
+        [Fact]
+        public void J6_UpgradeBadgeShowsOnlyWhilePowerGelCoversAnUpgrade()
+        {
+            LaunchAndSkipTutorial();
+            Assert.False(Shown(Main + "MainMenu/UpgradeBadge"));
+            GameHost.Quit();
+
+            NewProcess();
+            Yodo1U3dUtils.OnlineConfig.Clear();
+            GameHost.Start();
+            GameHost.Tap(Consent);
+            GameHost.Tap(Agree);
+            GameHost.Wait(0.5f);
+            SaveGameInventory.Instance.AddCurrency(CurrencyTypes.PowerBlobs, 100000);
+            GameHost.Wait(5);
+            Assert.Matches("UpgradeBadge/Count: \"[1-9]", GameHost.Screen());
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J15_SetNickNameSavesTheCappedNameAndTheProfileShowsIt()
+        {
+            LaunchAndSkipTutorial();
+            Assert.True(GameHost.Type(Main + "SetNickName/NameField", "  Alexander the Great "));
+            Assert.True(GameHost.Tap(Main + "SetNickName/OkButton"));
+            Assert.Equal("Alexande", SaveGameAccountInfo.Instance.DisplayName);
+            Assert.Equal("Alexande", PlayerPrefs.GetString("name"));
+            Assert.Equal("Alexande", PlayerController.localInstance.playerNameString);
+            var screen = GameHost.Screen();
+            Assert.Contains("Profile/LevelIcon/LevelIcon(Clone)/NameText: \"Alexande\"", screen);
+            Assert.DoesNotContain(Main + "SetNickName", screen);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J15_ABlankNameWithNoShownNameChangesNothing()
+        {
+            LaunchAndSkipTutorial();
+            string before = SaveGameAccountInfo.Instance.DisplayName;
+            Assert.True(GameHost.Type(Main + "SetNickName/NameField", "   "));
+            Assert.True(GameHost.Tap(Main + "SetNickName/OkButton"));
+            Assert.Equal(before, SaveGameAccountInfo.Instance.DisplayName);
+            Assert.True(Shown(Main + "SetNickName/OkButton"));
+
+            EngineHost.FindPath(Main + "SetNickName/ShownName").GetComponent<Text>().text = "Blobby";
+            Assert.True(GameHost.Tap(Main + "SetNickName/OkButton"));
+            Assert.Equal("Blobby", SaveGameAccountInfo.Instance.DisplayName);
+            NoExceptions();
+        }
+    }
+}
