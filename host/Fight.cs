@@ -9,7 +9,9 @@ public static partial class Scenes
     static void BuildFight()
     {
         var rig = Make.Obj<CameraLerp>("CameraRig");
-        rig.Set("childCameras", new[] { Make.Obj<Camera>("Main Camera", rig.transform) }).Fill();
+        var camera = Make.Obj<Camera>("Main Camera", rig.transform);
+        rig.Set("childCameras", new[] { camera }).Fill();
+        camera.gameObject.AddComponent<CameraShake>().Set("cameraTransform", camera.transform).Fill();
         var game = Make.Obj<PhotonGameController>("GameController");
         game.gameObject.AddComponent<SpawnPosManager>().Fill();
         game.gameObject.AddComponent<RespawnManager>();
@@ -18,6 +20,8 @@ public static partial class Scenes
         game.gameObject.AddComponent<SmallBlobPool>();
         var npcs = game.gameObject.AddComponent<NPCSpawner>();
         npcs.npcPrefab = Prefabs.Npc;
+        npcs.spawnFromPlayerNpcPip = Prefabs.NpcPip;
+        npcs.spawnFromPlayerStatPip = Prefabs.StatPip;
         npcs.Fill();
 
         var ui = Make.Ui("UIContainer");
@@ -161,7 +165,7 @@ public static partial class Scenes
         hud.pauseButton = Make.Button("PauseButton", canvas.transform, null, "||");
         Make.Ui<HUDScoreboard>("Scoreboard", canvas.transform).Set("entryPrefab", Prefabs.Prefab<HUDScoreboardEntry>("ScoreboardEntry", true).gameObject).Fill();
         Make.Ui<NetworkPingIndicator>("Ping", canvas.transform).Fill();
-        Make.Ui<GamePreEndedPopup>("GamePreEnded", canvas.transform, false).Fill();
+        Make.Ui<GamePreEndedPopup>("GamePreEnded", canvas.transform).Fill();
         Make.Ui<MedalsUI>("Medals", canvas.transform).Fill();
         Make.Ui<EventTextManager>("EventText", canvas.transform).Fill();
         hud.statsBarOwnPlayer = Prefabs.StatsBar;

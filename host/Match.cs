@@ -6,7 +6,7 @@ using UnityEngine.UI;
 // The match's prefabs: the local and bot controllers with their effects, the Player bodies, stats bars and maps.
 public static partial class Prefabs
 {
-    static GameObject s_StatsBar, s_Npc;
+    static GameObject s_StatsBar, s_Npc, s_NpcPip, s_StatPip;
     static BotController s_BotController;
 
     public static BotController BotController { get { return s_BotController ?? (s_BotController = (BotController)Controller<BotController>("BotController")); } }
@@ -21,6 +21,12 @@ public static partial class Prefabs
         Resources.Register("Player", Body("Player", false));
         Resources.Register("Player_Bot", Body("Player_Bot", true));
         Resources.Register("LoadingPanel", LoadingPanel());
+        Resources.Register("NpcPip", NpcPip);
+        Resources.Register("StatPip", StatPip);
+        Resources.Register("Fireball", Prefab<Fireball>("Fireball").gameObject);
+        // Skill effects named by the SkillEffects sheet.
+        foreach (var fx in new[] { "FX_Fireball_Flame_1", "FX_Fireball_Flame_2" }) Resources.Register(fx, Prefab<Fireball>(fx).gameObject);
+        foreach (var fx in new[] { "FX_Attack_Flame_1", "FX_Attack_Flame_2", "FX_Hook_Justice_1", "FX_Hook_Justice_2" }) Resources.Register(fx, Art(fx));
         foreach (var rank in new[] { "RankIcon_Unranked", "RankIcon_Bronze", "RankIcon_Silver", "RankIcon_Gold", "RankIcon_Diamond" })
             Resources.Register(rank, Art(rank));
         foreach (GameModeManager.LevelMap map in Enum.GetValues(typeof(GameModeManager.LevelMap)))
@@ -33,6 +39,8 @@ public static partial class Prefabs
         using (EngineHost.Assets()) return (ui ? Make.Ui(name) : new GameObject(name)).AddComponent<T>().Fill(depth);
     }
 
+    public static GameObject NpcPip { get { return s_NpcPip ?? (s_NpcPip = Prefab<NpcPip>("NpcPip", false, 1).gameObject); } }
+    public static GameObject StatPip { get { return s_StatPip ?? (s_StatPip = Prefab<StatPip>("StatPip", false, 1).gameObject); } }
     public static GameObject Npc { get { return s_Npc ?? (s_Npc = Prefab<NPC>("NPC").Set("artPrefab", Prefab<NPCArtContainer>("NPCArt").gameObject).gameObject); } }
 
     static GameObject LoadingPanel()
@@ -69,7 +77,13 @@ public static partial class Prefabs
         {
             var go = new GameObject(name);
             var c = go.AddComponent<T>();
-            go.AddComponent<Warrior.Ability.AbilityComponent>();
+            var abilities = go.AddComponent<Warrior.Ability.AbilityComponent>();
+            var hook = Prefab<Hook>("Hook");
+            abilities.Set("hookPrefab", hook.Set("hook", new[] { hook.transform }));
+            var slam = Prefab<Slam>("Slam");
+            slam.gameObject.AddComponent<SphereCollider>();
+            abilities.Set("slamPrefab", slam);
+            abilities.Set("abilityPrefabs", new Warrior.Ability.Ability[] { Prefab<SpinAttack>("SpinAttack") });
             c.levelUpPFX = Pfx("LevelUpPFX"); c.stunPFX = Pfx("StunPFX"); c.healPFX = Pfx("HealPFX"); c.healPickupPFX = Pfx("HealPickupPFX");
             c.shieldPFX = Pfx("ShieldPFX"); c.spinHitPFX = Pfx("SpinHitPFX");
             c.slamWarmupPFX = Pfx("SlamWarmupPFX", typeof(SlamWarmupDisplay)).GetComponent<SlamWarmupDisplay>().Fill();
@@ -83,7 +97,7 @@ public static partial class Prefabs
             c.counterAttackPfx = Pfx("CounterAttackPFX"); c.blockStartPFX = Pfx("BlockStartPFX"); c.blockPFX = Pfx("BlockPFX", typeof(Animator));
             c.successfulBlockPFX = WithReference("SuccessfulBlockPFX"); c.blockBrokenPFX = Pfx("BlockBrokenPFX"); c.novaPFX = WithReference("NovaPFX");
             c.Set("spikePrefab", Pfx("Spike", typeof(Spike)));
-            if (c is BotController bot) { bot.Set("onKillEmotes", new byte[0]).Set("onDeathEmotes", new byte[0]); }
+            if (c is BotController bot) { bot.Set("onKillEmotes", new byte[] { 0, 1 }).Set("onDeathEmotes", new byte[] { 2, 3 }); }
             return c;
         }
     }

@@ -42,6 +42,7 @@ public static partial class Prefabs
         s.runeColours = new RuneColourList();
         foreach (var name in RuneColours) s.runeColours.Add(new RuneColour { name = name, mainColour = new Material((Shader)null), symbolColour = new Material((Shader)null) });
         s.emotes = new GameObjectList();
+        foreach (var name in new[] { "Emote_Laugh", "Emote_Cool", "Emote_Cry", "Emote_Angry" }) s.emotes.Add(Prefab<Emote>(name, true).Set("displayTime", 2f).gameObject);
         s.commonChestName = "COMMON_CHEST"; s.rareChestName = "RARE_CHEST"; s.epicChestName = "EPIC_CHEST"; s.legendaryChestName = "LEGENDARY_CHEST";
         s.coinsName = "COINS"; s.gemsName = "GEMS"; s.runeSlotName = "RUNE_SLOT";
         s.rankIcons = RankIcons(); s.unrankedIcons = RankIcons();
