@@ -25,7 +25,7 @@ namespace Game.Tests
             Restart();
         }
 
-        // As a new start of the game: no objects, no singletons, no registered save objects, the stand-ins' switches off; the files stay.
+        // As a new start of the game: no objects, no singletons, no registered save objects, empty static lists, the stand-ins' switches off; the files stay.
         protected static void Restart()
         {
             EngineHost.Reset();
@@ -33,11 +33,13 @@ namespace Game.Tests
                 for (var t = type.BaseType; t != null; t = t.BaseType)
                     if (t.IsGenericType && Array.IndexOf(Singletons, t.GetGenericTypeDefinition()) >= 0)
                         foreach (var f in t.GetFields(AnyStatic | BindingFlags.DeclaredOnly)) if (!f.IsInitOnly) f.SetValue(null, null);
-            ((IList)typeof(SaveGameManager).GetField("m_saveGameList", AnyStatic).GetValue(null)).Clear();
             foreach (var type in typeof(Config).Assembly.GetTypes())
                 if (!type.ContainsGenericParameters)
                     foreach (var f in type.GetFields(AnyStatic | BindingFlags.DeclaredOnly))
+                    {
                         if (!f.IsLiteral && !f.IsInitOnly && (typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(GameObject))) f.SetValue(null, null);
+                        if (!f.IsLiteral && f.GetValue(null) is ICollection list && list.GetType().GetMethod("Clear", Type.EmptyTypes) is MethodInfo clear) clear.Invoke(list, null);
+                    }
             TTSDK.jumpID = PanelID.EOR;
             TTSDK.isGameTotalTime_ABTest = false;
             Yodo1U3dPayment.TestAnswerPaid = false;

@@ -8,34 +8,10 @@ using Xunit;
 namespace Game.Tests
 {
     // J1 launch, J6 main menu, J15 nickname: driven through the host as the player does (tap, type, wait, read the screen).
-    public class LaunchTests : GameTest, IDisposable
+    public class LaunchTests : GameTest
     {
         const string Consent = "Canvas/Privacy/Agreement/ConsentToggle", Agree = "Canvas/Privacy/Agreement/PlayButton";
         const string Main = "UIContainer/Canvas_Main/", Front = "UIContainer/Canvas_AlwaysInFront/";
-
-        public LaunchTests() { NewProcess(); }
-
-        void IDisposable.Dispose()
-        {
-            Yodo1U3dUtils.OnlineConfig.Clear();
-            Dispose();
-        }
-
-        // A new process: a fresh engine, no config tables and no save in memory (the game keeps both in statics), empty static lists.
-        static void NewProcess()
-        {
-            EngineHost.Reset();
-            const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            foreach (var type in typeof(SaveGameManager).Assembly.GetTypes())
-            {
-                if (type.ContainsGenericParameters) continue;
-                foreach (var f in type.GetFields(Statics))
-                    if (!f.IsLiteral && f.GetValue(null) is System.Collections.ICollection list && list.GetType().GetMethod("Clear", Type.EmptyTypes) is MethodInfo clear) clear.Invoke(list, null);
-                for (var t = type.BaseType; t != null; t = t.BaseType)
-                    if (t.IsGenericType && (t.GetGenericTypeDefinition() == typeof(SaveGameBase<>) || t.GetGenericTypeDefinition() == typeof(dalratra.Singleton<>)))
-                        t.GetField(t.GetGenericTypeDefinition() == typeof(SaveGameBase<>) ? "s_Instance" : "instance", Statics).SetValue(null, null);
-            }
-        }
 
         static void Launch()
         {
@@ -75,7 +51,7 @@ namespace Game.Tests
 
             Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
             Assert.False(Shown("Tutorial/SkipButton"));
-            NewProcess();
+            Restart();
             LaunchAndSkipTutorial();
             Assert.Contains(Main + "MainMenu/PlayButton [button] \"Play\"", GameHost.Screen());
             Assert.True(Shown(Main + "SetNickName"));
@@ -89,7 +65,7 @@ namespace Game.Tests
             SaveGameInventory.Instance.AddCurrency(CurrencyTypes.Coins, 250);
             GameHost.Quit();
 
-            NewProcess();
+            Restart();
             Yodo1U3dUtils.OnlineConfig.Clear();
             Launch();
             var screen = GameHost.Screen();
@@ -169,7 +145,7 @@ namespace Game.Tests
             Assert.False(Shown(Main + "MainMenu/UpgradeBadge"));
             GameHost.Quit();
 
-            NewProcess();
+            Restart();
             Yodo1U3dUtils.OnlineConfig.Clear();
             GameHost.Start();
             GameHost.Tap(Consent);
