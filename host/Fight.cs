@@ -114,6 +114,10 @@ public static partial class Scenes
         nav.gameObject.AddComponent<NavButtonNotifications>().Fill();
         menuManager.fullScreenBlocker = Make.Ui("FullScreenBlocker", canvas.transform, false);
 
+        var searching = Screen("SearchingForGame", canvas.transform, PanelID.SearchingForGame, false);
+        menuManager.searchForGameScreen = searching.gameObject.AddComponent<SearchForGameScreen>().Fill();
+        Make.Label("Message", searching.transform, "Searching for a game...");
+
         var releaseNotes = Screen("ReleaseNotes", canvas.transform, PanelID.ReleaseNotes, false);
         var handler = releaseNotes.gameObject.AddComponent<ReleaseNotesHandler>();
         menuManager.releaseNotesHandler = handler;

@@ -8,9 +8,12 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     public const string Privacy = "Privacy", Splash = "Splash", Fight = "Game Scene Fight";
+    // The match rooms PhotonNetworkManager loads by mode (room2v2, room5v5, roomFFA, roomBattleRoyale, roomTutorial, roomFFATutorial).
+    public const string Room2v2 = "Arena 2v2", Room5v5 = "Arena 5v5", RoomFFA = "Arena FFA", RoomBattleRoyale = "Arena Battle Royale",
+        RoomTutorial = "Arena Tutorial", RoomFFATutorial = "Arena FFA Tutorial";
 
     // Build order: the code checks that Splash is index 1.
-    public static readonly string[] BuildOrder = { Privacy, Splash, Fight };
+    public static readonly string[] BuildOrder = { Privacy, Splash, Fight, Room2v2, Room5v5, RoomFFA, RoomBattleRoyale, RoomTutorial, RoomFFATutorial };
 
     public static void Build(string name)
     {
@@ -18,7 +21,7 @@ public static partial class Scenes
         {
             case Privacy: BuildPrivacy(); break;
             case Splash: BuildSplash(); break;
-            case Fight: BuildFight(); break;
+            case Fight: case Room2v2: case Room5v5: case RoomFFA: case RoomBattleRoyale: case RoomTutorial: case RoomFFATutorial: BuildFight(); break;
             default: Debug.LogError("The host has no scene named " + name); break;
         }
     }
@@ -47,8 +50,8 @@ public static partial class Scenes
         Make.Obj<Global>("Global").Set("globalSettings", Prefabs.Settings());
         var managers = Make.Obj<PhotonNetworkManager>("Managers");
         managers.Set("playersPerMode", Prefabs.PlayersPerMode())
-            .Set("room2v2", new[] { Fight }).Set("room5v5", new[] { Fight }).Set("roomFFA", new[] { Fight })
-            .Set("roomBattleRoyale", new[] { Fight }).Set("roomTutorial", Fight).Set("roomFFATutorial", Fight);
+            .Set("room2v2", new[] { Room2v2 }).Set("room5v5", new[] { Room5v5 }).Set("roomFFA", new[] { RoomFFA })
+            .Set("roomBattleRoyale", new[] { RoomBattleRoyale }).Set("roomTutorial", RoomTutorial).Set("roomFFATutorial", RoomFFATutorial);
         Make.Obj<MusicManager>("Music", managers.transform).Set("audioMixer", new AudioMixer());
         var snapshots = Make.Obj<AudioSnapshotManager>("AudioSnapshots", managers.transform);
         snapshots.normal = new AudioMixerSnapshot(); snapshots.killed = new AudioMixerSnapshot();
