@@ -50,7 +50,7 @@ namespace Game.Tests
         {
             Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
             Launch();
-            Assert.True(GameHost.Tap("UIContainer/Canvas_HUD/Tutorial/SkipButton"), string.Join("\n", GameHost.Problems()) + GameHost.Screen());
+            Assert.True(GameHost.Tap("UIContainer/Canvas_HUD/Tutorial/SkipButton"), string.Join("\n", GameHost.Problems()));
             Assert.True(GameHost.Tap(Front + "Popups/Default/ConfirmButton"));
             GameHost.Wait(5);
         }
@@ -72,9 +72,9 @@ namespace Game.Tests
             GameHost.Wait(5);
             Assert.True(Shown("UIContainer/Canvas_HUD/Tutorial/Tips/Des"));
             Assert.False(Shown(Main + "MainMenu/PlayButton"));
-
-            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
             Assert.False(Shown("Tutorial/SkipButton"));
+            NoExceptions();
+
             NewProcess();
             LaunchAndSkipTutorial();
             Assert.Contains(Main + "MainMenu/PlayButton [button] \"Play\"", GameHost.Screen());
@@ -116,6 +116,7 @@ namespace Game.Tests
         public void J6_NavButtonsSwitchTheShownScreen()
         {
             LaunchAndSkipTutorial();
+            Assert.True(Shown(Main + "CurrencyBar/Currency\n") && Shown(Main + "OptionButtons\n"));
             Assert.False(Shown(Main + "Chest/Title"));
             Assert.True(GameHost.Tap(Main + "Nav/ChestButton"));
             GameHost.Wait(2);
