@@ -71,8 +71,6 @@ public static partial class Scenes
         var profile = Make.Ui("Profile", main.transform);
         Make.Ui<OwnPlayerLevelIcon>("LevelIcon", profile.transform);
         Make.Ui("Name", profile.transform).AddComponent<ProfileNameUI>();
-        var notes = Make.Button("ReleaseNotesButton", main.transform, null, "News");
-        notes.onClick.AddListener(notes.gameObject.AddComponent<ReleaseNotesButton>().ShowReleaseNotes);
         var upgradeBadge = Make.Ui("UpgradeBadge", main.transform);
         var activity = Make.Ui<ActivityTaskButton>("ActivityTaskButton", main.transform).Fill();
         menuManager.activityTaskButton = activity;
@@ -80,7 +78,7 @@ public static partial class Scenes
         menuManager.txt = Make.Label("Count", upgradeBadge.transform, "");
         menuManager.dailyWarning = Make.Label("DailyRewardBadge", main.transform, "!").gameObject;
         menuManager.TryskillTips = Make.Label("TrySkillTips", main.transform, "Try a skill").gameObject;
-        menuManager.Btn_Subscription = Make.Button("SubscriptionButton", main.transform, null, "Subscribe").gameObject;
+        menuManager.Btn_Subscription = Make.Button("SubscriptionButton", main.transform, menuManager.RewardChest, "Subscribe").gameObject;
         menuManager.PropertyUI = Make.Ui<PropertyUI>("Property", main.transform).Fill().gameObject;
         menu.firstBattleFTUE = Make.Label("FirstBattleFTUE", main.transform, "Tap Play to fight!").gameObject;
         menu.force5v5FTUE = Make.Ui("Force5v5FTUE", main.transform, false);
@@ -94,7 +92,8 @@ public static partial class Scenes
         Make.Label("Gems", currency.transform, "").gameObject.AddComponent<HUDInvGems>();
         Make.Label("PowerGel", currency.transform, "").gameObject.AddComponent<HUDInvPowerBlobs>();
         var options = Screen("OptionButtons", canvas.transform, PanelID.OptionButtons, false);
-        Make.Button("SettingsButton", options.transform, null, "Settings");
+        var notes = Make.Button("ReleaseNotesButton", options.transform, null, "News");
+        notes.onClick.AddListener(notes.gameObject.AddComponent<ReleaseNotesButton>().ShowReleaseNotes);
 
         var nav = Make.Ui<UIMainNav>("Nav", canvas.transform);
         var buttons = new List<UIMainNavButton>();
@@ -150,6 +149,7 @@ public static partial class Scenes
         canvas.AddComponent<CanvasAccessor>();
         canvas.AddComponent<Panel>().id = PanelID.HUD;
         var hud = canvas.AddComponent<HUDManager>();
+        hud.canvas = canvas.GetComponent<Canvas>();
         hud.playerControlsHierarchy = Make.Ui("PlayerControls", canvas.transform);
         Stick("MoveStick", hud.playerControlsHierarchy.transform, VirtualStick.StickTypes.PlayerControl);
         var buttons = Make.Ui<GameplayButtonsPanel>("GameplayButtons", canvas.transform);
@@ -166,7 +166,11 @@ public static partial class Scenes
         Make.Ui<CancelStickAimButton>("CancelAimButton", buttons.transform);
         buttons.Set("m_abilityButton1", hud.ability1ButtonHierarchy.AddComponent<CanvasGroup>()).Set("m_abilityButton2", hud.ability2ButtonHierarchy.AddComponent<CanvasGroup>())
             .Set("m_attackButton", hud.attackButtonHierarchy.AddComponent<CanvasGroup>()).Set("m_PeckUpButton", hud.pickupButtonHierarchy.AddComponent<CanvasGroup>()).Fill();
-        hud.pauseButton = Make.Button("PauseButton", canvas.transform, null, "||");
+        hud.pauseButton = Make.Button("PauseButton", canvas.transform, () => hud.PauseGame(true), "||");
+        hud.pauseWindowHeirarchy = Make.Ui("PauseWindow", canvas.transform, false);
+        Make.Button("ResumeButton", hud.pauseWindowHeirarchy.transform, () => hud.PauseGame(false), "Resume");
+        Make.Button("QuitButton", hud.pauseWindowHeirarchy.transform, hud.QuitToMenu, "Quit");
+        hud.Set("SkillTryPlayButton", Make.Button("SkillTryPlayButton", canvas.transform, hud.SkillTryPlayQuitToMenu, "Back", false).gameObject);
         Make.Ui<HUDScoreboard>("Scoreboard", canvas.transform).Set("entryPrefab", Prefabs.Prefab<HUDScoreboardEntry>("ScoreboardEntry", true).gameObject).Fill();
         Make.Ui<NetworkPingIndicator>("Ping", canvas.transform).Fill();
         Make.Ui<GamePreEndedPopup>("GamePreEnded", canvas.transform).Fill();

@@ -136,7 +136,7 @@ namespace Game.Tests
         {
             LaunchAndSkipTutorial();
             Assert.False(Shown(Main + "ReleaseNotes"));
-            Assert.True(GameHost.Tap(Main + "MainMenu/ReleaseNotesButton"));
+            Assert.True(GameHost.Tap(Main + "OptionButtons/ReleaseNotesButton"));
             Assert.Contains(Main + "ReleaseNotes/Notes: \"" + ReleaseNotes.Instance.GetReleaseNote().Split('\n')[0], GameHost.Screen());
             Assert.True(GameHost.Tap(Main + "ReleaseNotes/CloseButton"));
             Assert.False(Shown(Main + "ReleaseNotes"));
