@@ -29,8 +29,22 @@ public static partial class Scenes
         var hud = BuildHud(ui.transform);
         Make.Canvas("Canvas_AlwaysInFront", ui.transform);
         BuildMenu(ui.transform, hud);
+        BuildRoundScreens(ui.transform);
+        BuildShopScreens(ui.transform);
+        BuildRewardScreens(ui.transform);
+        BuildProgressScreens(ui.transform);
+        BuildUpgradeScreens(ui.transform);
+        BuildSettingsScreens(ui.transform);
         Make.Obj<EventSystem>("EventSystem");
     }
+
+    // The menu's other screens, each built in its own file (Round.cs, Shop.cs, Rewards.cs, Progress.cs, Upgrades.cs) under the UI root.
+    static partial void BuildRoundScreens(Transform ui);
+    static partial void BuildShopScreens(Transform ui);
+    static partial void BuildRewardScreens(Transform ui);
+    static partial void BuildProgressScreens(Transform ui);
+    static partial void BuildUpgradeScreens(Transform ui);
+    static partial void BuildSettingsScreens(Transform ui);
 
     static Panel Screen(string name, Transform parent, PanelID id, bool active = true, params PanelID[] companions)
     {
