@@ -13,7 +13,7 @@ public static partial class Scenes
         rig.Set("childCameras", new[] { camera }).Fill();
         camera.gameObject.AddComponent<CameraShake>().Set("cameraTransform", camera.transform).Fill();
         var game = Make.Obj<PhotonGameController>("GameController");
-        game.gameObject.AddComponent<SpawnPosManager>().Fill();
+        BuildSpawnZones(game.gameObject.AddComponent<SpawnPosManager>());
         game.gameObject.AddComponent<RespawnManager>();
         game.gameObject.AddComponent<BotManager>().Set("botController", Prefabs.BotController);
         game.gameObject.AddComponent<NPCAnimationManager>();
@@ -160,6 +160,7 @@ public static partial class Scenes
         Screen("Pregame", ui, PanelID.Pregame, false);
         Screen("Reconnecting", ui, PanelID.Reconnecting, false);
         var canvas = Make.Canvas("Canvas_HUD", ui);
+        ((RectTransform)canvas.transform).sizeDelta = new Vector2(1920f, 1080f);
         canvas.AddComponent<CanvasAccessor>();
         canvas.AddComponent<Panel>().id = PanelID.HUD;
         var hud = canvas.AddComponent<HUDManager>();
@@ -190,6 +191,7 @@ public static partial class Scenes
         Make.Ui<GamePreEndedPopup>("GamePreEnded", canvas.transform).Fill();
         Make.Ui<MedalsUI>("Medals", canvas.transform).Fill();
         Make.Ui<EventTextManager>("EventText", canvas.transform).Fill();
+        hud.Set("magicBombCountDown", Make.Ui<RefreshMagicBombCountdown>("MagicBombCountDown", canvas.transform).Fill().gameObject);
         hud.statsBarOwnPlayer = Prefabs.StatsBar;
         hud.statsBarBot = Prefabs.StatsBar;
         hud.Fill(1);

@@ -14,6 +14,7 @@ public static class GameHost
 
     public static void Start()
     {
+        held.Clear();
         EngineHost.BuildScenes = Scenes.BuildOrder;
         EngineHost.SceneBuilder = Scenes.Build;
         Prefabs.Register();
@@ -39,6 +40,47 @@ public static class GameHost
         Send(() => ExecuteEvents.ExecuteHierarchy(data.pointerPress ?? target, data, ExecuteEvents.pointerClickHandler));
         Frames(FramesAfterInput);
         return true;
+    }
+
+    static readonly Dictionary<string, PointerEventData> held = new Dictionary<string, PointerEventData>();
+
+    // A finger put down on the object at the path (a virtual stick or an aiming button) and dragged from it in the direction
+    // (screen x right, y up); it stays down until Release. False when nothing is shown there.
+    public static bool Drag(string path, Vector2 direction)
+    {
+        var target = EngineHost.FindPath(path);
+        if (target == null || !target.activeInHierarchy) return false;
+        direction = direction.normalized;
+        Vector2 home = ScreenPoint(target.transform);
+        if (!held.TryGetValue(path, out var data))
+        {
+            data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, position = home + direction * 10f };
+            held[path] = data;
+            Send(() => data.pointerPress = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler));
+        }
+        data.position = home + direction * 100f;
+        Send(() => ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.dragHandler));
+        Frames(FramesAfterInput);
+        return true;
+    }
+
+    // Lifts the finger that Drag put down on the object at the path.
+    public static bool Release(string path)
+    {
+        var target = EngineHost.FindPath(path);
+        if (target == null || !held.Remove(path, out var data)) return false;
+        Send(() => ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler));
+        Frames(FramesAfterInput);
+        return true;
+    }
+
+    // Where an object of the HUD sits on the screen: its place on the canvas (centred) scaled to the screen.
+    static Vector2 ScreenPoint(Transform t)
+    {
+        var canvas = CanvasAccessor.transform;
+        Vector3 local = t.position - canvas.position;
+        Vector2 size = canvas.sizeDelta;
+        return new Vector2((local.x / size.x + 0.5f) * UnityEngine.Screen.width, (local.y / size.y + 0.5f) * UnityEngine.Screen.height);
     }
 
     // As the event system does, an exception in a handler is logged and the input goes on.

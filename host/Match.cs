@@ -3,6 +3,28 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
 
+// Where players, teams and NPCs spawn in the arena: zones spread over it, away from each other.
+public static partial class Scenes
+{
+    static void BuildSpawnZones(SpawnPosManager spawns)
+    {
+        spawns.playerSpawnZones = new[] { Zone(spawns, -12f, -12f, 8f), Zone(spawns, 12f, -12f, 8f), Zone(spawns, -12f, 12f, 8f), Zone(spawns, 12f, 12f, 8f) };
+        spawns.teamASpawnZones = new[] { Zone(spawns, 0f, 15f, 16f) };
+        spawns.teamBSpawnZones = new[] { Zone(spawns, 0f, -15f, 16f) };
+        spawns.npcSpawnZones = new[] { Zone(spawns, 0f, 0f, 36f) };
+        spawns.fixedSpawnZones = new Transform[0];
+        spawns.minDistanceFromPlayerToSpawn = 4f;
+    }
+
+    static BoxCollider Zone(SpawnPosManager spawns, float x, float z, float size)
+    {
+        var zone = Make.Obj<BoxCollider>("SpawnZone", spawns.transform);
+        zone.transform.position = new Vector3(x, 0f, z);
+        zone.size = new Vector3(size, 0f, size);
+        return zone;
+    }
+}
+
 // The match's prefabs: the local and bot controllers with their effects, the Player bodies, stats bars and maps.
 public static partial class Prefabs
 {
@@ -29,8 +51,43 @@ public static partial class Prefabs
         foreach (var fx in new[] { "FX_Attack_Flame_1", "FX_Attack_Flame_2", "FX_Hook_Justice_1", "FX_Hook_Justice_2" }) Resources.Register(fx, Art(fx));
         foreach (var rank in new[] { "RankIcon_Unranked", "RankIcon_Bronze", "RankIcon_Silver", "RankIcon_Gold", "RankIcon_Diamond" })
             Resources.Register(rank, Art(rank));
+        var spawner = PickupSpawnerPrefab();
+        Resources.Register(spawner.name, spawner);
+        foreach (var (type, prefab) in new (Pickup.Types, Type)[] { (Pickup.Types.HealthSmall, typeof(PickupHealth)), (Pickup.Types.HealthMedium, typeof(PickupHealth)),
+            (Pickup.Types.HealthLarge, typeof(PickupHealth)), (Pickup.Types.Bomb, typeof(PickupBomb)), (Pickup.Types.Shield, typeof(PickupShield)),
+            (Pickup.Types.Spike, typeof(PickupSpike)), (Pickup.Types.Flag, typeof(PickupFlag)), (Pickup.Types.MagicBomb, typeof(PickupMagicBomb)) })
+            Resources.Register("Pickup_" + type, PickupPrefab(type, prefab));
         foreach (GameModeManager.LevelMap map in Enum.GetValues(typeof(GameModeManager.LevelMap)))
-            if (map != GameModeManager.LevelMap.None) Resources.Register(map.ToString(), Art(map.ToString()));
+            if (map != GameModeManager.LevelMap.None) Resources.Register(map.ToString(), Map(map.ToString(), spawner));
+    }
+
+    // A map: blank ground with one pickup station in the middle.
+    static GameObject Map(string name, GameObject spawner)
+    {
+        using (EngineHost.Assets())
+        {
+            var map = new GameObject(name);
+            var locator = new GameObject("PickupLocator", typeof(PickupLocator));
+            locator.transform.SetParent(map.transform, false);
+            locator.GetComponent<PickupLocator>().Set("prefabToSpawn", spawner);
+            return map;
+        }
+    }
+
+    static GameObject PickupSpawnerPrefab()
+    {
+        using (EngineHost.Assets())
+            return new GameObject("PickupSpawner").AddComponent<PickupSpawner>().Set("spawnerPrefab", Prefab<PickupPlatform>("PickupPlatform", false, 1)).gameObject;
+    }
+
+    static GameObject PickupPrefab(Pickup.Types type, Type script)
+    {
+        using (EngineHost.Assets())
+        {
+            var pickup = new GameObject("Pickup_" + type, script).GetComponent<Pickup>();
+            if (pickup is PickupHealth) pickup.Set("healthType", type);
+            return pickup.Set("artPrefab", Art("PickupArt_" + type)).Fill().gameObject;
+        }
     }
 
     // A prefab with one script, its inspector fields wired by Make.Fill.

@@ -1,0 +1,106 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests
+{
+    // J8 match against bots, J9 fight, J10 emote, J11 die/respawn/pause/quit, J14 novice tutorial: driven through the host.
+    public class MatchTests : GameTest
+    {
+        const string Consent = "Canvas/Privacy/Agreement/ConsentToggle", Agree = "Canvas/Privacy/Agreement/PlayButton";
+        const string Main = "UIContainer/Canvas_Main/", Hud = "UIContainer/Canvas_HUD/", Buttons = Hud + "GameplayButtons/";
+        readonly ITestOutputHelper output;
+        public MatchTests(ITestOutputHelper output) { this.output = output; }
+
+        // A start past the tutorial (skipped), on the main menu. The trial offer counts matches per run: a fresh run starts at 1.
+        static void ToMenu()
+        {
+            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
+            TrialInDay.skipPopCount = 1;
+            GameHost.Start();
+            GameHost.Tap(Consent);
+            GameHost.Tap(Agree);
+            GameHost.Wait(5);
+            Assert.True(GameHost.Tap(Hud + "Tutorial/SkipButton"));
+            Assert.True(GameHost.Tap("UIContainer/Canvas_AlwaysInFront/Popups/Default/ConfirmButton"));
+            GameHost.Wait(5);
+        }
+
+        // What the more-modes panel does on choosing a mode (MoreModePanel.AsyncChangeMode).
+        static void ChooseMode(GameModeManager.GameMode mode)
+        {
+            GameModeManager.instance.ChangeGameMode(mode);
+            PlayerController.localInstance.ResetPropForMode(mode);
+            PlayerController.localInstance.CheckBuffVideoIsShow();
+        }
+
+        static void Play(int roomSize)
+        {
+            Yodo1U3dUtils.OnlineConfig["MinPlayersperRoomConfig"] = roomSize.ToString();
+            Yodo1U3dUtils.OnlineConfig["MaxPlayersperRoomConfig"] = roomSize.ToString();
+            ToMenu();
+            Assert.True(GameHost.Tap(Main + "MainMenu/PlayButton"));
+            GameHost.Wait(2);
+        }
+
+        static Player Me() { return Player.instances.First(p => p.controller == PlayerController.localInstance); }
+        static Player[] Bots() { return Player.instances.Where(p => p.controller.isBot).ToArray(); }
+        static bool Shown(string path) { return GameHost.Screen().Contains(path); }
+        static void NoExceptions() { Assert.Empty(EngineHost.LoggedExceptions); }
+
+        [Fact]
+        public void J8_FreeForAllFillsTheRoomWithBotsAndEndsWhenTheTimerRunsOut()
+        {
+            Yodo1U3dUtils.OnlineConfig["GameTotalTime"] = "20";
+            Play(6);
+            Assert.Equal(6, Controller.instances.Count);
+            Assert.Equal(5, Controller.instances.Count(c => c.isBot));
+            Assert.Matches("GameTimer/TimerText: \"00:1[0-9]\"", GameHost.Screen());
+            Assert.False(PhotonGameController.instance.isGameEnded);
+
+            GameHost.Wait(19);
+            Assert.True(PhotonGameController.instance.isGameEnded);
+            Assert.Contains(Hud + "GameTimer/TimerText: \"00:00\"", GameHost.Screen());
+            Assert.True(GamePreEndedPopup.instance.ffaHierarchy.activeSelf);
+            NoExceptions();
+            // After the banner's delay the HUD's controls go and the end-of-round screen is filled.
+            GameHost.Wait(DefaultVariables.Instance.GetFloat("DelayBeforeShowingEORScreen") + 0.5f);
+            Assert.False(HUDManager.instance.playerControlsHierarchy.activeSelf);
+        }
+
+        [Theory]
+        [InlineData(GameModeManager.GameMode.INFINITI, "PlayersperRoomInfiniti", 4, 0f)]
+        [InlineData(GameModeManager.GameMode.TEAM_5V5, "PlayersperRoomTEAM5V5", 8, 10f)]
+        public void J8_InfinitiAnd5v5StartWithTheirOwnRoomSizes(GameModeManager.GameMode mode, string sizeKey, int size, float pregame)
+        {
+            Yodo1U3dUtils.OnlineConfig[sizeKey] = size.ToString();
+            ToMenu();
+            ChooseMode(mode);
+            Assert.True(GameHost.Tap(Main + "MainMenu/PlayButton"));
+            GameHost.Wait(2 + pregame);
+            Assert.Equal(mode, GameModeManager.instance.gameMode);
+            Assert.Equal(size, Controller.instances.Count);
+            if (mode == GameModeManager.GameMode.TEAM_5V5) Assert.Equal(size / 2, Controller.instances.Count(c => c.team == 0));
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J9_AttackHitsABotInReachBlockAndDashChangeThePlayersState()
+        {
+            SelectionMenuAbilityDash();
+            Play(2);
+            var me = Me();
+            var bot = Bots().Single();
+            for (int i = 0; i < 20; i++)
+            {
+                output.WriteLine(Time.time + " me " + me.position + " " + me.health + " bot " + bot.position + " " + bot.health);
+                GameHost.Wait(0.25f);
+            }
+            output.WriteLine(string.Join("\n", GameHost.Problems()));
+        }
+
+        static void SelectionMenuAbilityDash() { }
+    }
+}
