@@ -35,4 +35,5 @@ public enum PanelID
 	ActivityTaskPanel,
 	SubscibeShowChest,
 	EquipmentChangeAbilityUI,
+	MoreMode,
 }

@@ -1,0 +1,86 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    // J7 game modes, J12 end of round, J13 level up, J32 video bonus: driven through the host from its start.
+    public class RoundTests : GameTest
+    {
+        const string Main = "UIContainer/Canvas_Main/", Hud = "UIContainer/Canvas_HUD/", Ended = Hud + "GameEndedPopup/";
+
+        static void LaunchToMenu()
+        {
+            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
+            Yodo1U3dUtils.OnlineConfig["GameTotalTime"] = "10";
+            GameHost.Start();
+            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/ConsentToggle"));
+            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/PlayButton"));
+            GameHost.Wait(5);
+            if (GameHost.Tap(Hud + "Tutorial/SkipButton")) Assert.True(GameHost.Tap("UIContainer/Canvas_AlwaysInFront/Popups/Default/ConfirmButton"));
+            GameHost.Wait(5);
+            Assert.True(Shown(Main + "MainMenu/PlayButton"));
+        }
+
+        static bool Shown(string path) { return GameHost.Screen().Contains(path); }
+
+        static string Text(string path) { return EngineHost.FindPath(path).GetComponent<Text>().text; }
+
+        // Waits in steps until the path is shown, at most the given seconds.
+        static void WaitFor(string path, float seconds)
+        {
+            for (float t = 0; t < seconds && !Shown(path); t += 0.5f) GameHost.Wait(0.5f);
+            Assert.True(Shown(path), path + " not shown\n" + string.Join("\n", GameHost.Problems()));
+        }
+
+        // Plays a round from the menu's Play button to the end-of-round start panel.
+        static void PlayRoundToItsEnd()
+        {
+            Assert.True(GameHost.Tap(Main + "MainMenu/PlayButton"));
+            WaitFor(Hud + "GamePreEnded/FfaHierarchy/Text", 20);
+            WaitFor(Ended + "StartPanel/ContinueButton", 10);
+        }
+
+        [Fact]
+        public void J12_RoundEndShowsPlacingSavesRewardsTriplesCoinsAddsChestAndExits()
+        {
+            Yodo1U3dUtils.OnlineConfig["GameEndDoubleCoinShowByVideo"] = "true";
+            Yodo1U3dUtils.OnlineConfig["GameEndShowRewardProbability"] = "1";
+            LaunchToMenu();
+            PlayRoundToItsEnd();
+            var player = PlayerController.localInstance;
+            int placing = Controller.instances.IndexOf(player) + 1;
+            Assert.Equal(placing.ToString(), Text(Ended + "StartPanel/PlacementNumberText"));
+            int coins = SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Coins), xp = PlayerProfile.GetStatInt(PlayerProfileStats.SubLevelProgress);
+            var rewards = dalratra.Singleton<RewardsPerRoundStats>.Instance;
+            Assert.Equal(rewards.coinsForFinishingFFA + rewards.coinsForFFAPositions[placing - 1], coins);
+            Assert.Equal(rewards.xpForFinishingFFA + rewards.xpForFFAPositions[placing - 1], xp);
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.TotalGames));
+
+            Assert.True(GameHost.Tap(Ended + "StartPanel/ContinueButton"));
+            WaitFor(Ended + "GameEndRewardPanel/RareChestButton", 10);
+            Assert.Equal(coins.ToString(), Text(Ended + "SecondPanel/AddedCoinsText"));
+            Assert.Equal(xp.ToString(), Text(Ended + "SecondPanel/CurrentXPText"));
+            Assert.True(GameHost.Tap(Ended + "GameEndRewardPanel/RareChestButton"));
+            Assert.Equal(1, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.RareChests));
+            Assert.True(Shown(Ended + "LevelUpChestPanel/ChestObtained(Clone)/RareChest"));
+            Assert.True(GameHost.Tap(Ended + "LevelUpChestPanel/ChestObtained(Clone)/CloseButton"));
+            // Short of a level: no level-up screen and no bonus.
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.Level));
+            Assert.Equal(0, SaveGameManager.DamageBonus);
+            Assert.False(Shown(Ended + "SecondPanel/PropertyUI"));
+
+            WaitFor(Ended + "SecondPanel/DoubleButton", 5);
+            Assert.True(GameHost.Tap(Ended + "SecondPanel/DoubleButton"));
+            Assert.Equal(3 * coins, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Coins));
+            Assert.False(Shown(Ended + "SecondPanel/DoubleButton"));
+
+            WaitFor(Ended + "SecondPanel/ExitButton", 10);
+            Assert.True(GameHost.Tap(Ended + "SecondPanel/ExitButton"));
+            GameHost.Wait(3);
+            Assert.Contains(Main + "CurrencyBar/Currency/Coins: \"" + (3 * coins).ToString("00000"), GameHost.Screen());
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
+    }
+}
