@@ -10,6 +10,9 @@ namespace Game.Tests
     {
         const string Main = "UIContainer/Canvas_Main/", Hud = "UIContainer/Canvas_HUD/", Ended = Hud + "GameEndedPopup/";
 
+        // As at a new start of the process: a first match is never offered the trial (GameTest's Restart leaves static numbers as they are).
+        public RoundTests() { TrialInDay.skipPopCount = 1; }
+
         static void LaunchToMenu()
         {
             Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
@@ -80,6 +83,32 @@ namespace Game.Tests
             Assert.True(GameHost.Tap(Ended + "SecondPanel/ExitButton"));
             GameHost.Wait(3);
             Assert.Contains(Main + "CurrencyBar/Currency/Coins: \"" + (3 * coins).ToString("00000"), GameHost.Screen());
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
+    
+        [Fact]
+        public void J13_EnoughXPRaisesTheLevelShowsItsRewardsAndAppliesTheBonuses()
+        {
+            LaunchToMenu();
+            PlayerProfile.SetStat(PlayerProfileStats.SubLevelProgress, 99);
+            PlayRoundToItsEnd();
+            Assert.Equal(2, PlayerProfile.GetStatInt(PlayerProfileStats.Level));
+            var xpStats = dalratra.Singleton<OutOfGameXPStats>.Instance;
+            Assert.Equal(xpStats.GetGemRewardForLevel(2), SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
+            Assert.Equal(1, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.CommonChests));
+
+            Assert.True(GameHost.Tap(Ended + "StartPanel/ContinueButton"));
+            WaitFor(Ended + "LevelUpChestPanel/NextRewards", 10);
+            var screen = GameHost.Screen();
+            Assert.Contains(Ended + "LevelUpChestPanel/NextRewards/Coins/Amount: \"" + xpStats.GetCoinRewardForLevel(2) + "\"", screen);
+            Assert.Contains(Ended + "LevelUpChestPanel/NextRewards/CommonChest", screen);
+            Assert.Equal(0, SaveGameManager.DamageBonus);
+            Assert.True(GameHost.Tap(Ended + "LevelUpChestPanel/ChestObtained(Clone)/CloseButton"));
+            WaitFor(Ended + "SecondPanel/ExitButton", 10);
+            Assert.Equal("2", Text(Ended + "SecondPanel/DialLevelText"));
+            Assert.Equal(xpStats.GetDamageBonusForLevel(2) - xpStats.GetDamageBonusForLevel(1), SaveGameManager.DamageBonus);
+            Assert.Equal(xpStats.GetHealthBonusForLevel(2) - xpStats.GetHealthBonusForLevel(1), SaveGameManager.HealthBonus);
+            Assert.Contains(Ended + "SecondPanel/PropertyUI/AttackObj/AttackText: \"+" + SaveGameManager.DamageBonus + "%\"", GameHost.Screen());
             Assert.Empty(EngineHost.LoggedExceptions);
         }
     }
