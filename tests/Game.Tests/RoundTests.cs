@@ -111,5 +111,24 @@ namespace Game.Tests
             Assert.Contains(Ended + "SecondPanel/PropertyUI/AttackObj/AttackText: \"+" + SaveGameManager.DamageBonus + "%\"", GameHost.Screen());
             Assert.Empty(EngineHost.LoggedExceptions);
         }
+    
+        [Fact]
+        public void J32_TheVideoBonusSetsTheFFALevelOncePerMatch()
+        {
+            LaunchToMenu();
+            Assert.True(GameHost.Tap(Main + "MainMenu/PlayButton"));
+            GameHost.Wait(1);
+            const string buff = Hud + "GameplayButtons/BuffButton";
+            Assert.Contains(buff + " [button] \"VIDEO_BUFF\"", GameHost.Screen());
+            Assert.Equal(1, PlayerController.localInstance.level);
+            Assert.True(GameHost.Tap(buff));
+            Assert.Equal(SaveGameManager.BuffVideo, PlayerController.localInstance.level);
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.ClickMainBuffAdvertCount));
+            Assert.False(Shown(buff));
+            GameHost.Wait(5);
+            Assert.False(Shown(buff));
+            Assert.True(VideoBuffButton.isWatchedVideoBuffInFreeForAll);
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
     }
 }
