@@ -130,5 +130,36 @@ namespace Game.Tests
             Assert.True(VideoBuffButton.isWatchedVideoBuffInFreeForAll);
             Assert.Empty(EngineHost.LoggedExceptions);
         }
+    
+        [Fact]
+        public void J7_MoreModesLocksByLevelChangesTheSavedModeAndShowsHelp()
+        {
+            const string modes = Main + "MoreModes/ModeList/";
+            LaunchToMenu();
+            PlayerProfile.SetStat(PlayerProfileStats.Level, 4);
+            Assert.True(GameHost.Tap(Main + "MainMenu/MoreModeButton"));
+            var screen = GameHost.Screen();
+            Assert.Contains(modes + "FreeForAll/Current", screen);
+            Assert.Contains(modes + "Infiniti/Locked/UnlockLevel", screen);
+            Assert.DoesNotContain(modes + "Infiniti/SelectButton", screen);
+            Assert.True(GameHost.Tap(modes + "Infiniti/HelpButton"));
+            Assert.Contains("Popups/LongSingleOption/Title: \"" + GameModeHelpPopupsStats.Instance.stats[3].title + "\"", GameHost.Screen());
+            Assert.True(GameHost.Tap("UIContainer/Canvas_AlwaysInFront/Popups/LongSingleOption/ConfirmButton"));
+            PlayerProfile.SetStat(PlayerProfileStats.Level, 5);
+            GameHost.Quit();
+
+            Restart();
+            LaunchToMenu();
+            Assert.True(GameHost.Tap(Main + "MainMenu/MoreModeButton"));
+            Assert.False(Shown(modes + "Infiniti/Locked"));
+            Assert.True(GameHost.Tap(modes + "Infiniti/SelectButton"));
+            GameHost.Wait(1);
+            Assert.Equal(GameModeManager.GameMode.INFINITI, GameModeManager.instance.gameMode);
+            Assert.Equal((int)GameModeManager.GameMode.INFINITI, PlayfabPrefs.GetInt("SaveGameModeKey"));
+            Assert.False(Shown(Main + "MoreModes"));
+            Assert.True(EngineHost.FindPath(modes + "Infiniti/Current").activeSelf);
+            Assert.False(EngineHost.FindPath(modes + "FreeForAll/Current").activeSelf);
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
     }
 }
