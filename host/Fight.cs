@@ -62,8 +62,10 @@ public static partial class Scenes
         var tasks = canvas.AddComponent<ActivityTaskManager>();
         tasks.Set("activityTaskDesciptions", new List<ActivityTaskManager.ActivityTaskDesciption>
         {
-            new ActivityTaskManager.ActivityTaskDesciption { type = ActivityTaskManager.AcitivityType.LonelyDog_1, mode = GameModeManager.GameMode.FREE_FOR_ALL, title = "LONELYDOG_1", requirementValue = 5 },
-            new ActivityTaskManager.ActivityTaskDesciption { type = ActivityTaskManager.AcitivityType.LonelyDog_2, mode = GameModeManager.GameMode.FREE_FOR_ALL, title = "LONELYDOG_2", requirementValue = 10 },
+            new ActivityTaskManager.ActivityTaskDesciption { type = ActivityTaskManager.AcitivityType.LonelyDog_1, mode = GameModeManager.GameMode.FREE_FOR_ALL, title = "LONELYDOG_1", des = "LONELYDOG_1_DES", onprogressTask = "LONELYDOG_PROGRESS", requirementValue = 5,
+                reward = new ActivityTaskManager.ActivityTaskReward { rewardType = ChestItemTypes.Equipment, rewardValue = "Pack_Hero" } },
+            new ActivityTaskManager.ActivityTaskDesciption { type = ActivityTaskManager.AcitivityType.LonelyDog_2, mode = GameModeManager.GameMode.FREE_FOR_ALL, title = "LONELYDOG_2", des = "LONELYDOG_2_DES", onprogressTask = "LONELYDOG_PROGRESS", requirementValue = 10,
+                reward = new ActivityTaskManager.ActivityTaskReward { rewardType = ChestItemTypes.Equipment, rewardValue = "Pack_Justice" } },
         });
         var scroller = canvas.AddComponent<ScreenScroller>();
 
@@ -151,6 +153,9 @@ public static partial class Scenes
             PopupWindowContainer.PopupIDs.LongSingleOption, PopupWindowContainer.PopupIDs.SingleOptionGreenButton, PopupWindowContainer.PopupIDs.SingleOptionWithBuyPFX);
         menuManager.playerPreviews = new SpawnObjectOnCreate[0];
         menuManager.playerPodiumPreviews = new Transform[0];
+        menuManager.scrollNav = Make.Ui<MainMenuScrollNav>("ScrollNav", canvas.transform);
+        menuManager.scrollNav.notiIconUpgrades = Make.Ui<NotiIconWithChildren>("UpgradesBadge", menuManager.scrollNav.transform).Set("iconId", NotiIcon.ParentIcons.MainMenu_Upgrades).Fill();
+        menuManager.scrollNav.notiIconLoadout = Make.Ui<NotiIconWithChildren>("LoadoutBadge", menuManager.scrollNav.transform).Set("iconId", NotiIcon.ParentIcons.MainMenu_Loadout).Fill();
         menuManager.Fill();
     }
 

@@ -38,7 +38,7 @@ public static partial class Prefabs
         s.weaponsSingleHanded = new UnlockableWeaponList();
         foreach (var id in Weapons) s.weaponsSingleHanded.Add(new UnlockableWeapon { id = id, weaponPrefab = Art(id) });
         s.hats = Unlockables(Hats); s.faces = Unlockables(Faces); s.tails = Unlockables(Tails);
-        s.podiums = Unlockables(Podiums); s.featsPodiums = Unlockables(new[] { "PODIUM_Feat" });
+        s.podiums = Unlockables(Podiums); s.featsPodiums = Unlockables(Enum.GetNames(typeof(RewardTaskLevel.RewardTaskLevelType)));
         s.runeColours = new RuneColourList();
         foreach (var name in RuneColours) s.runeColours.Add(new RuneColour { name = name, mainColour = new Material((Shader)null), symbolColour = new Material((Shader)null) });
         s.emotes = new GameObjectList();

@@ -1,0 +1,71 @@
+using System;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // J23 forge, J24 reward tasks, J25 limited-time event, J26 achievements: from the host's start, through the menu's screens.
+    public class ProgressTests : GameTest
+    {
+        const string Main = "UIContainer/Canvas_Main/";
+
+        static void LaunchToMenu()
+        {
+            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
+            GameHost.Start();
+            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/ConsentToggle"));
+            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/PlayButton"));
+            GameHost.Wait(5);
+            Assert.True(GameHost.Tap("UIContainer/Canvas_HUD/Tutorial/SkipButton"));
+            Assert.True(GameHost.Tap("UIContainer/Canvas_AlwaysInFront/Popups/Default/ConfirmButton"));
+            GameHost.Wait(5);
+            Assert.Contains(Main + "MainMenu/PlayButton", GameHost.Screen());
+        }
+
+        static DateTime ForgeDone() { return Convert.ToDateTime(ForgeSaveGameData.ForgeCompleteTimeStamp); }
+
+        static void NoExceptions() { Assert.Empty(EngineHost.LoggedExceptions); }
+
+        [Fact]
+        public void J23_ForgeRunsDownShortenedByARoundAndAVideoThenGivesAnUnownedItemAndRestarts()
+        {
+            Yodo1U3dUtils.OnlineConfig["ForgeTotalTime"] = "91";
+            Yodo1U3dUtils.OnlineConfig["FinishEloModeSubtractTime"] = "30";
+            Yodo1U3dUtils.OnlineConfig["ForgeVideoAdvertSwitch"] = "true";
+            Yodo1U3dUtils.OnlineConfig["ForgeVideoSubtractTime"] = "1";
+            LaunchToMenu();
+            Assert.Equal(Global.LoginTime.AddMinutes(91).ToString(), ForgeSaveGameData.ForgeCompleteTimeStamp);
+
+            // The end of a round (GameEndedPopup.Populate's hook) takes off FinishEloModeSubtractTime minutes.
+            ForgeManager.Instance.GameEndSubtractTime();
+            Assert.Equal(Global.LoginTime.AddMinutes(61).ToString(), ForgeSaveGameData.ForgeCompleteTimeStamp);
+
+            Assert.True(GameHost.Tap(Main + "MainMenu/ForgeButton"));
+            Assert.Matches("Forge/Incomplete/CountDown/Time: \"Forge_Time01:00:5[0-9]\"", GameHost.Screen());
+            Assert.Contains(Main + "Forge/Incomplete/StateButton [button] \"Forge_Button2\"", GameHost.Screen());
+            Assert.True(GameHost.Tap(Main + "Forge/Incomplete/StateButton"));
+            Assert.Equal(Global.LoginTime.AddMinutes(1).ToString(), ForgeSaveGameData.ForgeCompleteTimeStamp);
+            Assert.Equal(0, ForgeSaveGameData.ForgeShowVideoButtonRound);
+            Assert.Contains("StateButton [button] \"Forge_Incompleted\"", GameHost.Screen());
+
+            GameHost.Wait(30);
+            Assert.Contains(Main + "Forge/Incomplete/CountDown/Time: \"Forge_Time00:00:", GameHost.Screen());
+            GameHost.Wait(31);
+            Assert.Contains(Main + "Forge/Incomplete/StateButton [button] \"Forge_Receive\"", GameHost.Screen());
+
+            int unowned = ForgeManager.Instance.m_lockList.Count;
+            Assert.True(GameHost.Tap(Main + "Forge/Incomplete/StateButton"));
+            var item = Regex.Match(GameHost.Screen(), "Forge/Obtained/Item1/Name: \"(.+)_DISPLAYNAME\"").Groups[1].Value;
+            Assert.NotNull(SaveGameInventory.Instance.GetItem(item));
+            Assert.Equal(unowned - 1, ForgeManager.Instance.m_lockList.Count);
+            Assert.Contains(ForgeManager.Instance.m_unlockList, d => d.m_itemID == item);
+            Assert.Equal(Global.LoginTime.AddMinutes(91).ToString(), ForgeSaveGameData.ForgeCompleteTimeStamp);
+
+            Assert.True(GameHost.Tap(Main + "Forge/Obtained/OkButton"));
+            Assert.DoesNotContain("Forge/Obtained", GameHost.Screen());
+            Assert.Contains(Main + "Forge/Incomplete/StateButton [button] \"Forge_Incompleted\"", GameHost.Screen());
+            NoExceptions();
+        }
+    }
+}
