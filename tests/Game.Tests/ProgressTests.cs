@@ -67,5 +67,61 @@ namespace Game.Tests
             Assert.Contains(Main + "Forge/Incomplete/StateButton [button] \"Forge_Incompleted\"", GameHost.Screen());
             NoExceptions();
         }
+        // The end-of-round hooks a finished match calls: PlayerProfile.EndOfGameUpdate (coins, which feed the coin task at once),
+        // then GameEndedPopup's RewardTaskManager.Save (kills of the round, counted by Player as they happen).
+        static void FinishRound(int kills)
+        {
+            for (int i = 0; i < kills; i++)
+                RewardTaskManager.Instance.OnRewardTaskComplete(RewardTaskDetails.TaskType.Kill, 1, "AINAME_Bobo");
+            PlayerProfile.EndOfGameUpdate(true);
+            RewardTaskManager.Instance.Save();
+        }
+
+        static string Tasks(string path = "") { return Main + "RewardTasks/" + path; }
+
+        [Fact]
+        public void J24_RoundsAdvanceTheTasksAndAClearedTierGivesItsRewardAndPerkOnce()
+        {
+            Yodo1U3dUtils.OnlineConfig["RewardTaskUnlockLevel"] = "1";
+            LaunchToMenu();
+            Assert.True(GameHost.Tap(Main + "MainMenu/RewardTaskButton"));
+            Assert.Contains(Tasks("Task/Details/TaskTips: \"RewardTask_Kill\""), GameHost.Screen());
+            Assert.Contains(Tasks("Task/TaskReward/ClaimButton [button] \"Incompleted\""), GameHost.Screen());
+            Assert.True(GameHost.Tap(Tasks("BackButton")));
+
+            FinishRound(2);
+            Assert.Contains("\"QuantityCompleted\":2", RewardTaskSaveGameData.RewardTaskCurrentLevel);
+            FinishRound(1);
+            Assert.True(GameHost.Tap(Main + "MainMenu/RewardTaskButton"));
+            Assert.Contains(Tasks("Task/TaskReward/ClaimButton [button] \"RewardTask_Receive\""), GameHost.Screen());
+            Assert.True(GameHost.Tap(Tasks("Task/TaskReward/ClaimButton")));
+            Assert.Equal(1, RewardTaskSaveGameData.HealthBonusFromRewardTask);
+            Assert.Contains(Tasks("Task/Details/TaskTips: \"RewardTask_GetCoins\""), GameHost.Screen());
+            Assert.True(GameHost.Tap(Tasks("BackButton")));
+
+            for (int round = 0; round < 10 && !RewardTaskManager.Instance.CheckCurrentTaskIsFinish(); round++) FinishRound(0);
+            Assert.True(GameHost.Tap(Main + "MainMenu/RewardTaskButton"));
+            Assert.True(GameHost.Tap(Tasks("Task/TaskReward/ClaimButton")));
+            Assert.Equal(1, RewardTaskSaveGameData.DamageBonusFromRewardTask);
+            Assert.True(RewardTaskSaveGameData.DoubleSteriousChestAndSettleGold);
+            Assert.Equal("Brave", SaveGameManager.PlayerFeatType);
+            int gifts = MysteriousGiftSaveGameData.MysteriousGiftReceiveCound;
+            Assert.Contains(Main + "RewardTaskReward/Title: \"RewardTask_Title\"", GameHost.Screen());
+            Assert.Contains(Tasks("Task/Details/TaskTips: \"LadderTournamentRewardTask_Rank\""), GameHost.Screen());
+            Assert.Matches("ClaimButton \\[button\\] \"\\d\\d:\\d\\d:\\d\\d\"", GameHost.Screen());
+            Assert.True(GameHost.Tap(Main + "RewardTaskReward/OkButton"));
+            GameHost.Wait(1);
+
+            // The cleared tier shows its tasks received and gives nothing again.
+            Assert.True(GameHost.Tap(Tasks("Tabs/Tab_Brave")));
+            Assert.Contains(Tasks("Task/TaskReward/ClaimButton [button] \"DAILYBLOCKBTN_RECEIVEED\""), GameHost.Screen());
+            Assert.True(GameHost.Tap(Tasks("Task/TaskReward/ClaimButton")));
+            RewardTaskManager.Instance.Init();
+            Assert.Equal(1, RewardTaskSaveGameData.HealthBonusFromRewardTask);
+            Assert.Equal(1, RewardTaskSaveGameData.DamageBonusFromRewardTask);
+            Assert.Equal(gifts, MysteriousGiftSaveGameData.MysteriousGiftReceiveCound);
+            Assert.Contains("\"CurrentTaskLevel\":2", RewardTaskSaveGameData.RewardTaskCurrentLevel);
+            NoExceptions();
+        }
     }
 }
