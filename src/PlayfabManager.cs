@@ -548,6 +548,7 @@ public class PlayfabManager : UnityEngine.MonoBehaviour
 			saveGamePlayerData.GetData( "PrefsInt" ),
 			saveGamePlayerData.GetData( "PrefsString" )
 		);
+		NotiIcon.DeserializeItemsNotYetSelected();
 
 		nextFreeChestTime = ConvertTime( saveGamePlayerData.GetData( "FreeOpenChestTime" ) );
 	}
@@ -703,7 +704,6 @@ public class PlayfabManager : UnityEngine.MonoBehaviour
 
 			List<ItemInfo> newItems = GetItemInstancesFromDailyStorePurchaseDictionary( storedDailyStore );
 
-			SaveGameBase<SaveGameInventory>.Instance.itemsList.AddRange( newItems );
 			for( int i = 0; i < newItems.Count; i++ )
 			{
 				if( newItems[i].ItemId.StartsWith( "RUNE" ) )

@@ -1,0 +1,104 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests
+{
+    public class RewardTests : GameTest
+    {
+        const string Main = "UIContainer/Canvas_Main/", Popups = "UIContainer/Canvas_AlwaysInFront/Popups/";
+        readonly ITestOutputHelper output;
+        public RewardTests(ITestOutputHelper o) { output = o; }
+
+        static void Launch()
+        {
+            GameHost.Start();
+            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/ConsentToggle"));
+            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/PlayButton"));
+            GameHost.Wait(5);
+        }
+
+        static void LaunchAndSkipTutorial()
+        {
+            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
+            Launch();
+            Assert.True(GameHost.Tap("UIContainer/Canvas_HUD/Tutorial/SkipButton"), string.Join("\n", GameHost.Problems()));
+            Assert.True(GameHost.Tap(Popups + "Default/ConfirmButton"));
+            GameHost.Wait(5);
+        }
+
+        static bool Shown(string path) { return GameHost.Screen().Contains(path); }
+        static int Currency(CurrencyTypes type) { return SaveGameInventory.Instance.GetCurrencyCount(type); }
+        static int Owned(string id)
+        {
+            var items = SaveGameInventory.Instance.itemsList;
+            return Enumerable.Range(0, items.Count).Count(i => items[i].ItemId == id);
+        }
+
+        // A granted item refreshes the equipment menu (host/Shop.cs); until it is in the scene that last step throws.
+        void NoExceptionsOnceTheEquipmentMenuIsBuilt()
+        {
+            foreach (var e in EngineHost.LoggedExceptions) output.WriteLine(e.ToString());
+            if (MenuManager.instance.equipMenu != null) Assert.Empty(EngineHost.LoggedExceptions);
+        }
+
+        [Fact]
+        public void J21_DailyStoreTakesThePriceAndAddsTheItemsOnlyWhenTheOfferCanBeBought()
+        {
+            LaunchAndSkipTutorial();
+            Assert.Equal(0, Owned("WEAPON_Steel") + Owned("COLOR_Blue"));
+            Assert.True(GameHost.Tap(Main + "MainMenu/DailyStoreButton"));
+            Assert.Contains(Main + "DailyStore/Gem/Cost: \"50\"", GameHost.Screen());
+
+            Assert.True(GameHost.Tap(Main + "DailyStore/Gem/BuyButton"));
+            Assert.True(Shown(Popups + "SingleOption/Title: \"PURCHASE FAILED!\""));
+            Assert.True(GameHost.Tap(Popups + "SingleOption/ConfirmButton"));
+            Assert.Equal(0, Owned("WEAPON_Steel"));
+
+            SaveGameInventory.Instance.AddCurrency(CurrencyTypes.Gems, 80);
+            Assert.True(GameHost.Tap(Main + "DailyStore/Gem/BuyButton"));
+            Assert.True(GameHost.Tap(Popups + "Default/ConfirmButton"));
+            Assert.True(Shown(Popups + "SingleOption/Title: \"PURCHASE SUCCESSFUL!\""));
+            Assert.True(GameHost.Tap(Popups + "SingleOption/ConfirmButton"));
+            Assert.Equal(30, Currency(CurrencyTypes.Gems));
+            Assert.Equal(1, Owned("WEAPON_Steel"));
+
+            Assert.True(GameHost.Tap(Main + "DailyStore/Gem/BuyButton"));
+            Assert.True(Shown(Popups + "SingleOption/Title: \"ALREADY OWNED!\""));
+            Assert.True(GameHost.Tap(Popups + "SingleOption/ConfirmButton"));
+            Assert.Equal(30, Currency(CurrencyTypes.Gems));
+
+            // The ad offer costs three watched videos; the third one buys it.
+            for (int i = 0; i < 3; i++) Assert.True(GameHost.Tap(Main + "DailyStore/Ad/BuyButton"));
+            Assert.True(Shown(Popups + "SingleOption/Title: \"PURCHASE SUCCESSFUL!\""));
+            Assert.Equal(1, Owned("COLOR_Blue"));
+            NoExceptionsOnceTheEquipmentMenuIsBuilt();
+            GameHost.Quit();
+
+            Restart();
+            Launch();
+            Assert.Equal(30, Currency(CurrencyTypes.Gems));
+            Assert.Equal(1, Owned("WEAPON_Steel"));
+            Assert.Equal(1, Owned("COLOR_Blue"));
+        }
+
+        // The funds are checked again when the purchase runs: spent in between, nothing is added and nothing taken.
+        [Fact]
+        public void J21_APurchaseConfirmedAfterTheGemsWereSpentAddsAndTakesNothing()
+        {
+            LaunchAndSkipTutorial();
+            SaveGameInventory.Instance.AddCurrency(CurrencyTypes.Gems, 60);
+            Assert.True(GameHost.Tap(Main + "MainMenu/DailyStoreButton"));
+            Assert.True(GameHost.Tap(Main + "DailyStore/Gem/BuyButton"));
+            SaveGameInventory.Instance.AddCurrency(CurrencyTypes.Gems, -20);
+            Assert.True(GameHost.Tap(Popups + "Default/ConfirmButton"));
+            Assert.Contains(Popups + "SingleOption/Message: \"THERE WAS A PROBLEM PURCHASING THE ITEM.\"", GameHost.Screen());
+            Assert.Equal(40, Currency(CurrencyTypes.Gems));
+            Assert.Equal(0, Owned("WEAPON_Steel"));
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
+    }
+}
