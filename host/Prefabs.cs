@@ -50,7 +50,7 @@ public static partial class Prefabs
         s.weaponPrefabSingleHanded = Locator<WeaponLocator>("WeaponHierarchy", true);
         s.shieldPrefab = Locator<ArtLocator>("ShieldHierarchy"); s.hatPrefab = Locator<ArtLocator>("HatHierarchy");
         s.facePrefab = Locator<ArtLocator>("FaceHierarchy"); s.tailPrefab = Locator<ArtLocator>("TailHierarchy");
-        s.emptyPodium = Art("EmptyPodium"); s.runePrefab = Art("Rune"); s.uiNotificationPrefab = Art("NotificationBadge");
+        s.emptyPodium = Art("EmptyPodium"); s.runePrefab = Prefab<RuneArt>("Rune").gameObject; s.uiNotificationPrefab = Art("NotificationBadge");
         s.disabledButtonAlpha = 0.5f;
         s.highestRandomNPCColour = Colours.Length;
         return s;

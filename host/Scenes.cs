@@ -52,7 +52,7 @@ public static partial class Scenes
         managers.Set("playersPerMode", Prefabs.PlayersPerMode())
             .Set("room2v2", new[] { Room2v2 }).Set("room5v5", new[] { Room5v5 }).Set("roomFFA", new[] { RoomFFA })
             .Set("roomBattleRoyale", new[] { RoomBattleRoyale }).Set("roomTutorial", RoomTutorial).Set("roomFFATutorial", RoomFFATutorial);
-        Make.Obj<MusicManager>("Music", managers.transform).Set("audioMixer", new AudioMixer());
+        Make.Obj<MusicManager>("Music", managers.transform).Set("audioMixer", Mixer = new AudioMixer());
         var snapshots = Make.Obj<AudioSnapshotManager>("AudioSnapshots", managers.transform);
         snapshots.normal = new AudioMixerSnapshot(); snapshots.killed = new AudioMixerSnapshot();
         snapshots.paused = new AudioMixerSnapshot(); snapshots.stunned = new AudioMixerSnapshot();

@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    // J29 abilities, J31 runes, J33 profile/season/leaderboard, J34 settings, J42 debug tools: driven through the host as the player does.
+    public class UpgradeTests : GameTest
+    {
+        const string Main = "UIContainer/Canvas_Main/", Front = "UIContainer/Canvas_AlwaysInFront/";
+
+        static void Launch()
+        {
+            GameHost.Start();
+            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/ConsentToggle"));
+            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/PlayButton"));
+            GameHost.Wait(5);
+        }
+
+        static void LaunchAndSkipTutorial()
+        {
+            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
+            Launch();
+            Assert.True(GameHost.Tap("UIContainer/Canvas_HUD/Tutorial/SkipButton"), string.Join("\n", GameHost.Problems()));
+            Assert.True(GameHost.Tap(Front + "Popups/Default/ConfirmButton"));
+            GameHost.Wait(5);
+        }
+
+        static bool Shown(string path) { return GameHost.Screen().Contains(path); }
+
+        static void NoExceptions() { Assert.Empty(EngineHost.LoggedExceptions); }
+
+        // Taps the list entry at an index (the entries are copies of one prefab, so they share a name).
+        static void TapEntry(string list, int index)
+        {
+            var entry = EngineHost.FindPath(list).transform.GetChild(index).gameObject;
+            ExecuteEvents.Execute(entry, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            GameHost.Frames(3);
+        }
+
+        static object Field(object target, string name)
+        {
+            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.FlattenHierarchy).GetValue(target);
+        }
+
+        [Fact]
+        public void J29_ChosenAbilityIsSavedAndTheControllerGetsItNextStart()
+        {
+            LaunchAndSkipTutorial();
+            Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
+            Assert.True(GameHost.Tap(Main + "Upgrades/Abilities/Slot2Button"));
+            Assert.True(GameHost.Tap(Main + "Upgrades/Abilities/ChangeButton"));
+            TapEntry(Main + "AbilitySelect/ListHierarchy", (int)MetaAbilityType.Dash);
+            Assert.True(GameHost.Tap(Main + "AbilitySelect/Info/EquipButton"));
+            Assert.Equal((int)MetaAbilityType.Dash, PlayfabPrefs.GetInt("abilityChoice2"));
+            Assert.Contains(Main + "Upgrades/Abilities/Ability2Label: \"ABILITY_DASH_DISPLAYNAME\"", GameHost.Screen());
+            Assert.False(Shown(Main + "AbilitySelect"));
+            NoExceptions();
+            GameHost.Quit();
+
+            Restart();
+            Launch();
+            Assert.Equal(Warrior.Ability.EAbilityType.JumpAttack, Field(PlayerController.localInstance, "ability1"));
+            Assert.Equal(Warrior.Ability.EAbilityType.Dash, Field(PlayerController.localInstance, "ability2"));
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J29_UpgradeTakesItsPriceInPowerGelAndTooLittleIsRefused()
+        {
+            LaunchAndSkipTutorial();
+            var jump = MetaAbilitiesStats.sortedStats[Warrior.Ability.EAbilityType.JumpAttack];
+            SaveGameInventory.Instance.AddCurrency(CurrencyTypes.PowerBlobs, 19);
+            Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
+            Assert.True(GameHost.Tap(Main + "Upgrades/Abilities/UpgradeButton"));
+            Assert.Contains(Front + "Popups/SingleOption/Title: \"PURCHASE_FAILED_TITLE\"", GameHost.Screen());
+            Assert.True(GameHost.Tap(Front + "Popups/SingleOption/ConfirmButton"));
+            Assert.Equal(0, jump.level);
+            Assert.Equal(19, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.PowerBlobs));
+
+            SaveGameInventory.Instance.AddCurrency(CurrencyTypes.PowerBlobs, 6);
+            Assert.True(GameHost.Tap(Main + "Upgrades/Abilities/UpgradeButton"));
+            Assert.True(GameHost.Tap(Front + "Popups/Default/ConfirmButton"));
+            Assert.Equal(1, jump.level);
+            Assert.Equal(5, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.PowerBlobs));
+            Assert.Contains(Main + "Upgrades/Abilities/SelectedAbilityUpgradeLevelRequirementText: \"3\"", GameHost.Screen());
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J29_TryingALockedAbilityStartsAMatchWithItAfterTheVideo()
+        {
+            LaunchAndSkipTutorial();
+            Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
+            Assert.True(GameHost.Tap(Main + "Upgrades/Abilities/ChangeButton"));
+            TapEntry(Main + "AbilitySelect/ListHierarchy", (int)MetaAbilityType.Hook);
+            Assert.False(Shown(Main + "AbilitySelect/Info/EquipButton"));
+            Assert.True(GameHost.Tap(Main + "AbilitySelect/Info/TrialButton"));
+            GameHost.Wait(1);
+            Assert.True(Shown("UIContainer/Canvas_HUD/GameTimer/TimerText"));
+            Assert.False(EngineHost.FindPath("UIContainer/Canvas_Main").activeSelf);
+            Assert.Equal(Warrior.Ability.EAbilityType.Hook, Field(PlayerController.localInstance, "ability1"));
+            Assert.Equal((int)MetaAbilityType.JumpAttack, PlayfabPrefs.GetInt("abilityChoice1"));
+            NoExceptions();
+        }
+    }
+}
