@@ -20,7 +20,9 @@ public static partial class Scenes
             menuManager.scrollNav = Make.Ui<MainMenuScrollNav>("ScrollNav", canvas.Find("Nav")).Fill(1);
 
         var screen = upgrades.gameObject.AddComponent<UIUpgradesScreen>();
-        screen.Set("TryskillTips", Make.Label("TrySkillTips", upgrades, "Try a skill!").gameObject).Fill(1);
+        var badge = Make.Ui("UpgradeBadge", upgrades);
+        screen.Set("warningobj", badge).Set("text", Make.Label("Count", badge.transform, ""))
+            .Set("TryskillTips", Make.Label("TrySkillTips", upgrades, "Try a skill!").gameObject).Fill(1);
         menuManager.upgradesScreen = screen;
 
         // Abilities: the two slots, the change button that opens the list, the upgrade button.

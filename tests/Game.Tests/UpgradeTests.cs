@@ -107,5 +107,75 @@ namespace Game.Tests
             Assert.Equal((int)MetaAbilityType.JumpAttack, PlayfabPrefs.GetInt("abilityChoice1"));
             NoExceptions();
         }
+
+        [Fact]
+        public void J31_RuneIsEquippedUnequippedAndSoldForItsPriceOnce()
+        {
+            LaunchAndSkipTutorial();
+            var item = SaveGameInventory.Instance.AddItem(ShopItems.Instance.GetShopItemInfo("RUNE_Red_Common"));
+            RuneManager.AddOwnedRune(item);
+            Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
+            Assert.True(GameHost.Tap(Main + "Upgrades/Runes/RuneButton0"));
+            Assert.True(GameHost.Tap(Main + "RuneSelect/EquipRuneButton"));
+            Assert.Equal(item.ItemInstanceId, PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.equippedRune + 0));
+            Assert.True(GameHost.Tap(Main + "RuneSelect/CloseButton"));
+            Assert.Contains(Main + "Upgrades/Runes/DamagePercentText: \"+5%\"", GameHost.Screen());
+            GameHost.Quit();
+
+            Restart();
+            Launch();
+            Assert.Equal(item.ItemInstanceId, RuneManager.equippedRunes[0]);
+            Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
+            Assert.True(GameHost.Tap(Main + "Upgrades/Runes/RuneButton0"));
+            Assert.True(GameHost.Tap(Main + "RuneSelect/UnequipRuneButton"));
+            Assert.Equal("", PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.equippedRune + 0));
+            Assert.Equal("", RuneManager.equippedRunes[0]);
+
+            int gems = SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems);
+            Assert.True(GameHost.Tap(Main + "RuneSelect/SellRuneButton"));
+            Assert.True(GameHost.Tap(Front + "Popups/Default/ConfirmButton"));
+            Assert.Equal(gems + 20, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
+            Assert.Null(SaveGameInventory.Instance.GetItem("RUNE_Red_Common"));
+            Assert.Empty(RuneManager.ownedRunes);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J33_ProfileSeasonPodiumAndLeaderboardShowTheLocalData()
+        {
+            LaunchAndSkipTutorial();
+            PlayerProfile.SetStat(PlayerProfileStats.Level, 4);
+            PlayerProfile.SetStat(PlayerProfileStats.TotalKills, 12);
+            PlayerProfile.SetStat(PlayerProfileStats.GamesRankedCompleted, 5);
+            PlayerProfile.SetStat(PlayerProfileStats.RankedElo, 1300);
+            PlayerProfile.SetStat(PlayerProfileStats.SeasonEndToShow, 1);
+            PlayerProfile.SetStat(PlayerProfileStats.PreResetGamesRankedCompleted, 5);
+            PlayerProfile.SetStat(PlayerProfileStats.PreResetRankedElo, 1100);
+            SaveGameInventory.Instance.AddItem(ShopItems.Instance.GetShopItemInfo("PODIUM_Silver"));
+            GameHost.Quit();
+
+            Restart();
+            Launch();
+            var screen = GameHost.Screen();
+            Assert.Contains(Main + "MainMenu/RankedPodium/PodiumName: \"PODIUM_Gold_DISPLAYNAME\"", screen);
+            Assert.NotNull(EngineHost.FindPath(Main + "MainMenu/RankedPodium/Podium/PODIUM_Gold(Clone)"));
+            Assert.True(GameHost.Tap(Main + "MainMenu/Profile/ProfileButton"));
+            screen = GameHost.Screen();
+            Assert.Contains(Main + "PlayerProfile/CurrentLevelText: \"4\"", screen);
+            Assert.Contains(Main + "PlayerProfile/TotalKillsText: \"12\"", screen);
+            Assert.Contains(Main + "PlayerProfile/RankIcon/LevelIcon(Clone)/RankName: \"PROFILE_GRADE_GOLD\"", screen);
+
+            Assert.True(GameHost.Tap(Main + "PlayerProfile/SeasonButton"));
+            screen = GameHost.Screen();
+            Assert.Contains(Main + "SeasonEnd/SeasonNumberText: \"1\"", screen);
+            Assert.Contains(Main + "SeasonEnd/RankParent/SeasonEndLevelIcon(Clone)/RankName: \"PROFILE_GRADE_SILVER\"", screen);
+            Assert.Contains(Main + "SeasonEnd/RewardNameText: \"PODIUM_Silver_DISPLAYNAME\"", screen);
+            Assert.Equal(0, PlayerProfile.GetStatInt(PlayerProfileStats.SeasonEndToShow));
+            Assert.True(GameHost.Tap(Main + "SeasonEnd/OkButton"));
+
+            Assert.True(GameHost.Tap(Main + "PlayerProfile/LeaderboardButton"));
+            Assert.Contains(Main + "Leaderboard/Waiting: \"Loading the leaderboard...\"", GameHost.Screen());
+            NoExceptions();
+        }
     }
 }
