@@ -61,6 +61,7 @@ public class MedalsUI : MonoBehaviour
 	private void Awake()
 	{
 		instance = this;
+		MedalsManager.instance.ClearAllData();
 	}
 
 	/// <summary>

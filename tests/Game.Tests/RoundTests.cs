@@ -10,13 +10,12 @@ namespace Game.Tests
     {
         const string Main = "UIContainer/Canvas_Main/", Hud = "UIContainer/Canvas_HUD/", Ended = Hud + "GameEndedPopup/";
 
-        // As at a new start of the process: a first match is never offered the trial (GameTest's Restart leaves static numbers as they are).
-        public RoundTests() { TrialInDay.skipPopCount = 1; }
-
         static void LaunchToMenu()
         {
             Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
             Yodo1U3dUtils.OnlineConfig["GameTotalTime"] = "10";
+            // No trial pack offer before a match.
+            Yodo1U3dUtils.OnlineConfig["TrialCountInDay"] = "0";
             GameHost.Start();
             Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/ConsentToggle"));
             Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/PlayButton"));
@@ -160,6 +159,52 @@ namespace Game.Tests
             Assert.True(EngineHost.FindPath(modes + "Infiniti/Current").activeSelf);
             Assert.False(EngineHost.FindPath(modes + "FreeForAll/Current").activeSelf);
             Assert.Empty(EngineHost.LoggedExceptions);
+        }
+    
+        [Fact]
+        public void J12_AMedalOfTheRoundShowsInTheHudAndAtTheEndWithItsXPForThatRoundOnly()
+        {
+            LaunchToMenu();
+            Assert.True(GameHost.Tap(Main + "MainMenu/PlayButton"));
+            GameHost.Wait(1);
+            // A bomb that kills two players calls this on its thrower.
+            PlayerController.localInstance.RpcCheckForBombKillMedal(2);
+            GameHost.Wait(0.2f);
+            Assert.Contains(Hud + "Medals/MedalUIParent/Medal(Clone)/Name: \"MEDAL_MEDAL_DoubleBomb\"", GameHost.Screen());
+            WaitFor(Hud + "GamePreEnded/FfaHierarchy/Text", 20);
+            WaitFor(Ended + "StartPanel/ContinueButton", 10);
+            int total = TotalXP();
+            Assert.Equal(RoundXP() + dalratra.Singleton<MedalTypesStats>.Instance.statsById["MEDAL_DoubleBomb"].XPReward, total);
+
+            Assert.True(GameHost.Tap(Ended + "StartPanel/ContinueButton"));
+            for (float t = 0; t < 15 && !Shown(Ended + "SecondPanel/ExitButton"); t += 0.5f)
+            {
+                GameHost.Tap(Ended + "LevelUpChestPanel/ChestObtained(Clone)/CloseButton");
+                GameHost.Wait(0.5f);
+            }
+            Assert.Contains(Ended + "SecondPanel/MedalScroll/MedalParent/Medal(Clone)/Amount: \"x1\"", GameHost.Screen());
+            Assert.Equal(PlayerProfile.GetStatInt(PlayerProfileStats.SubLevelProgress).ToString(), Text(Ended + "SecondPanel/CurrentXPText"));
+
+            // The next round starts with no medals: its XP is its placing's only.
+            Assert.True(GameHost.Tap(Ended + "SecondPanel/ExitButton"));
+            GameHost.Wait(3);
+            PlayRoundToItsEnd();
+            Assert.Equal(total + RoundXP(), TotalXP());
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
+
+        // The XP a finished free-for-all round gives for the local player's placing.
+        static int RoundXP()
+        {
+            var rewards = dalratra.Singleton<RewardsPerRoundStats>.Instance;
+            return rewards.xpForFinishingFFA + rewards.xpForFFAPositions[Controller.instances.IndexOf(PlayerController.localInstance)];
+        }
+
+        static int TotalXP()
+        {
+            int xp = PlayerProfile.GetStatInt(PlayerProfileStats.SubLevelProgress);
+            for (int level = 1; level < PlayerProfile.GetStatInt(PlayerProfileStats.Level); level++) xp += dalratra.Singleton<OutOfGameXPStats>.Instance.GetXPToLevel(level);
+            return xp;
         }
     }
 }
