@@ -51,7 +51,7 @@ public class CameraShake : MonoBehaviour {
 		}
 
 		// Haptics default to on when the preference has never been saved.
-		this.hapticFeedbackEnabled = PlayerPrefs.GetInt (StaticStrings.PlayerPrefsKeys.hapticFeedbackEnabled, 1) == 1;
+		this.hapticFeedbackEnabled = PlayfabPrefs.GetInt (StaticStrings.PlayerPrefsKeys.hapticFeedbackEnabled, 1) == 1;
 
             // Snaps the camera and linked objects to their rest positions before any shake runs.
             this.Reset();

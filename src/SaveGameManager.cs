@@ -150,6 +150,7 @@ public class SaveGameManager : SingletonMonoBehaviourInit<SaveGameManager>
     {
         if (pauseStatus)
         {
+            PlayfabPrefs.SaveToPlayfab();
             Save();
         }
     }

@@ -177,5 +177,36 @@ namespace Game.Tests
             Assert.Contains(Main + "Leaderboard/Waiting: \"Loading the leaderboard...\"", GameHost.Screen());
             NoExceptions();
         }
+
+        [Fact]
+        public void J34_SettingsAreKeptAndAppliedAtTheNextStart()
+        {
+            const string Settings = Main + "Settings/";
+            LaunchAndSkipTutorial();
+            Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
+            foreach (var button in new[] { "EffectsButton", "SoundButton", "MusicButton", "HapticsButton", "ChineseButton", "PrivacyButton" })
+                Assert.True(GameHost.Tap(Settings + button), button);
+            Assert.Equal("Chinese", I2.Loc.LocalizationManager.CurrentLanguage);
+            Assert.Equal("https://static.publisher-api.example/privacypolicy/en/privacypolicy.html", EngineHost.LastOpenedUrl);
+            Assert.False((bool)Field(CameraShake.instance, "hapticFeedbackEnabled"));
+            GameHost.Quit();
+
+            Restart();
+            Launch();
+            var mixer = (UnityEngine.Audio.AudioMixer)Field(MusicManager.instance, "audioMixer");
+            Assert.True(mixer.GetFloat("Music", out float music) && music <= -90f);
+            Assert.True(mixer.GetFloat("Sfx", out float sfx) && sfx <= -90f);
+            Assert.Equal(0f, AudioController.GetGlobalVolume());
+            Vibration.Requests.Clear();
+            CameraShake.instance.StartCameraShake("Bomb");
+            Assert.Empty(Vibration.Requests);
+            Assert.Equal(0, PlayfabPrefs.GetInt(StaticStrings.PlayerPrefsKeys.FxEnabled, 1));
+            Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
+            Assert.True(EngineHost.FindPath(Settings + "EffectsButton/Off").activeSelf);
+            Assert.True(EngineHost.FindPath(Settings + "HapticsButton/Off").activeSelf);
+            Assert.True(GameHost.Tap(Settings + "EnglishButton"));
+            Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
+            NoExceptions();
+        }
     }
 }
