@@ -208,5 +208,36 @@ namespace Game.Tests
             Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
             NoExceptions();
         }
+
+        [Fact]
+        public void J42_TenMusicTapsOpenTheDebugPanelWhenSwitchedOnAndItsCommandsAct()
+        {
+            const string Settings = Main + "Settings/";
+            Yodo1U3dUtils.OnlineConfig["ShowDebug"] = "true";
+            LaunchAndSkipTutorial();
+            Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
+            for (int i = 0; i < 9; i++) Assert.True(GameHost.Tap(Settings + "MusicButton"));
+            Assert.False(Shown(Settings + "DebugPanel"));
+            Assert.True(GameHost.Tap(Settings + "MusicButton"));
+            Assert.True(Shown(Settings + "DebugPanel/AddGemsButton"));
+
+            int level = PlayerProfile.GetStatInt(PlayerProfileStats.Level);
+            Assert.True(GameHost.Tap(Settings + "DebugPanel/AddGemsButton"));
+            Assert.True(GameHost.Tap(Settings + "DebugPanel/AddLevelButton"));
+            Assert.Equal(1000, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
+            Assert.Contains(Main + "CurrencyBar/Currency/Gems: \"01000\"", GameHost.Screen());
+            Assert.Equal(level + 1, PlayerProfile.GetStatInt(PlayerProfileStats.Level));
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J42_WithTheRemoteSwitchOffTheDebugPanelStaysHidden()
+        {
+            LaunchAndSkipTutorial();
+            Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
+            for (int i = 0; i < 10; i++) Assert.True(GameHost.Tap(Main + "Settings/MusicButton"));
+            Assert.False(Shown(Main + "Settings/DebugPanel"));
+            NoExceptions();
+        }
     }
 }
