@@ -1,9 +1,6 @@
-using System;
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -175,6 +172,68 @@ namespace Game.Tests
 
             Assert.True(GameHost.Tap(Main + "PlayerProfile/LeaderboardButton"));
             Assert.Contains(Main + "Leaderboard/Waiting: \"Loading the leaderboard...\"", GameHost.Screen());
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J34_SettingsAreKeptAndAppliedAtTheNextStart()
+        {
+            const string Settings = Main + "Settings/";
+            LaunchAndSkipTutorial();
+            Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
+            foreach (var button in new[] { "EffectsButton", "SoundButton", "MusicButton", "HapticsButton", "ChineseButton", "PrivacyButton" })
+                Assert.True(GameHost.Tap(Settings + button), button);
+            Assert.Equal("Chinese", I2.Loc.LocalizationManager.CurrentLanguage);
+            Assert.Equal("https://static.publisher-api.example/privacypolicy/en/privacypolicy.html", EngineHost.LastOpenedUrl);
+            Assert.False((bool)Field(CameraShake.instance, "hapticFeedbackEnabled"));
+            GameHost.Quit();
+
+            Restart();
+            Launch();
+            var mixer = (UnityEngine.Audio.AudioMixer)Field(MusicManager.instance, "audioMixer");
+            Assert.True(mixer.GetFloat("Music", out float music) && music <= -90f);
+            Assert.True(mixer.GetFloat("Sfx", out float sfx) && sfx <= -90f);
+            Assert.Equal(0f, AudioController.GetGlobalVolume());
+            Vibration.Requests.Clear();
+            CameraShake.instance.StartCameraShake("Bomb");
+            Assert.Empty(Vibration.Requests);
+            Assert.Equal(0, PlayfabPrefs.GetInt(StaticStrings.PlayerPrefsKeys.FxEnabled, 1));
+            Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
+            Assert.True(EngineHost.FindPath(Settings + "EffectsButton/Off").activeSelf);
+            Assert.True(EngineHost.FindPath(Settings + "HapticsButton/Off").activeSelf);
+            Assert.True(GameHost.Tap(Settings + "EnglishButton"));
+            Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J42_TenMusicTapsOpenTheDebugPanelWhenSwitchedOnAndItsCommandsAct()
+        {
+            const string Settings = Main + "Settings/";
+            Yodo1U3dUtils.OnlineConfig["ShowDebug"] = "true";
+            LaunchAndSkipTutorial();
+            Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
+            for (int i = 0; i < 9; i++) Assert.True(GameHost.Tap(Settings + "MusicButton"));
+            Assert.False(Shown(Settings + "DebugPanel"));
+            Assert.True(GameHost.Tap(Settings + "MusicButton"));
+            Assert.True(Shown(Settings + "DebugPanel/AddGemsButton"));
+
+            int level = PlayerProfile.GetStatInt(PlayerProfileStats.Level);
+            Assert.True(GameHost.Tap(Settings + "DebugPanel/AddGemsButton"));
+            Assert.True(GameHost.Tap(Settings + "DebugPanel/AddLevelButton"));
+            Assert.Equal(1000, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
+            Assert.Contains(Main + "CurrencyBar/Currency/Gems: \"01000\"", GameHost.Screen());
+            Assert.Equal(level + 1, PlayerProfile.GetStatInt(PlayerProfileStats.Level));
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J42_WithTheRemoteSwitchOffTheDebugPanelStaysHidden()
+        {
+            LaunchAndSkipTutorial();
+            Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
+            for (int i = 0; i < 10; i++) Assert.True(GameHost.Tap(Main + "Settings/MusicButton"));
+            Assert.False(Shown(Main + "Settings/DebugPanel"));
             NoExceptions();
         }
     }
