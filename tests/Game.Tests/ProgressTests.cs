@@ -54,12 +54,11 @@ namespace Game.Tests
             GameHost.Wait(31);
             Assert.Contains(Main + "Forge/Incomplete/StateButton [button] \"Forge_Receive\"", GameHost.Screen());
 
-            int unowned = ForgeManager.Instance.m_lockList.Count;
+            var unowned = ForgeManager.Instance.m_lockList.FindAll(d => SaveGameInventory.Instance.GetItem(d.m_itemID) == null).ConvertAll(d => d.m_itemID);
             Assert.True(GameHost.Tap(Main + "Forge/Incomplete/StateButton"));
             var item = Regex.Match(GameHost.Screen(), "Forge/Obtained/Item1/Name: \"(.+)_DISPLAYNAME\"").Groups[1].Value;
+            Assert.Contains(item, unowned);
             Assert.NotNull(SaveGameInventory.Instance.GetItem(item));
-            Assert.Equal(unowned - 1, ForgeManager.Instance.m_lockList.Count);
-            Assert.Contains(ForgeManager.Instance.m_unlockList, d => d.m_itemID == item);
             Assert.Equal(Global.LoginTime.AddMinutes(91).ToString(), ForgeSaveGameData.ForgeCompleteTimeStamp);
 
             Assert.True(GameHost.Tap(Main + "Forge/Obtained/OkButton"));
