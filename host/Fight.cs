@@ -65,7 +65,7 @@ public static partial class Scenes
             new ActivityTaskManager.ActivityTaskDesciption { type = ActivityTaskManager.AcitivityType.LonelyDog_1, mode = GameModeManager.GameMode.FREE_FOR_ALL, title = "LONELYDOG_1", des = "LONELYDOG_1_DES", onprogressTask = "LONELYDOG_PROGRESS", requirementValue = 5,
                 reward = new ActivityTaskManager.ActivityTaskReward { rewardType = ChestItemTypes.Equipment, rewardValue = "Pack_Hero" } },
             new ActivityTaskManager.ActivityTaskDesciption { type = ActivityTaskManager.AcitivityType.LonelyDog_2, mode = GameModeManager.GameMode.FREE_FOR_ALL, title = "LONELYDOG_2", des = "LONELYDOG_2_DES", onprogressTask = "LONELYDOG_PROGRESS", requirementValue = 10,
-                reward = new ActivityTaskManager.ActivityTaskReward { rewardType = ChestItemTypes.Equipment, rewardValue = "Pack_Justice" } },
+                reward = new ActivityTaskManager.ActivityTaskReward { rewardType = ChestItemTypes.Equipment, rewardValue = "Pack_LonelyDog" } },
         });
         var scroller = canvas.AddComponent<ScreenScroller>();
 

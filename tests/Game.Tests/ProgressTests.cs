@@ -17,9 +17,11 @@ namespace Game.Tests
             Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/ConsentToggle"));
             Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/PlayButton"));
             GameHost.Wait(5);
-            Assert.True(GameHost.Tap("UIContainer/Canvas_HUD/Tutorial/SkipButton"));
-            Assert.True(GameHost.Tap("UIContainer/Canvas_AlwaysInFront/Popups/Default/ConfirmButton"));
-            GameHost.Wait(5);
+            if (GameHost.Tap("UIContainer/Canvas_HUD/Tutorial/SkipButton"))
+            {
+                Assert.True(GameHost.Tap("UIContainer/Canvas_AlwaysInFront/Popups/Default/ConfirmButton"));
+                GameHost.Wait(5);
+            }
             Assert.Contains(Main + "MainMenu/PlayButton", GameHost.Screen());
         }
 
@@ -120,6 +122,76 @@ namespace Game.Tests
             Assert.Equal(1, RewardTaskSaveGameData.DamageBonusFromRewardTask);
             Assert.Equal(gifts, MysteriousGiftSaveGameData.MysteriousGiftReceiveCound);
             Assert.Contains("\"CurrentTaskLevel\":2", RewardTaskSaveGameData.RewardTaskCurrentLevel);
+            NoExceptions();
+        }
+        static string Window(int fromDays, int toDays)
+        {
+            return DateTime.Now.AddDays(fromDays).ToString("yyyy/MM/dd HH:mm:ss") + "," + DateTime.Now.AddDays(toDays).ToString("yyyy/MM/dd HH:mm:ss");
+        }
+
+        [Fact]
+        public void J25_TheEventShowsInsideItsWindowAndItsFinishedTaskIsClaimedOnce()
+        {
+            Yodo1U3dUtils.OnlineConfig["LonelyDog"] = Window(-1, 2);
+            LaunchToMenu();
+            Assert.True(GameHost.Tap(Main + "MainMenu/ActivityTaskButton"));
+            Assert.Contains(Main + "ActivityTask/Title: \"LONELYDOG_1\"", GameHost.Screen());
+            Assert.Contains(Main + "ActivityTask/DisabledButton [button] \"Incompleted\"", GameHost.Screen());
+            Assert.False(GameHost.Tap(Main + "ActivityTask/ReceiveButton"));
+            Assert.True(GameHost.Tap(Main + "ActivityTask/CloseButton"));
+
+            // Nothing in the game calls OnComplete, the event's only progress step: the test takes its five steps.
+            for (int i = 0; i < 5; i++) ActivityTaskManager.Instance.OnComplete(ActivityTaskManager.AcitivityType.LonelyDog_1);
+            Assert.Equal(AchievementManager.AchievementState.COMPLETE, ActivityTaskManager.GetActivityTaskState(ActivityTaskManager.AcitivityType.LonelyDog_1));
+            Assert.Null(SaveGameInventory.Instance.GetItem("Pack_Hero"));
+            Assert.True(GameHost.Tap(Main + "MainMenu/ActivityTaskButton"));
+            Assert.True(GameHost.Tap(Main + "ActivityTask/ReceiveButton"));
+            Assert.NotNull(SaveGameInventory.Instance.GetItem("Pack_Hero"));
+            Assert.Contains(Main + "ActivityTask/Obtained/Item1/Name: \"Pack_Hero_DISPLAYNAME\"", GameHost.Screen());
+            Assert.True(SaveGamePlayerData.Instance.GetData(PlayerDataKeys.activityTaskState).StartsWith("0\t2\n"), string.Join("\n", GameHost.Problems()));
+            Assert.True(GameHost.Tap(Main + "ActivityTask/Obtained/OkButton"));
+            // The claimed task gives way to the event's next one, not yet complete.
+            Assert.Contains(Main + "ActivityTask/Title: \"LONELYDOG_2\"", GameHost.Screen());
+            Assert.False(GameHost.Tap(Main + "ActivityTask/ReceiveButton"));
+            NoExceptions();
+            GameHost.Quit();
+
+            Restart();
+            Yodo1U3dUtils.OnlineConfig["LonelyDog"] = Window(-3, -1);
+            LaunchToMenu();
+            Assert.DoesNotContain("ActivityTaskButton", GameHost.Screen());
+            Assert.Equal(AchievementManager.AchievementState.CLAIMED, ActivityTaskManager.GetActivityTaskState(ActivityTaskManager.AcitivityType.LonelyDog_1));
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J26_RoundsCompleteAnAchievementAndItsRewardIsClaimedOnce()
+        {
+            LaunchToMenu();
+            var badge = EngineHost.FindPath(Main + "Nav/AchievementNotification");
+            Assert.False(badge.activeSelf);
+            // Leaving a finished standard round calls OnGameComplete (HUDManager.QuitToMenu): ACH_WinFFA wants three.
+            for (int round = 0; round < 3; round++) AchievementManager.OnGameComplete(false);
+            Assert.True(badge.activeSelf);
+            Assert.Contains("ACH_WinFFA\t1\n", SaveGamePlayerData.Instance.GetData(PlayerDataKeys.achievements));
+
+            int gems = SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems), coins = SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Coins);
+            var results = new System.Collections.Generic.List<bool>();
+            // No screen in the game calls ClaimAchievement: the test makes the claims.
+            AchievementManager.ClaimAchievement("ACH_WinFFA", (ok, g, chest, message) => results.Add(ok));
+            AchievementManager.ClaimAchievement("ACH_WinFFA", (ok, g, chest, message) => results.Add(ok));
+            Assert.Equal(new[] { true, false }, results);
+            Assert.Equal(gems + 10, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
+            Assert.Equal(coins + 200, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Coins));
+            Assert.Equal(AchievementManager.AchievementState.CLAIMED, AchievementManager.GetAchievementState("ACH_WinFFA"));
+            GameHost.Quit();
+
+            Restart();
+            LaunchToMenu();
+            Assert.Equal(AchievementManager.AchievementState.CLAIMED, AchievementManager.GetAchievementState("ACH_WinFFA"));
+            AchievementManager.ClaimAchievement("ACH_WinFFA", (ok, g, chest, message) => results.Add(ok));
+            Assert.False(results[2]);
+            Assert.Equal(gems + 10, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
             NoExceptions();
         }
     }
