@@ -25,10 +25,12 @@ namespace Game.Tests
             Restart();
         }
 
-        // As a new start of the game: no objects, no singletons, no registered save objects, empty static lists, the stand-ins' switches off; the files stay.
+        // As a new start of the game: no objects, no singletons, no registered save objects, empty static lists, static numbers as at start, the stand-ins' switches off; the files stay.
         protected static void Restart()
         {
             EngineHost.Reset();
+            if (s_StartValues == null) s_StartValues = StartValues();
+            foreach (var (field, value) in s_StartValues) field.SetValue(null, value);
             foreach (var type in typeof(Config).Assembly.GetTypes())
                 for (var t = type.BaseType; t != null; t = t.BaseType)
                     if (t.IsGenericType && Array.IndexOf(Singletons, t.GetGenericTypeDefinition()) >= 0)
@@ -50,6 +52,20 @@ namespace Game.Tests
             TTAnalytics.Events.Clear();
             TTAnalytics.AbTestConfigs.Clear();
             Screen.SetResolution(1920, 1080, true);
+        }
+
+        static System.Collections.Generic.List<(FieldInfo, object)> s_StartValues;
+
+        // The static numbers, flags and strings of the game's types as a new process has them (read before any test runs).
+        static System.Collections.Generic.List<(FieldInfo, object)> StartValues()
+        {
+            var values = new System.Collections.Generic.List<(FieldInfo, object)>();
+            foreach (var type in typeof(Config).Assembly.GetTypes())
+                if (!type.ContainsGenericParameters)
+                    foreach (var f in type.GetFields(AnyStatic | BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral && !f.IsInitOnly && (f.FieldType.IsValueType || f.FieldType == typeof(string)))
+                            try { values.Add((f, f.GetValue(null))); } catch (TypeInitializationException) { }
+            return values;
         }
 
         // Runs one of PlayfabManager's start-up steps (LoadGameConfigs, LoadSaveGame) on the game's PlayfabManager.
