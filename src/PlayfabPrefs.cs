@@ -2,9 +2,9 @@ using UnityEngine;
 using dalratra;
 
 /// <summary>
-/// The game's prefs, kept in the save's player data as JSON under "PrefsInt" and "PrefsString". A
-/// set only changes them in memory; with push, or on SaveToPlayfab, all of them are written to the
-/// player data. A missing key reads as the default.
+/// The game's prefs, kept in the save's player data as JSON under "PrefsInt" and "PrefsString". Every
+/// set is written to the player data, pushed or not, as a local pref is kept; the file is written at
+/// the next save. A missing key reads as the default.
 /// </summary>
 public static class PlayfabPrefs
 {
@@ -36,20 +36,14 @@ public static class PlayfabPrefs
     {
         Sync();
         s_ints[a_key] = a_value;
-        if (push)
-        {
-            SaveToPlayfab();
-        }
+        SaveToPlayfab();
     }
 
     public static void SetString(string a_key, string a_value, bool push = false)
     {
         Sync();
         s_strings[a_key] = a_value;
-        if (push)
-        {
-            SaveToPlayfab();
-        }
+        SaveToPlayfab();
     }
 
     public static void SaveToPlayfab()

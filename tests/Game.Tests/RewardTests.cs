@@ -100,5 +100,74 @@ namespace Game.Tests
             Assert.Equal(0, Owned("WEAPON_Steel"));
             Assert.Empty(EngineHost.LoggedExceptions);
         }
+
+        // The day tiles are clones of one prefab with the same name: tap the button of the tile at an index, as a touch on it would.
+        static GameObject DayButton(int index, string button)
+        {
+            return EngineHost.FindPath(Main + "DailyReward/Blocks").transform.GetChild(index).Find(button).gameObject;
+        }
+
+        static bool TapDay(int index, string button)
+        {
+            var target = DayButton(index, button);
+            if (!target.activeInHierarchy) return false;
+            var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickCount = 1 };
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
+            GameHost.Frames(3);
+            return true;
+        }
+
+        // As the days pass: the saved claim time and calendar time move back.
+        static void DaysPass(int days)
+        {
+            PlayerProfile.SetStat(PlayerProfileStats.DailyRewardTime, Global.LoginTime.AddDays(-days).ToString());
+            DailyReward.currentTime = Global.LoginTime.AddDays(-days).ToString();
+        }
+
+        [Fact]
+        public void J22_DailyLoginRewardGivesEachDayOnceAndAMissedDayForAVideo()
+        {
+            LaunchAndSkipTutorial();
+            DailyReward.FirstDay = 1; // as the first game's Play sets it
+            GameHost.Quit();
+
+            Restart();
+            Launch();
+            Assert.True(Shown(Main + "DailyReward/Blocks/DailyRewardBlock(Clone)/ClaimButton"));
+            Assert.True(TapDay(0, "ClaimButton"));
+            Assert.Equal(200, Currency(CurrencyTypes.Coins));
+            GameHost.Wait(3);
+            Assert.True(DayButton(0, "Claimed").activeInHierarchy);
+            Assert.False(Shown("ClaimButton"));
+            DaysPass(3);
+            GameHost.Quit();
+
+            // Three days later: days 2 and 3 were missed, day 4 is today.
+            Restart();
+            Launch();
+            Assert.True(Shown(Main + "MainMenu/DailyRewardBadge"));
+            Assert.True(GameHost.Tap(Main + "MainMenu/DailyRewardButton"));
+            Assert.False(DayButton(2, "ClaimButton").activeSelf);
+            Assert.True(TapDay(2, "MakeUpButton"));
+            Assert.Equal(20, Currency(CurrencyTypes.Gems));
+            GameHost.Wait(3);
+            Assert.True(TapDay(3, "ClaimButton"));
+            Assert.Equal(1, Currency(CurrencyTypes.RareChests));
+            Assert.Equal(3, DailyReward.ReceiveDay);
+            GameHost.Wait(3);
+            Assert.Empty(EngineHost.LoggedExceptions);
+            GameHost.Quit();
+
+            // The same day again: nothing more to claim, only day 2 can still be made up.
+            Restart();
+            Launch();
+            Assert.True(GameHost.Tap(Main + "MainMenu/DailyRewardButton"));
+            Assert.False(Shown("ClaimButton"));
+            Assert.True(DayButton(1, "MakeUpButton").activeInHierarchy);
+            Assert.False(DayButton(2, "MakeUpButton").activeSelf);
+            Assert.False(Shown(Main + "MainMenu/DailyRewardBadge"));
+            Assert.Equal(20, Currency(CurrencyTypes.Gems));
+            Assert.Equal(1, Currency(CurrencyTypes.RareChests));
+        }
     }
 }
