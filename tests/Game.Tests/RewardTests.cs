@@ -169,5 +169,46 @@ namespace Game.Tests
             Assert.Equal(20, Currency(CurrencyTypes.Gems));
             Assert.Equal(1, Currency(CurrencyTypes.RareChests));
         }
+
+        static void OpenTimeReward(string count)
+        {
+            Assert.True(GameHost.Tap(Main + "MainMenu/TimeRewardButton"));
+            Assert.Contains(Main + "TimeReward/Current/Count: \"" + count + "\"", GameHost.Screen());
+        }
+
+        [Fact]
+        public void J27_TimeRewardGemsAccumulateAndCollectingRestartsTheCount()
+        {
+            Yodo1U3dUtils.OnlineConfig["TimeRewardMaxTime"] = "60";
+            Yodo1U3dUtils.OnlineConfig["TimeRewardReceiveIntervalTime"] = "10";
+            Yodo1U3dUtils.OnlineConfig["TimeRewardVideoButtonSwitch"] = "true";
+            LaunchAndSkipTutorial();
+            OpenTimeReward("6");
+            Assert.True(GameHost.Tap(Main + "TimeReward/CollectButton"));
+            Assert.Equal(6, Currency(CurrencyTypes.Gems));
+            Assert.False(Shown(Main + "TimeReward\n"));
+
+            OpenTimeReward("0");
+            Assert.False(Shown("TimeReward/TripleButton"));
+            Assert.True(GameHost.Tap(Main + "TimeReward/CollectButton"));
+            GameHost.Wait(12);
+            OpenTimeReward("1");
+            Assert.True(GameHost.Tap(Main + "TimeReward/TripleButton"));
+            Assert.Equal(9, Currency(CurrencyTypes.Gems));
+            OpenTimeReward("0");
+            Assert.True(GameHost.Tap(Main + "TimeReward/CollectButton"));
+            Assert.Equal(9, Currency(CurrencyTypes.Gems));
+
+            // Half a minute passes while the game is closed: the saved end time moves back.
+            long end = long.Parse(PlayfabPrefs.GetString(TimeRewardDataManager.StartTimeRewardTimeKey));
+            PlayfabPrefs.SetString(TimeRewardDataManager.StartTimeRewardTimeKey, (end - TimeSpan.FromSeconds(30).Ticks).ToString());
+            GameHost.Quit();
+            Restart();
+            Yodo1U3dUtils.OnlineConfig["TimeRewardMaxTime"] = "60";
+            Yodo1U3dUtils.OnlineConfig["TimeRewardReceiveIntervalTime"] = "10";
+            Launch();
+            OpenTimeReward("3");
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
     }
 }
