@@ -210,5 +210,40 @@ namespace Game.Tests
             OpenTimeReward("3");
             Assert.Empty(EngineHost.LoggedExceptions);
         }
+
+        [Fact]
+        public void J28_MysteriousGiftGivesTheNextChestOfItsRotationForAVideoWhileTheDayHasCount()
+        {
+            Yodo1U3dUtils.OnlineConfig["MysteriousGiftFirstShowRound"] = "0";
+            LaunchAndSkipTutorial();
+            Assert.True(GameHost.Tap(Main + "MainMenu/MysteriousGiftButton"));
+            Assert.Contains(Main + "MysteriousGift/Count: \"Count 3/3\"", GameHost.Screen());
+            foreach (var chest in new[] { CurrencyTypes.RareChests, CurrencyTypes.CommonChests, CurrencyTypes.EpicChests })
+            {
+                Assert.True(GameHost.Tap(Main + "MysteriousGift/OpenButton"));
+                Assert.Equal(1, Currency(chest));
+                Assert.True(Shown(Main + "MysteriousGift/GetChest/ChestObtained(Clone)/" + Global.GetChestTypes(chest) + "Chest"));
+                Assert.True(GameHost.Tap(Main + "MysteriousGift/GetChest/ChestObtained(Clone)/OkButton"));
+            }
+            Assert.Contains(Main + "MysteriousGift/Count: \"Count 0/3\"", GameHost.Screen());
+            Assert.False(Shown(Main + "MainMenu/MysteriousGiftButton"));
+
+            Assert.True(GameHost.Tap(Main + "MysteriousGift/OpenButton"));
+            Assert.True(Shown(Popups + "SingleOption/Message: \"TimeRewardMaxTips\""));
+            Assert.False(Shown(Main + "MysteriousGift/GetChest"));
+            Assert.Equal(1, Currency(CurrencyTypes.RareChests));
+            Assert.Equal(0, MysteriousGiftSaveGameData.MysteriousGiftReceiveCound);
+            Assert.Empty(EngineHost.LoggedExceptions);
+
+            // The next day, after a game, the count is full again.
+            MysteriousGiftSaveGameData.MysteriousGiftTimeStamp = Global.LoginTime.AddDays(-1).ToString();
+            PlayerProfile.AddStat(PlayerProfileStats.MysteriousGiftRefreshTotalGames);
+            GameHost.Quit();
+            Restart();
+            Yodo1U3dUtils.OnlineConfig["MysteriousGiftFirstShowRound"] = "0";
+            Launch();
+            Assert.True(GameHost.Tap(Main + "MainMenu/MysteriousGiftButton"));
+            Assert.Contains(Main + "MysteriousGift/Count: \"Count 3/3\"", GameHost.Screen());
+        }
     }
 }
