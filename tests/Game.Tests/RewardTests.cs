@@ -245,5 +245,26 @@ namespace Game.Tests
             Assert.True(GameHost.Tap(Main + "MainMenu/MysteriousGiftButton"));
             Assert.Contains(Main + "MysteriousGift/Count: \"Count 3/3\"", GameHost.Screen());
         }
+
+        [Fact]
+        public void J35_SurveyGivesItsRewardOnlyWhenEveryQuestionIsAnswered()
+        {
+            LaunchAndSkipTutorial();
+            Assert.True(GameHost.Tap(Main + "MainMenu/SurveyButton"));
+            foreach (var answer in new[] { "AgeGroup/14-24", "AbilityGroup/yes", "MapGroup/no", "FFAGroup/yes" })
+                Assert.True(GameHost.Tap(Main + "Survey/" + answer));
+            Assert.True(GameHost.Tap(Main + "Survey/SubmitButton"));
+            Assert.True(Shown(Popups + "SingleOption/Message: \"Answer of the questions to receive your reward\""));
+            Assert.True(GameHost.Tap(Popups + "SingleOption/ConfirmButton"));
+            Assert.Equal(0, Currency(CurrencyTypes.LegendaryChests));
+
+            Assert.True(GameHost.Tap(Main + "Survey/ImproveGroup/no"));
+            Assert.True(GameHost.Tap(Main + "Survey/SubmitButton"));
+            Assert.Equal(3, Currency(CurrencyTypes.LegendaryChests));
+            Assert.False(Shown(Popups + "SingleOption"));
+            Assert.True(GameHost.Tap(Main + "Survey/CloseButton"));
+            Assert.False(Shown(Main + "Survey/"));
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
     }
 }
