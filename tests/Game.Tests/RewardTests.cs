@@ -3,15 +3,13 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
+    // J21 daily store, J22 daily login reward, J27 time reward, J28 mysterious gift, J35 survey: driven through the host's menu.
     public class RewardTests : GameTest
     {
         const string Main = "UIContainer/Canvas_Main/", Popups = "UIContainer/Canvas_AlwaysInFront/Popups/";
-        readonly ITestOutputHelper output;
-        public RewardTests(ITestOutputHelper o) { output = o; }
 
         static void Launch()
         {
@@ -39,9 +37,8 @@ namespace Game.Tests
         }
 
         // A granted item refreshes the equipment menu (host/Shop.cs); until it is in the scene that last step throws.
-        void NoExceptionsOnceTheEquipmentMenuIsBuilt()
+        static void NoExceptionsOnceTheEquipmentMenuIsBuilt()
         {
-            foreach (var e in EngineHost.LoggedExceptions) output.WriteLine(e.ToString());
             if (MenuManager.instance.equipMenu != null) Assert.Empty(EngineHost.LoggedExceptions);
         }
 
