@@ -3,15 +3,13 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
+    // J21 daily store, J22 daily login reward, J27 time reward, J28 mysterious gift, J35 survey: driven through the host's menu.
     public class RewardTests : GameTest
     {
         const string Main = "UIContainer/Canvas_Main/", Popups = "UIContainer/Canvas_AlwaysInFront/Popups/";
-        readonly ITestOutputHelper output;
-        public RewardTests(ITestOutputHelper o) { output = o; }
 
         static void Launch()
         {
@@ -39,9 +37,8 @@ namespace Game.Tests
         }
 
         // A granted item refreshes the equipment menu (host/Shop.cs); until it is in the scene that last step throws.
-        void NoExceptionsOnceTheEquipmentMenuIsBuilt()
+        static void NoExceptionsOnceTheEquipmentMenuIsBuilt()
         {
-            foreach (var e in EngineHost.LoggedExceptions) output.WriteLine(e.ToString());
             if (MenuManager.instance.equipMenu != null) Assert.Empty(EngineHost.LoggedExceptions);
         }
 
@@ -98,6 +95,172 @@ namespace Game.Tests
             Assert.Contains(Popups + "SingleOption/Message: \"THERE WAS A PROBLEM PURCHASING THE ITEM.\"", GameHost.Screen());
             Assert.Equal(40, Currency(CurrencyTypes.Gems));
             Assert.Equal(0, Owned("WEAPON_Steel"));
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
+
+        // The day tiles are clones of one prefab with the same name: tap the button of the tile at an index, as a touch on it would.
+        static GameObject DayButton(int index, string button)
+        {
+            return EngineHost.FindPath(Main + "DailyReward/Blocks").transform.GetChild(index).Find(button).gameObject;
+        }
+
+        static bool TapDay(int index, string button)
+        {
+            var target = DayButton(index, button);
+            if (!target.activeInHierarchy) return false;
+            var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickCount = 1 };
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
+            GameHost.Frames(3);
+            return true;
+        }
+
+        // As the days pass: the saved claim time and calendar time move back.
+        static void DaysPass(int days)
+        {
+            PlayerProfile.SetStat(PlayerProfileStats.DailyRewardTime, Global.LoginTime.AddDays(-days).ToString());
+            DailyReward.currentTime = Global.LoginTime.AddDays(-days).ToString();
+        }
+
+        [Fact]
+        public void J22_DailyLoginRewardGivesEachDayOnceAndAMissedDayForAVideo()
+        {
+            LaunchAndSkipTutorial();
+            DailyReward.FirstDay = 1; // as the first game's Play sets it
+            GameHost.Quit();
+
+            Restart();
+            Launch();
+            Assert.True(Shown(Main + "DailyReward/Blocks/DailyRewardBlock(Clone)/ClaimButton"));
+            Assert.True(TapDay(0, "ClaimButton"));
+            Assert.Equal(200, Currency(CurrencyTypes.Coins));
+            GameHost.Wait(3);
+            Assert.True(DayButton(0, "Claimed").activeInHierarchy);
+            Assert.False(Shown("ClaimButton"));
+            DaysPass(3);
+            GameHost.Quit();
+
+            // Three days later: days 2 and 3 were missed, day 4 is today.
+            Restart();
+            Launch();
+            Assert.True(Shown(Main + "MainMenu/DailyRewardBadge"));
+            Assert.True(GameHost.Tap(Main + "MainMenu/DailyRewardButton"));
+            Assert.False(DayButton(2, "ClaimButton").activeSelf);
+            Assert.True(TapDay(2, "MakeUpButton"));
+            Assert.Equal(20, Currency(CurrencyTypes.Gems));
+            GameHost.Wait(3);
+            Assert.True(TapDay(3, "ClaimButton"));
+            Assert.Equal(1, Currency(CurrencyTypes.RareChests));
+            Assert.Equal(3, DailyReward.ReceiveDay);
+            GameHost.Wait(3);
+            Assert.Empty(EngineHost.LoggedExceptions);
+            GameHost.Quit();
+
+            // The same day again: nothing more to claim, only day 2 can still be made up.
+            Restart();
+            Launch();
+            Assert.True(GameHost.Tap(Main + "MainMenu/DailyRewardButton"));
+            Assert.False(Shown("ClaimButton"));
+            Assert.True(DayButton(1, "MakeUpButton").activeInHierarchy);
+            Assert.False(DayButton(2, "MakeUpButton").activeSelf);
+            Assert.False(Shown(Main + "MainMenu/DailyRewardBadge"));
+            Assert.Equal(20, Currency(CurrencyTypes.Gems));
+            Assert.Equal(1, Currency(CurrencyTypes.RareChests));
+        }
+
+        static void OpenTimeReward(string count)
+        {
+            Assert.True(GameHost.Tap(Main + "MainMenu/TimeRewardButton"));
+            Assert.Contains(Main + "TimeReward/Current/Count: \"" + count + "\"", GameHost.Screen());
+        }
+
+        [Fact]
+        public void J27_TimeRewardGemsAccumulateAndCollectingRestartsTheCount()
+        {
+            Yodo1U3dUtils.OnlineConfig["TimeRewardMaxTime"] = "60";
+            Yodo1U3dUtils.OnlineConfig["TimeRewardReceiveIntervalTime"] = "10";
+            Yodo1U3dUtils.OnlineConfig["TimeRewardVideoButtonSwitch"] = "true";
+            LaunchAndSkipTutorial();
+            OpenTimeReward("6");
+            Assert.True(GameHost.Tap(Main + "TimeReward/CollectButton"));
+            Assert.Equal(6, Currency(CurrencyTypes.Gems));
+            Assert.False(Shown(Main + "TimeReward\n"));
+
+            OpenTimeReward("0");
+            Assert.False(Shown("TimeReward/TripleButton"));
+            Assert.True(GameHost.Tap(Main + "TimeReward/CollectButton"));
+            GameHost.Wait(12);
+            OpenTimeReward("1");
+            Assert.True(GameHost.Tap(Main + "TimeReward/TripleButton"));
+            Assert.Equal(9, Currency(CurrencyTypes.Gems));
+            OpenTimeReward("0");
+            Assert.True(GameHost.Tap(Main + "TimeReward/CollectButton"));
+            Assert.Equal(9, Currency(CurrencyTypes.Gems));
+
+            // Half a minute passes while the game is closed: the saved end time moves back.
+            long end = long.Parse(PlayfabPrefs.GetString(TimeRewardDataManager.StartTimeRewardTimeKey));
+            PlayfabPrefs.SetString(TimeRewardDataManager.StartTimeRewardTimeKey, (end - TimeSpan.FromSeconds(30).Ticks).ToString());
+            GameHost.Quit();
+            Restart();
+            Yodo1U3dUtils.OnlineConfig["TimeRewardMaxTime"] = "60";
+            Yodo1U3dUtils.OnlineConfig["TimeRewardReceiveIntervalTime"] = "10";
+            Launch();
+            OpenTimeReward("3");
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
+
+        [Fact]
+        public void J28_MysteriousGiftGivesTheNextChestOfItsRotationForAVideoWhileTheDayHasCount()
+        {
+            Yodo1U3dUtils.OnlineConfig["MysteriousGiftFirstShowRound"] = "0";
+            LaunchAndSkipTutorial();
+            Assert.True(GameHost.Tap(Main + "MainMenu/MysteriousGiftButton"));
+            Assert.Contains(Main + "MysteriousGift/Count: \"Count 3/3\"", GameHost.Screen());
+            foreach (var chest in new[] { CurrencyTypes.RareChests, CurrencyTypes.CommonChests, CurrencyTypes.EpicChests })
+            {
+                Assert.True(GameHost.Tap(Main + "MysteriousGift/OpenButton"));
+                Assert.Equal(1, Currency(chest));
+                Assert.True(Shown(Main + "MysteriousGift/GetChest/ChestObtained(Clone)/" + Global.GetChestTypes(chest) + "Chest"));
+                Assert.True(GameHost.Tap(Main + "MysteriousGift/GetChest/ChestObtained(Clone)/OkButton"));
+            }
+            Assert.Contains(Main + "MysteriousGift/Count: \"Count 0/3\"", GameHost.Screen());
+            Assert.False(Shown(Main + "MainMenu/MysteriousGiftButton"));
+
+            Assert.True(GameHost.Tap(Main + "MysteriousGift/OpenButton"));
+            Assert.True(Shown(Popups + "SingleOption/Message: \"TimeRewardMaxTips\""));
+            Assert.False(Shown(Main + "MysteriousGift/GetChest"));
+            Assert.Equal(1, Currency(CurrencyTypes.RareChests));
+            Assert.Equal(0, MysteriousGiftSaveGameData.MysteriousGiftReceiveCound);
+            Assert.Empty(EngineHost.LoggedExceptions);
+
+            // The next day, after a game, the count is full again.
+            MysteriousGiftSaveGameData.MysteriousGiftTimeStamp = Global.LoginTime.AddDays(-1).ToString();
+            PlayerProfile.AddStat(PlayerProfileStats.MysteriousGiftRefreshTotalGames);
+            GameHost.Quit();
+            Restart();
+            Yodo1U3dUtils.OnlineConfig["MysteriousGiftFirstShowRound"] = "0";
+            Launch();
+            Assert.True(GameHost.Tap(Main + "MainMenu/MysteriousGiftButton"));
+            Assert.Contains(Main + "MysteriousGift/Count: \"Count 3/3\"", GameHost.Screen());
+        }
+
+        [Fact]
+        public void J35_SurveyGivesItsRewardOnlyWhenEveryQuestionIsAnswered()
+        {
+            LaunchAndSkipTutorial();
+            Assert.True(GameHost.Tap(Main + "MainMenu/SurveyButton"));
+            foreach (var answer in new[] { "AgeGroup/14-24", "AbilityGroup/yes", "MapGroup/no", "FFAGroup/yes" })
+                Assert.True(GameHost.Tap(Main + "Survey/" + answer));
+            Assert.True(GameHost.Tap(Main + "Survey/SubmitButton"));
+            Assert.True(Shown(Popups + "SingleOption/Message: \"Answer of the questions to receive your reward\""));
+            Assert.True(GameHost.Tap(Popups + "SingleOption/ConfirmButton"));
+            Assert.Equal(0, Currency(CurrencyTypes.LegendaryChests));
+
+            Assert.True(GameHost.Tap(Main + "Survey/ImproveGroup/no"));
+            Assert.True(GameHost.Tap(Main + "Survey/SubmitButton"));
+            Assert.Equal(3, Currency(CurrencyTypes.LegendaryChests));
+            Assert.False(Shown(Popups + "SingleOption"));
+            Assert.True(GameHost.Tap(Main + "Survey/CloseButton"));
+            Assert.False(Shown(Main + "Survey/"));
             Assert.Empty(EngineHost.LoggedExceptions);
         }
     }
