@@ -36,11 +36,12 @@ namespace Game.Tests
             PlayerController.localInstance.CheckBuffVideoIsShow();
         }
 
-        static void Play(int roomSize)
+        static void Play(int roomSize, Action onMenu = null)
         {
             Yodo1U3dUtils.OnlineConfig["MinPlayersperRoomConfig"] = roomSize.ToString();
             Yodo1U3dUtils.OnlineConfig["MaxPlayersperRoomConfig"] = roomSize.ToString();
             ToMenu();
+            onMenu?.Invoke();
             Assert.True(GameHost.Tap(Main + "MainMenu/PlayButton"));
             GameHost.Wait(2);
         }
@@ -86,21 +87,57 @@ namespace Game.Tests
             NoExceptions();
         }
 
-        [Fact]
-        public void J9_AttackHitsABotInReachBlockAndDashChangeThePlayersState()
+        // Walks the local player with the move stick toward the point until it is within the distance.
+        static void WalkTo(Func<Vector3> target, float distance, float seconds = 10f)
         {
-            SelectionMenuAbilityDash();
-            Play(2);
-            var me = Me();
-            var bot = Bots().Single();
-            for (int i = 0; i < 20; i++)
+            for (float t = 0; t < seconds; t += 0.1f)
             {
-                output.WriteLine(Time.time + " me " + me.position + " " + me.health + " bot " + bot.position + " " + bot.health);
-                GameHost.Wait(0.25f);
+                Vector3 to = target() - Me().position;
+                to.y = 0f;
+                if (to.magnitude < distance) break;
+                Assert.True(GameHost.Drag(Hud + "PlayerControls/MoveStick", new Vector2(to.x, to.z)));
+                GameHost.Wait(0.1f);
             }
-            output.WriteLine(string.Join("\n", GameHost.Problems()));
+            GameHost.Release(Hud + "PlayerControls/MoveStick");
         }
 
-        static void SelectionMenuAbilityDash() { }
+        [Fact]
+        public void J9_DashBlockAndAttackHitABotInReach()
+        {
+            Play(2, () => SelectionMenuAbility.SetCurrentAbility(1, (int)Warrior.Ability.EAbilityType.Dash - 1));
+            var me = Me();
+            var bot = Bots().Single();
+            Assert.True(GameHost.Tap(Buttons + "Ability1Button"));
+            Assert.True(me.isDashing);
+            GameHost.Wait(DashAbilityStats.Instance.GetDashTime(PlayerController.localInstance.abilityLevel) + 0.1f);
+            Assert.False(me.isDashing);
+
+            WalkTo(() => bot.position, me.scaledAttackRange(1) + bot.scaledRadius);
+            Assert.True(GameHost.Tap(Buttons + "BlockButton"));
+            Assert.Equal(Player.BlockState.Blocking, me.blockState);
+            float before = bot.health;
+            Assert.True(GameHost.Tap(Buttons + "AttackButton"));
+            GameHost.Wait(0.5f);
+            Assert.True(bot.health < before, bot.health + " of " + before);
+            GameHost.Wait(DefaultVariables.Instance.GetFloat(StaticStrings.VariablesKeys.BlockDuration));
+            Assert.Equal(Player.BlockState.NotBlocking, me.blockState);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J9_APickupInReachIsCollected()
+        {
+            Play(1);
+            Pickup pickup = null;
+            for (int i = 0; i < 40 && pickup == null; i++, GameHost.Wait(0.5f)) pickup = Pickup.instances.FirstOrDefault(p => p.gameObject.activeInHierarchy);
+            Assert.NotNull(pickup);
+            Assert.Null(PlayerController.localInstance.currentPickup);
+            WalkTo(() => pickup.position, Player.collectPickupRadius * 0.5f);
+            GameHost.Wait(0.2f);
+            Assert.False(pickup.gameObject.activeSelf);
+            Assert.Equal(pickup, PlayerController.localInstance.currentPickup);
+            Assert.Contains(Buttons + "PickupButton/LabelText: \"" + pickup.pickupName + "\"", GameHost.Screen());
+            NoExceptions();
+        }
     }
 }
