@@ -183,8 +183,22 @@ public static partial class Scenes
             .Set("m_attackButton", hud.attackButtonHierarchy.AddComponent<CanvasGroup>()).Set("m_PeckUpButton", hud.pickupButtonHierarchy.AddComponent<CanvasGroup>()).Fill();
         hud.pauseButton = Make.Button("PauseButton", canvas.transform, () => hud.PauseGame(true), "||");
         hud.pauseWindowHeirarchy = Make.Ui("PauseWindow", canvas.transform, false);
-        Make.Button("ResumeButton", hud.pauseWindowHeirarchy.transform, () => hud.PauseGame(false), "Resume");
-        Make.Button("QuitButton", hud.pauseWindowHeirarchy.transform, hud.QuitToMenu, "Quit");
+        var pause = hud.pauseWindowHeirarchy.AddComponent<HUDManagerWrapper>();
+        Make.Button("ResumeButton", hud.pauseWindowHeirarchy.transform, () => pause.PauseGame(false), "Resume");
+        Make.Button("QuitButton", hud.pauseWindowHeirarchy.transform, pause.QuitToMenu, "Quit");
+        hud.deathPopup = Make.Ui<DeathPopup>("DeathPopup", canvas.transform, false).Fill();
+        hud.deathPopup.GetComponentsInChildren<Button>(true)[0].onClick.AddListener(hud.deathPopup.Respawn);
+        var emotes = Make.Button("EmoteMenuButton", canvas.transform, null, "Emote").gameObject.AddComponent<EmoteMenuButton>();
+        emotes.GetComponent<Button>().onClick.AddListener(emotes.ToggleEmoteButtons);
+        var emoteButtons = new EmoteButton[4];
+        for (int i = 0; i < emoteButtons.Length; i++)
+        {
+            var button = Make.Button("Emote" + i, emotes.transform);
+            emoteButtons[i] = button.gameObject.AddComponent<EmoteButton>().Set("emote", (byte)i);
+            button.onClick.AddListener(emoteButtons[i].PlayEmote);
+        }
+        emotes.Set("emoteButtons", emoteButtons).Set("timeBeforeAutoClosingMenu", 3f);
+        hud.Set("emoteButton", emotes.gameObject);
         hud.Set("SkillTryPlayButton", Make.Button("SkillTryPlayButton", canvas.transform, hud.SkillTryPlayQuitToMenu, "Back", false).gameObject);
         Make.Ui<HUDScoreboard>("Scoreboard", canvas.transform).Set("entryPrefab", Prefabs.Prefab<HUDScoreboardEntry>("ScoreboardEntry", true).gameObject).Fill();
         Make.Ui<NetworkPingIndicator>("Ping", canvas.transform).Fill();

@@ -139,5 +139,51 @@ namespace Game.Tests
             Assert.Contains(Buttons + "PickupButton/LabelText: \"" + pickup.pickupName + "\"", GameHost.Screen());
             NoExceptions();
         }
+
+        [Fact]
+        public void J10_TheEmoteShowsOverThePlayerForItsTime()
+        {
+            Play(1);
+            Assert.True(GameHost.Tap(Hud + "EmoteMenuButton"));
+            Assert.True(GameHost.Tap(Hud + "EmoteMenuButton/Emote1"));
+            var emote = EngineHost.FindPath(Hud + "SpawnContainer/Emote_Cool(Clone)");
+            Assert.NotNull(emote);
+            Assert.True(emote.activeInHierarchy);
+            float time = emote.GetComponent<Emote>().displayTime;
+            GameHost.Wait(time - 0.2f);
+            Assert.NotNull(EngineHost.FindPath(Hud + "SpawnContainer/Emote_Cool(Clone)"));
+            GameHost.Wait(0.6f);
+            Assert.Null(EngineHost.FindPath(Hud + "SpawnContainer/Emote_Cool(Clone)"));
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J11_DeathScreenRespawnPauseAndQuitToTheMenu()
+        {
+            Play(4);
+            for (int i = 0; i < 60 && !PlayerController.localInstance.isDead; i++) GameHost.Wait(0.5f);
+            Assert.True(PlayerController.localInstance.isDead);
+            GameHost.Wait(HUDManager.instance.deathPopup.popupDelay + 0.5f);
+            var screen = GameHost.Screen();
+            Assert.Contains(Hud + "DeathPopup/KillerPlayerName: \"AINAME_", screen);
+            // The button takes the tap once the respawn countdown has run out.
+            Assert.True(GameHost.Tap(Hud + "DeathPopup/RespawnButton"));
+            Assert.True(PlayerController.localInstance.isDead);
+            for (int i = 0; i < 20 && PlayerController.localInstance.isDead; i++, GameHost.Wait(0.5f)) GameHost.Tap(Hud + "DeathPopup/RespawnButton");
+            Assert.False(PlayerController.localInstance.isDead);
+            Assert.True(Me().health > 0);
+            Assert.False(Shown(Hud + "DeathPopup"));
+
+            Assert.True(GameHost.Tap(Hud + "PauseButton"));
+            Assert.True(Shown(Hud + "PauseWindow/QuitButton"));
+            int deaths = PlayerController.localInstance.deaths;
+            Assert.True(deaths >= 1);
+            Assert.True(GameHost.Tap(Hud + "PauseWindow/QuitButton"));
+            GameHost.Wait(3);
+            Assert.True(Shown(Main + "MainMenu/PlayButton"));
+            Assert.Equal(deaths, PlayerProfile.GetStatInt(PlayerProfileStats.Deaths));
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.ExitToMenu));
+            NoExceptions();
+        }
     }
 }
