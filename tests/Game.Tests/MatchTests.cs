@@ -36,11 +36,12 @@ namespace Game.Tests
             PlayerController.localInstance.CheckBuffVideoIsShow();
         }
 
-        static void Play(int roomSize)
+        static void Play(int roomSize, Action onMenu = null)
         {
             Yodo1U3dUtils.OnlineConfig["MinPlayersperRoomConfig"] = roomSize.ToString();
             Yodo1U3dUtils.OnlineConfig["MaxPlayersperRoomConfig"] = roomSize.ToString();
             ToMenu();
+            onMenu?.Invoke();
             Assert.True(GameHost.Tap(Main + "MainMenu/PlayButton"));
             GameHost.Wait(2);
         }
@@ -86,21 +87,103 @@ namespace Game.Tests
             NoExceptions();
         }
 
-        [Fact]
-        public void J9_AttackHitsABotInReachBlockAndDashChangeThePlayersState()
+        // Walks the local player with the move stick toward the point until it is within the distance.
+        static void WalkTo(Func<Vector3> target, float distance, float seconds = 10f)
         {
-            SelectionMenuAbilityDash();
-            Play(2);
-            var me = Me();
-            var bot = Bots().Single();
-            for (int i = 0; i < 20; i++)
+            for (float t = 0; t < seconds; t += 0.1f)
             {
-                output.WriteLine(Time.time + " me " + me.position + " " + me.health + " bot " + bot.position + " " + bot.health);
-                GameHost.Wait(0.25f);
+                Vector3 to = target() - Me().position;
+                to.y = 0f;
+                if (to.magnitude < distance) break;
+                Assert.True(GameHost.Drag(Hud + "PlayerControls/MoveStick", new Vector2(to.x, to.z)));
+                GameHost.Wait(0.1f);
             }
-            output.WriteLine(string.Join("\n", GameHost.Problems()));
+            GameHost.Release(Hud + "PlayerControls/MoveStick");
         }
 
-        static void SelectionMenuAbilityDash() { }
+        [Fact]
+        public void J9_DashBlockAndAttackHitABotInReach()
+        {
+            Play(2, () => SelectionMenuAbility.SetCurrentAbility(1, (int)Warrior.Ability.EAbilityType.Dash - 1));
+            var me = Me();
+            var bot = Bots().Single();
+            Assert.True(GameHost.Tap(Buttons + "Ability1Button"));
+            Assert.True(me.isDashing);
+            GameHost.Wait(DashAbilityStats.Instance.GetDashTime(PlayerController.localInstance.abilityLevel) + 0.1f);
+            Assert.False(me.isDashing);
+
+            WalkTo(() => bot.position, me.scaledAttackRange(1) + bot.scaledRadius);
+            Assert.True(GameHost.Tap(Buttons + "BlockButton"));
+            Assert.Equal(Player.BlockState.Blocking, me.blockState);
+            float before = bot.health;
+            Assert.True(GameHost.Tap(Buttons + "AttackButton"));
+            GameHost.Wait(0.5f);
+            Assert.True(bot.health < before, bot.health + " of " + before);
+            GameHost.Wait(DefaultVariables.Instance.GetFloat(StaticStrings.VariablesKeys.BlockDuration));
+            Assert.Equal(Player.BlockState.NotBlocking, me.blockState);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J9_APickupInReachIsCollected()
+        {
+            Play(1);
+            Pickup pickup = null;
+            for (int i = 0; i < 40 && pickup == null; i++, GameHost.Wait(0.5f)) pickup = Pickup.instances.FirstOrDefault(p => p.gameObject.activeInHierarchy);
+            Assert.NotNull(pickup);
+            Assert.Null(PlayerController.localInstance.currentPickup);
+            WalkTo(() => pickup.position, Player.collectPickupRadius * 0.5f);
+            GameHost.Wait(0.2f);
+            Assert.False(pickup.gameObject.activeSelf);
+            Assert.Equal(pickup, PlayerController.localInstance.currentPickup);
+            Assert.Contains(Buttons + "PickupButton/LabelText: \"" + pickup.pickupName + "\"", GameHost.Screen());
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J10_TheEmoteShowsOverThePlayerForItsTime()
+        {
+            Play(1);
+            Assert.True(GameHost.Tap(Hud + "EmoteMenuButton"));
+            Assert.True(GameHost.Tap(Hud + "EmoteMenuButton/Emote1"));
+            var emote = EngineHost.FindPath(Hud + "SpawnContainer/Emote_Cool(Clone)");
+            Assert.NotNull(emote);
+            Assert.True(emote.activeInHierarchy);
+            float time = emote.GetComponent<Emote>().displayTime;
+            GameHost.Wait(time - 0.2f);
+            Assert.NotNull(EngineHost.FindPath(Hud + "SpawnContainer/Emote_Cool(Clone)"));
+            GameHost.Wait(0.6f);
+            Assert.Null(EngineHost.FindPath(Hud + "SpawnContainer/Emote_Cool(Clone)"));
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J11_DeathScreenRespawnPauseAndQuitToTheMenu()
+        {
+            Play(4);
+            for (int i = 0; i < 60 && !PlayerController.localInstance.isDead; i++) GameHost.Wait(0.5f);
+            Assert.True(PlayerController.localInstance.isDead);
+            GameHost.Wait(HUDManager.instance.deathPopup.popupDelay + 0.5f);
+            var screen = GameHost.Screen();
+            Assert.Contains(Hud + "DeathPopup/KillerPlayerName: \"AINAME_", screen);
+            // The button takes the tap once the respawn countdown has run out.
+            Assert.True(GameHost.Tap(Hud + "DeathPopup/RespawnButton"));
+            Assert.True(PlayerController.localInstance.isDead);
+            for (int i = 0; i < 20 && PlayerController.localInstance.isDead; i++, GameHost.Wait(0.5f)) GameHost.Tap(Hud + "DeathPopup/RespawnButton");
+            Assert.False(PlayerController.localInstance.isDead);
+            Assert.True(Me().health > 0);
+            Assert.False(Shown(Hud + "DeathPopup"));
+
+            Assert.True(GameHost.Tap(Hud + "PauseButton"));
+            Assert.True(Shown(Hud + "PauseWindow/QuitButton"));
+            int deaths = PlayerController.localInstance.deaths;
+            Assert.True(deaths >= 1);
+            Assert.True(GameHost.Tap(Hud + "PauseWindow/QuitButton"));
+            GameHost.Wait(3);
+            Assert.True(Shown(Main + "MainMenu/PlayButton"));
+            Assert.Equal(deaths, PlayerProfile.GetStatInt(PlayerProfileStats.Deaths));
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.ExitToMenu));
+            NoExceptions();
+        }
     }
 }
