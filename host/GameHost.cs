@@ -34,6 +34,7 @@ public static class GameHost
         var target = EngineHost.FindPath(path);
         if (target == null || !target.activeInHierarchy) return false;
         var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickCount = 1 };
+        EngineHost.PointerDown();
         Send(() => data.pointerPress = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler));
         Send(() => ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler));
         Send(() => ExecuteEvents.ExecuteHierarchy(data.pointerPress ?? target, data, ExecuteEvents.pointerClickHandler));

@@ -548,6 +548,7 @@ public class PlayfabManager : UnityEngine.MonoBehaviour
 			saveGamePlayerData.GetData( "PrefsInt" ),
 			saveGamePlayerData.GetData( "PrefsString" )
 		);
+		NotiIcon.DeserializeItemsNotYetSelected();
 
 		nextFreeChestTime = ConvertTime( saveGamePlayerData.GetData( "FreeOpenChestTime" ) );
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the Yodo1 SDK's payment API: lists its own small product table; every purchase answers unpaid unless a test sets TestAnswerPaid; nothing to restore.
+// Stand-in for the Yodo1 SDK's payment API: lists the game's one money bundle (the ShopBundles sheet's GemBundle1); every purchase answers unpaid unless a test sets TestAnswerPaid; nothing to restore.
 using System;
 using System.Collections.Generic;
 using PayEvent = Yodo1U3dConstants.PayEvent;
@@ -29,7 +29,7 @@ public static class Yodo1U3dPayment
 
     public static readonly List<Yodo1U3dProductData> Products = new List<Yodo1U3dProductData>
     {
-        Product("Gems_Small", "0.99"), Product("Gems_Medium", "4.99"), Product("Gems_Large", "9.99"),
+        Product("GemBundle1", "0.99"),
     };
 
     static Action<bool, List<Yodo1U3dProductData>> productsInfo, restore;

@@ -75,6 +75,8 @@ namespace UnityEngine
             return null;
         }
 
+        public static void PointerDown() { Input.s_TapFrame = Time.frameCount + 1; }
+
         public static void Run(float seconds, float step = 1f / 30f)
         {
             for (int i = (int)Math.Round(seconds / step); i > 0; i--) Frame(step);
@@ -128,6 +130,7 @@ namespace UnityEngine
             Time.s_Time = Time.s_FixedTime = Time.s_Realtime = 0;
             Time.deltaTime = 0f;
             Time.frameCount = 0;
+            Input.s_TapFrame = -1;
             Time.timeScale = 1f;
             Resources.Clear();
             PlayerPrefs.Forget();

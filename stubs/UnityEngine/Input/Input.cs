@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Input, Touch and KeyCode: there is no keyboard, mouse or touch screen here (the host delivers taps as UI pointer events), so no key or button is ever down and there are no touches.
+// Stand-in for Unity's UnityEngine.Input, Touch and KeyCode: there is no keyboard, mouse or touch screen here (the host delivers taps as UI pointer events), so no key is ever down and there are no touches; as a touch does in Unity, a tap puts mouse button 0 down for the next frame.
 namespace UnityEngine
 {
     public enum KeyCode
@@ -31,7 +31,8 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == s_TapFrame; }
+        internal static int s_TapFrame = -1;
         public static bool GetMouseButtonUp(int button) { return false; }
     }
 }
