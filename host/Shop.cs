@@ -42,7 +42,7 @@ public static partial class Scenes
         var spawner = Make.Obj<SpawnObjectOnCreate>("RewardSpawner", screen.transform);
         spawner.prefab = Blank("Reward");
         spawner.parent = spawner.transform;
-        var after = Make.Ui("PostOpenButtons", screen.transform);
+        var after = Make.Ui("PostOpenButtons", screen.transform, false);
         screen.Set("chestPrefab", lootBox).Set("rewardCardPrefab", card).Set("openChestButton", open).Set("buyChestButton", buy)
             .Set("backButton", AnimatedButton("BackButton", screen.transform, null, "Back"))
             .Set("nextChestButton", Make.Button("NextChestButton", after.transform, screen.AdvanceState, "Next chest").gameObject)

@@ -72,5 +72,78 @@ namespace Game.Tests
             Assert.Equal("Pack_Default", PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.packChoice));
             Assert.Equal("", PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.hatChoice));
         }
+
+        // The reward shown on each card the chest screen has dealt: its amount, or the item's display name.
+        static System.Collections.Generic.List<string> Cards()
+        {
+            var shown = new System.Collections.Generic.List<string>();
+            foreach (var card in EngineHost.FindPath(Chest + "RewardCardParentContainer").GetComponentsInChildren<ChestRewardCard>())
+                foreach (var label in card.GetComponentsInChildren<TextMesh>())
+                    if (label.name != "DuplicateAmount") shown.Add(label.text);
+            return shown;
+        }
+
+        [Fact]
+        public void J17_OpeningAChestRunsTheScreenSpendsTheChestAndAddsTheShownReward()
+        {
+            Launch();
+            Tap(Main + "Nav/ChestButton");
+            Assert.Contains(Chest + "NoChests: \"No chests\"", GameHost.Screen());
+            Tap(Chest + "PreOpenButtons/OpenButton");
+            GameHost.Wait(5);
+            Assert.False(Shown(Chest + "PostOpenButtons/OkayButton"));
+
+            SaveGameInventory.Instance.AddCurrency(CurrencyTypes.LegendaryChests, 1);
+            GameHost.Wait(0.5f);
+            Assert.Contains(Chest + "ChestCount: \"1\"", GameHost.Screen());
+            Tap(Chest + "PreOpenButtons/OpenButton");
+            Assert.False(Shown(Chest + "PreOpenButtons/OpenButton"));
+            Assert.Equal(0, Count(CurrencyTypes.LegendaryChests));
+            GameHost.Wait(5);
+            Assert.Contains(Chest + "PostOpenButtons/OkayButton [button] \"OK\"", GameHost.Screen());
+            var shown = Cards();
+            var coins = Count(CurrencyTypes.Coins);
+            var gems = Count(CurrencyTypes.Gems);
+            if (shown[0] == "COINS") Assert.Equal(shown[1], coins.ToString());
+            else if (shown[0] == "GEMS") Assert.Equal(shown[1], gems.ToString());
+            else if (shown[0] == "POWERGEL") Assert.Equal(shown[1], Count(CurrencyTypes.PowerBlobs).ToString());
+            else Assert.NotNull(SaveGameInventory.Instance.GetItem(shown[0].Replace("_DISPLAYNAME", "")));
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.LegendaryChestOpen));
+
+            Tap(Chest + "PostOpenButtons/OkayButton");
+            Assert.Contains(Chest + "NoChests: \"No chests\"", GameHost.Screen());
+            Assert.Empty(EngineHost.LoggedExceptions);
+            var items = SaveGameInventory.Instance.itemsList.Count;
+            Reload();
+            Assert.Equal(0, Count(CurrencyTypes.LegendaryChests));
+            Assert.Equal(coins, Count(CurrencyTypes.Coins));
+            Assert.Equal(gems, Count(CurrencyTypes.Gems));
+            Assert.Equal(items, SaveGameInventory.Instance.itemsList.Count);
+        }
+
+        [Fact]
+        public void J19_BuyingAChestTakesItsPriceAndTooFewGemsRefuseIt()
+        {
+            Launch();
+            SaveGameInventory.Instance.AddCurrency(CurrencyTypes.Gems, 600);
+            Tap(Main + "Nav/ChestButton");
+            Assert.Contains(Chest + "PreOpenButtons/BuyChestButton [button] \"500\"", GameHost.Screen());
+            Tap(Chest + "PreOpenButtons/BuyChestButton");
+            Tap(Popups + "Default/ConfirmButton");
+            Assert.Equal(100, Count(CurrencyTypes.Gems));
+            Assert.Equal(1, Count(CurrencyTypes.LegendaryChests));
+            Assert.Contains(Chest + "ChestCount: \"1\"", GameHost.Screen());
+
+            Tap(Chest + "PreOpenButtons/BuyChestButton");
+            Assert.Contains(Popups + "SingleOption/Title: \"PURCHASE_FAILED_TITLE\"", GameHost.Screen());
+            Tap(Popups + "SingleOption/ConfirmButton");
+            Assert.Equal(100, Count(CurrencyTypes.Gems));
+            Assert.Equal(1, Count(CurrencyTypes.LegendaryChests));
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.BuyLegendaryChest));
+            Assert.Empty(EngineHost.LoggedExceptions);
+            Reload();
+            Assert.Equal(1, Count(CurrencyTypes.LegendaryChests));
+            Assert.Equal(100, Count(CurrencyTypes.Gems));
+        }
     }
 }
