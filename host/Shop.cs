@@ -64,10 +64,10 @@ public static partial class Scenes
         freeChest.timeObj = Make.Ui("Time", free.transform);
         freeChest.TimeText = Make.Label("TimeText", freeChest.timeObj.transform, "");
 
-        var timed = Make.Button("OuhuangChestButton", panel, null, "Lucky chest");
+        var timed = Make.Button("OuhuangChestButton", panel);
         var timedChest = timed.gameObject.AddComponent<TimeRewardBtn>();
         timed.onClick.AddListener(timedChest.ClickTimeReward);
-        timedChest.Set("title", Make.Label("Title", timed.transform, "")).Set("timeSpan", Make.Label("TimeSpan", timed.transform, ""));
+        timedChest.Set("timeSpan", Make.Label("TimeSpan", timed.transform, "")).Set("title", Make.Label("Title", timed.transform, ""));
 
         var store = Make.Ui("Store", panel);
         Bundle("CoinBundle", store.transform, "CoinBundle1", true);

@@ -210,6 +210,7 @@ public class FreeChestReward : MonoBehaviour
 			case States.ShowingPrize:
 				for (int i = 0; i < rewardCards.Length; ++i)
 				{
+					if (rewards[i] == null) continue;
 					rewardCards[i].gameObject.SetActive(true);
 					// Card i shows rewards[i]; the index doubles as the card position, so the
 					// three positions must match the array order.

@@ -74,10 +74,10 @@ namespace Game.Tests
         }
 
         // The reward shown on each card the chest screen has dealt: its amount, or the item's display name.
-        static System.Collections.Generic.List<string> Cards()
+        static System.Collections.Generic.List<string> Cards(string screen = Chest)
         {
             var shown = new System.Collections.Generic.List<string>();
-            foreach (var card in EngineHost.FindPath(Chest + "RewardCardParentContainer").GetComponentsInChildren<ChestRewardCard>())
+            foreach (var card in EngineHost.FindPath(screen.TrimEnd('/') + "/RewardCardParentContainer").GetComponentsInChildren<ChestRewardCard>())
                 foreach (var label in card.GetComponentsInChildren<TextMesh>())
                     if (label.name != "DuplicateAmount") shown.Add(label.text);
             return shown;
@@ -144,6 +144,46 @@ namespace Game.Tests
             Reload();
             Assert.Equal(1, Count(CurrencyTypes.LegendaryChests));
             Assert.Equal(100, Count(CurrencyTypes.Gems));
+        }
+
+        [Fact]
+        public void J18_TheFreeVideoChestAndTheTimedChestEachOpenAChestAfterTheVideo()
+        {
+            Launch();
+            Tap(Main + "Nav/ChestButton");
+            Tap(Main + "Chest/FreeChestButton");
+            GameHost.Wait(1);
+            Assert.False(Shown(Main + "FreeChestScreen/OKButton"));
+            Tap(Main + "Chest/Title");
+            GameHost.Wait(5);
+            Assert.Contains(Main + "FreeChestScreen/OKButton [button]", GameHost.Screen());
+            Assert.Contains("488", Cards(Main + "FreeChestScreen"));
+            Assert.True(Count(CurrencyTypes.Gems) >= 488);
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.FreeChestOpen));
+            Assert.True(PlayfabManager.instance.nextFreeChestTime <= System.DateTime.UtcNow);
+            Tap(Main + "FreeChestScreen/OKButton");
+            Assert.False(Shown(Main + "FreeChestScreen/OKButton"));
+
+            int gems = Count(CurrencyTypes.Gems);
+            Tap(Main + "Chest/OuhuangChestButton");
+            GameHost.Wait(5);
+            Assert.Contains(Chest + "PostOpenButtons/OkayButton [button]", GameHost.Screen());
+            Assert.True(Count(CurrencyTypes.Gems) > gems);
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.TimeRewardCount));
+            Assert.Equal(Global.LoginTime.AddSeconds(240).ToString(), PlayerProfile.GetStatString(PlayerProfileStats.TimeRewardExpireTime));
+            Assert.Matches("OuhuangChestButton \\[button\\] \"0[34]:", GameHost.Screen());
+            Tap(Chest + "PostOpenButtons/OkayButton");
+            gems = Count(CurrencyTypes.Gems);
+            Tap(Main + "Chest/OuhuangChestButton");
+            GameHost.Wait(5);
+            Assert.Equal(gems, Count(CurrencyTypes.Gems));
+            Assert.Empty(EngineHost.LoggedExceptions);
+
+            Reload();
+            Assert.Equal(gems, Count(CurrencyTypes.Gems));
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.FreeChestOpen));
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.TimeRewardCount));
+            Assert.False(SaveGameManager.firstOpenOuhuangChest);
         }
     }
 }
