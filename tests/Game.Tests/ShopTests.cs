@@ -185,5 +185,34 @@ namespace Game.Tests
             Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.TimeRewardCount));
             Assert.False(SaveGameManager.firstOpenOuhuangChest);
         }
+
+        [Fact]
+        public void J20_TheStoreSellsCoinsForGemsAndGemsForMoneyAtTheStoresPrice()
+        {
+            const string Store = Main + "Chest/Store/";
+            Launch();
+            SaveGameInventory.Instance.AddCurrency(CurrencyTypes.Gems, 30);
+            Tap(Main + "Nav/ChestButton");
+            Assert.Contains(Store + "CoinBundle/Price: \"20  GEMS\"", GameHost.Screen());
+            Tap(Store + "CoinBundle/BuyButton");
+            Tap(Popups + "Default/ConfirmButton");
+            Assert.Equal(1000, Count(CurrencyTypes.Coins));
+            Assert.Equal(10, Count(CurrencyTypes.Gems));
+            Tap(Store + "CoinBundle/BuyButton");
+            Assert.Contains(Popups + "SingleOption/Title: \"PURCHASE_FAILED_TITLE\"", GameHost.Screen());
+            Tap(Popups + "SingleOption/ConfirmButton");
+            Assert.Equal(1000, Count(CurrencyTypes.Coins));
+            Assert.Equal(10, Count(CurrencyTypes.Gems));
+
+            Assert.Contains(Store + "GemBundle/Price: \"$0.99\"", GameHost.Screen());
+            Yodo1U3dPayment.TestAnswerPaid = true;
+            Tap(Store + "GemBundle/BuyButton");
+            Assert.Equal(110, Count(CurrencyTypes.Gems));
+            Assert.False(Shown(Popups));
+            Assert.Empty(EngineHost.LoggedExceptions);
+            Reload();
+            Assert.Equal(110, Count(CurrencyTypes.Gems));
+            Assert.Equal(1000, Count(CurrencyTypes.Coins));
+        }
     }
 }
