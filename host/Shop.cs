@@ -221,7 +221,7 @@ public static partial class Scenes
         Make.Obj<Screenshot>("Screenshot", canvas).Set("mCameras", new Camera[0]).highQualitySettings = new Screenshot.QualitySettings();
         var share = Screen("Share", canvas, PanelID.Share, false);
         var panel = share.gameObject.AddComponent<UISharePanel>();
-        panel.imagePrefab = Make.Ui<Image>("Picture", share.transform, false);
+        using (EngineHost.Assets()) panel.imagePrefab = Make.Ui<Image>("Picture");
         panel.m_parent = Make.Ui("Shown", share.transform);
         var close = share.gameObject.AddComponent<PanelNotifier>();
         close.transitions = new[] { new PanelNotifier.PanelTransition { panel = PanelID.Share, transition = "Off" } };

@@ -214,5 +214,24 @@ namespace Game.Tests
             Assert.Equal(110, Count(CurrencyTypes.Gems));
             Assert.Equal(1000, Count(CurrencyTypes.Coins));
         }
+
+        [Fact]
+        public void J36_TheShareButtonTakesThePictureAndTheSharePanelShowsIt()
+        {
+            Launch();
+            Tap(Main + "Nav/EquipmentButton");
+            Assert.False(Shown(Main + "Share"));
+            Tap(Equip + "ShareButton");
+            GameHost.Wait(0.5f);
+            Assert.Contains(Main + "Share/CloseButton [button]", GameHost.Screen());
+            var shown = EngineHost.FindPath(Main + "Share/Shown/Picture(Clone)");
+            Assert.True(shown.activeInHierarchy);
+            Assert.Same(Screenshot.Instance.mTexture, shown.GetComponent<UnityEngine.UI.Image>().sprite.texture);
+            Assert.Single(System.IO.Directory.GetFiles(persistentPath, "warrior_*.png"));
+            Tap(Main + "Share/CloseButton");
+            Assert.False(Shown(Main + "Share"));
+            Assert.Null(EngineHost.FindPath(Main + "Share/Shown/Picture(Clone)"));
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
     }
 }
