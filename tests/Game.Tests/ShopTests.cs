@@ -1,0 +1,271 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // J16-J20, J30, J36: the equipment menu, the chest screen, the store, the trial offer and the share panel, driven through the host.
+    public class ShopTests : GameTest
+    {
+        const string Main = "UIContainer/Canvas_Main/", Popups = "UIContainer/Canvas_AlwaysInFront/Popups/";
+        const string Equip = Main + "Equipment/", Chest = Main + "Chest/ChestScreen/";
+
+        static void Launch()
+        {
+            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
+            GameHost.Start();
+            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/ConsentToggle"));
+            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/PlayButton"));
+            GameHost.Wait(5);
+            Assert.True(GameHost.Tap("UIContainer/Canvas_HUD/Tutorial/SkipButton"));
+            Assert.True(GameHost.Tap(Popups + "Default/ConfirmButton"));
+            GameHost.Wait(5);
+        }
+
+        static void Tap(string path) { Assert.True(GameHost.Tap(path), path + " is not shown"); }
+        static bool Shown(string path) { return GameHost.Screen().Contains(path); }
+        static int Count(CurrencyTypes type) { return SaveGameInventory.Instance.GetCurrencyCount(type); }
+
+        // The player leaves the app; a second start reads the save back.
+        static void Reload()
+        {
+            GameHost.Quit();
+            Restart();
+            RunPlayfab("LoadSaveGame");
+        }
+
+        [Fact]
+        public void J16_SelectingAnOwnedItemEquipsItAndBuyingTakesThePriceOrIsRefused()
+        {
+            Launch();
+            SaveGameInventory.Instance.AddCurrency(CurrencyTypes.Gems, 100);
+            Tap(Main + "Nav/EquipmentButton");
+            Tap(Equip + "Tabs/HAT");
+            Tap(Equip + "Items/HAT_Knight");
+            Assert.Contains(Equip + "BuyButton [button] \"40\"", GameHost.Screen());
+            Assert.Equal("HAT_No Helmet", PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.hatChoice));
+
+            Tap(Equip + "BuyButton");
+            Tap(Popups + "Default/ConfirmButton");
+            Assert.Contains(Popups + "SingleOptionWithBuyPFX/Title: \"PURCHASE_SUCCESS_TITLE\"", GameHost.Screen());
+            Tap(Popups + "SingleOptionWithBuyPFX/ConfirmButton");
+            Assert.Equal(60, Count(CurrencyTypes.Gems));
+            Assert.NotNull(SaveGameInventory.Instance.GetItem("HAT_Knight"));
+            Tap(Equip + "Items/HAT_Knight");
+            Assert.Equal("HAT_Knight", PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.hatChoice));
+            Assert.False(Shown(Equip + "BuyButton"));
+
+            Tap(Equip + "Items/HAT_Hero");
+            Tap(Equip + "BuyButton");
+            Assert.Contains(Popups + "SingleOption/Title: \"PURCHASE_FAILED_TITLE\"", GameHost.Screen());
+            Tap(Popups + "SingleOption/ConfirmButton");
+            Assert.Equal(60, Count(CurrencyTypes.Gems));
+            Assert.Null(SaveGameInventory.Instance.GetItem("HAT_Hero"));
+
+            Tap(Equip + "Tabs/PACK");
+            Tap(Equip + "Items/Pack_Default");
+            Assert.Equal("Pack_Default", PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.packChoice));
+            Assert.Empty(EngineHost.LoggedExceptions);
+
+            Reload();
+            Assert.Equal(60, Count(CurrencyTypes.Gems));
+            Assert.NotNull(SaveGameInventory.Instance.GetItem("HAT_Knight"));
+            Assert.Equal("Pack_Default", PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.packChoice));
+            Assert.Equal("", PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.hatChoice));
+        }
+
+        // The reward shown on each card the chest screen has dealt: its amount, or the item's display name.
+        static System.Collections.Generic.List<string> Cards(string screen = Chest)
+        {
+            var shown = new System.Collections.Generic.List<string>();
+            foreach (var card in EngineHost.FindPath(screen.TrimEnd('/') + "/RewardCardParentContainer").GetComponentsInChildren<ChestRewardCard>())
+                foreach (var label in card.GetComponentsInChildren<TextMesh>())
+                    if (label.name != "DuplicateAmount") shown.Add(label.text);
+            return shown;
+        }
+
+        [Fact]
+        public void J17_OpeningAChestRunsTheScreenSpendsTheChestAndAddsTheShownReward()
+        {
+            Launch();
+            Tap(Main + "Nav/ChestButton");
+            Assert.Contains(Chest + "NoChests: \"No chests\"", GameHost.Screen());
+            Tap(Chest + "PreOpenButtons/OpenButton");
+            GameHost.Wait(5);
+            Assert.False(Shown(Chest + "PostOpenButtons/OkayButton"));
+
+            SaveGameInventory.Instance.AddCurrency(CurrencyTypes.LegendaryChests, 1);
+            GameHost.Wait(0.5f);
+            Assert.Contains(Chest + "ChestCount: \"1\"", GameHost.Screen());
+            Tap(Chest + "PreOpenButtons/OpenButton");
+            Assert.False(Shown(Chest + "PreOpenButtons/OpenButton"));
+            Assert.Equal(0, Count(CurrencyTypes.LegendaryChests));
+            GameHost.Wait(5);
+            Assert.Contains(Chest + "PostOpenButtons/OkayButton [button] \"OK\"", GameHost.Screen());
+            var shown = Cards();
+            var coins = Count(CurrencyTypes.Coins);
+            var gems = Count(CurrencyTypes.Gems);
+            if (shown[0] == "COINS") Assert.Equal(shown[1], coins.ToString());
+            else if (shown[0] == "GEMS") Assert.Equal(shown[1], gems.ToString());
+            else if (shown[0] == "POWERGEL") Assert.Equal(shown[1], Count(CurrencyTypes.PowerBlobs).ToString());
+            else Assert.NotNull(SaveGameInventory.Instance.GetItem(shown[0].Replace("_DISPLAYNAME", "")));
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.LegendaryChestOpen));
+
+            Tap(Chest + "PostOpenButtons/OkayButton");
+            Assert.Contains(Chest + "NoChests: \"No chests\"", GameHost.Screen());
+            Assert.Empty(EngineHost.LoggedExceptions);
+            var items = SaveGameInventory.Instance.itemsList.Count;
+            Reload();
+            Assert.Equal(0, Count(CurrencyTypes.LegendaryChests));
+            Assert.Equal(coins, Count(CurrencyTypes.Coins));
+            Assert.Equal(gems, Count(CurrencyTypes.Gems));
+            Assert.Equal(items, SaveGameInventory.Instance.itemsList.Count);
+        }
+
+        [Fact]
+        public void J19_BuyingAChestTakesItsPriceAndTooFewGemsRefuseIt()
+        {
+            Launch();
+            SaveGameInventory.Instance.AddCurrency(CurrencyTypes.Gems, 600);
+            Tap(Main + "Nav/ChestButton");
+            Assert.Contains(Chest + "PreOpenButtons/BuyChestButton [button] \"500\"", GameHost.Screen());
+            Tap(Chest + "PreOpenButtons/BuyChestButton");
+            Tap(Popups + "Default/ConfirmButton");
+            Assert.Equal(100, Count(CurrencyTypes.Gems));
+            Assert.Equal(1, Count(CurrencyTypes.LegendaryChests));
+            Assert.Contains(Chest + "ChestCount: \"1\"", GameHost.Screen());
+
+            Tap(Chest + "PreOpenButtons/BuyChestButton");
+            Assert.Contains(Popups + "SingleOption/Title: \"PURCHASE_FAILED_TITLE\"", GameHost.Screen());
+            Tap(Popups + "SingleOption/ConfirmButton");
+            Assert.Equal(100, Count(CurrencyTypes.Gems));
+            Assert.Equal(1, Count(CurrencyTypes.LegendaryChests));
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.BuyLegendaryChest));
+            Assert.Empty(EngineHost.LoggedExceptions);
+            Reload();
+            Assert.Equal(1, Count(CurrencyTypes.LegendaryChests));
+            Assert.Equal(100, Count(CurrencyTypes.Gems));
+        }
+
+        [Fact]
+        public void J18_TheFreeVideoChestAndTheTimedChestEachOpenAChestAfterTheVideo()
+        {
+            Launch();
+            Tap(Main + "Nav/ChestButton");
+            Tap(Main + "Chest/FreeChestButton");
+            GameHost.Wait(1);
+            Assert.False(Shown(Main + "FreeChestScreen/OKButton"));
+            Tap(Main + "Chest/Title");
+            GameHost.Wait(5);
+            Assert.Contains(Main + "FreeChestScreen/OKButton [button]", GameHost.Screen());
+            Assert.Contains("488", Cards(Main + "FreeChestScreen"));
+            Assert.True(Count(CurrencyTypes.Gems) >= 488);
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.FreeChestOpen));
+            Assert.True(PlayfabManager.instance.nextFreeChestTime <= System.DateTime.UtcNow);
+            Tap(Main + "FreeChestScreen/OKButton");
+            Assert.False(Shown(Main + "FreeChestScreen/OKButton"));
+
+            int gems = Count(CurrencyTypes.Gems);
+            Tap(Main + "Chest/OuhuangChestButton");
+            GameHost.Wait(5);
+            Assert.Contains(Chest + "PostOpenButtons/OkayButton [button]", GameHost.Screen());
+            Assert.True(Count(CurrencyTypes.Gems) > gems);
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.TimeRewardCount));
+            Assert.Equal(Global.LoginTime.AddSeconds(240).ToString(), PlayerProfile.GetStatString(PlayerProfileStats.TimeRewardExpireTime));
+            Assert.Matches("OuhuangChestButton \\[button\\] \"0[34]:", GameHost.Screen());
+            Tap(Chest + "PostOpenButtons/OkayButton");
+            gems = Count(CurrencyTypes.Gems);
+            Tap(Main + "Chest/OuhuangChestButton");
+            GameHost.Wait(5);
+            Assert.Equal(gems, Count(CurrencyTypes.Gems));
+            Assert.Empty(EngineHost.LoggedExceptions);
+
+            Reload();
+            Assert.Equal(gems, Count(CurrencyTypes.Gems));
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.FreeChestOpen));
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.TimeRewardCount));
+            Assert.False(SaveGameManager.firstOpenOuhuangChest);
+        }
+
+        [Fact]
+        public void J20_TheStoreSellsCoinsForGemsAndGemsForMoneyAtTheStoresPrice()
+        {
+            const string Store = Main + "Chest/Store/";
+            Launch();
+            SaveGameInventory.Instance.AddCurrency(CurrencyTypes.Gems, 30);
+            Tap(Main + "Nav/ChestButton");
+            Assert.Contains(Store + "CoinBundle/Price: \"20  GEMS\"", GameHost.Screen());
+            Tap(Store + "CoinBundle/BuyButton");
+            Tap(Popups + "Default/ConfirmButton");
+            Assert.Equal(1000, Count(CurrencyTypes.Coins));
+            Assert.Equal(10, Count(CurrencyTypes.Gems));
+            Tap(Store + "CoinBundle/BuyButton");
+            Assert.Contains(Popups + "SingleOption/Title: \"PURCHASE_FAILED_TITLE\"", GameHost.Screen());
+            Tap(Popups + "SingleOption/ConfirmButton");
+            Assert.Equal(1000, Count(CurrencyTypes.Coins));
+            Assert.Equal(10, Count(CurrencyTypes.Gems));
+
+            Assert.Contains(Store + "GemBundle/Price: \"$0.99\"", GameHost.Screen());
+            Yodo1U3dPayment.TestAnswerPaid = true;
+            Tap(Store + "GemBundle/BuyButton");
+            Assert.Equal(110, Count(CurrencyTypes.Gems));
+            Assert.False(Shown(Popups));
+            Assert.Empty(EngineHost.LoggedExceptions);
+            Reload();
+            Assert.Equal(110, Count(CurrencyTypes.Gems));
+            Assert.Equal(1000, Count(CurrencyTypes.Coins));
+        }
+
+        [Fact]
+        public void J36_TheShareButtonTakesThePictureAndTheSharePanelShowsIt()
+        {
+            Launch();
+            Tap(Main + "Nav/EquipmentButton");
+            Assert.False(Shown(Main + "Share"));
+            Tap(Equip + "ShareButton");
+            GameHost.Wait(0.5f);
+            Assert.Contains(Main + "Share/CloseButton [button]", GameHost.Screen());
+            var shown = EngineHost.FindPath(Main + "Share/Shown/Picture(Clone)");
+            Assert.True(shown.activeInHierarchy);
+            Assert.Same(Screenshot.Instance.mTexture, shown.GetComponent<UnityEngine.UI.Image>().sprite.texture);
+            Assert.Single(System.IO.Directory.GetFiles(persistentPath, "warrior_*.png"));
+            Tap(Main + "Share/CloseButton");
+            Assert.False(Shown(Main + "Share"));
+            Assert.Null(EngineHost.FindPath(Main + "Share/Shown/Picture(Clone)"));
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
+
+        [Fact]
+        public void J30_TheTrialOfferDressesThePlayerForThisMatchOnlyWithinTheDailyLimit()
+        {
+            Yodo1U3dUtils.OnlineConfig["TrialCountInDay"] = "1";
+            // The offer shows once the count of matches to wait (a static the game starts at 1) is down to zero; it is put back after.
+            try
+            {
+                Launch();
+                TrialInDay.skipPopCount = 0;
+                Tap(Main + "MainMenu/PlayButton");
+                Assert.Contains(Popups + "WithModel/Title: \"TRIAL\"", GameHost.Screen());
+                Tap(Popups + "WithModel/ConfirmButton");
+                GameHost.Wait(1);
+                var worn = PlayerController.localInstance.equip;
+                var pack = System.Array.Find(PackItemStats.packStatsTrial, p => p.hat == Global.settings.hats[worn.hat].id);
+                Assert.NotNull(pack);
+                Assert.Equal(pack.weapon, Global.settings.weaponsSingleHanded[worn.weapon].id);
+                Assert.Equal(pack.color, Global.settings.colours[worn.colour].id);
+                Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.TrialCountInDay));
+                Assert.Equal("HAT_No Helmet", PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.hatChoice));
+
+                TrialInDay.skipPopCount = 0;
+                Assert.False(TrialInDay.TrialPop());
+                Yodo1U3dUtils.OnlineConfig["TrialCountInDay"] = "2";
+                Assert.True(TrialInDay.TrialPop());
+            }
+            finally { TrialInDay.skipPopCount = 1; }
+            Assert.Empty(EngineHost.LoggedExceptions);
+
+            Reload();
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.TrialCountInDay));
+            Assert.Equal(0, Equipment.MakeFromPlayerPrefs().hat);
+        }
+    }
+}
