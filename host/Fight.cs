@@ -204,13 +204,26 @@ public static partial class Scenes
         Make.Ui<NetworkPingIndicator>("Ping", canvas.transform).Fill();
         Make.Ui<GamePreEndedPopup>("GamePreEnded", canvas.transform).Fill();
         Make.Ui<MedalsUI>("Medals", canvas.transform).Fill();
-        Make.Ui<EventTextManager>("EventText", canvas.transform).Fill();
+        hud.killStreakPopup = Make.Ui<KillStreakPopup>("KillStreak", canvas.transform).Set("entryPrefab", KilledEntry()).Fill();
+        var texts = Make.Ui<EventTextManager>("EventText", canvas.transform);
+        foreach (var field in new[] { "damageText", "damageAbilityText", "levelUpText", "scoreLossText", "blockText" }) texts.Set(field, Prefabs.Prefab<Text>(field, true).gameObject);
+        texts.Fill();
         hud.Set("magicBombCountDown", Make.Ui<RefreshMagicBombCountdown>("MagicBombCountDown", canvas.transform).Fill().gameObject);
         hud.statsBarOwnPlayer = Prefabs.StatsBar;
         hud.statsBarBot = Prefabs.StatsBar;
         hud.Fill(1);
         BuildTutorial(canvas.transform);
         return canvas;
+    }
+
+    static GameObject KilledEntry()
+    {
+        using (EngineHost.Assets())
+        {
+            var entry = Make.Ui<YouKilledEntry>("YouKilledEntry");
+            entry.name = Make.Label("Name", entry.transform, "");
+            return entry.gameObject;
+        }
     }
 
     static void Stick(string name, Transform parent, VirtualStick.StickTypes type)
@@ -225,7 +238,8 @@ public static partial class Scenes
         return button.gameObject;
     }
 
-    // The novice tutorial's steps, in the order they run, with the tips box and the skip button.
+    // The novice tutorial's steps, in the order they run, with the tips box and the skip button. The fireball steps
+    // (TutorialStep_BotWithFireball, TutorialStep_PlayerUseFireBall) are left out: they end on a fireball's trigger/physics hit.
     static void BuildTutorial(Transform hud)
     {
         var tutorial = Make.Ui<TutorialManager>("Tutorial", hud);
@@ -240,10 +254,8 @@ public static partial class Scenes
         Step<TutorialStep_KillBotWithAttack>("KillBotWithAttack", tutorial.transform, TutorialStep.HUDElementsToEnable.AttackButton).Set("botName", "Dummy");
         Step<TutorialStep_MoveToPoint>("KillEnemy", tutorial.transform, TutorialStep.HUDElementsToEnable.KillEnemy)
             .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(6f, 0f, 0f)).Set("pointRadius", 1.5f).Set("artScaleMultiplier", 1f);
-        Step<TutorialStep_BotWithFireball>("BotWithFireball", tutorial.transform, TutorialStep.HUDElementsToEnable.BotWithFireball).Set("botName", "Blaze");
         Step<TutorialStep_HiddenBotWithDash>("HiddenBotWithDash", tutorial.transform, TutorialStep.HUDElementsToEnable.HiddenBotWithDash)
-            .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(0f, 0f, -6f)).Set("pointRadius", 1.5f).Set("artScaleMultiplier", 1f);
-        Step<TutorialStep_PlayerUseFireBall>("PlayerUseFireBall", tutorial.transform, TutorialStep.HUDElementsToEnable.PlayerUseFireBall);
+            .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(9f, 0f, 5f)).Set("pointRadius", 2f).Set("artScaleMultiplier", 1f);
         Step<TutorialStep_FinishTutorial>("FinishTutorial", tutorial.transform, TutorialStep.HUDElementsToEnable.FinishTutorial)
             .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(0f, 0f, 0f)).Set("pointRadius", 1.5f).Set("artScaleMultiplier", 1f);
         Step<TutorialStep_Gameplay>("Gameplay", tutorial.transform, TutorialStep.HUDElementsToEnable.Gameplay);

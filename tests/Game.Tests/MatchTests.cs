@@ -90,12 +90,12 @@ namespace Game.Tests
         // Walks the local player with the move stick toward the point until it is within the distance.
         static void WalkTo(Func<Vector3> target, float distance, float seconds = 10f)
         {
-            for (float t = 0; t < seconds; t += 0.1f)
+            for (float t = 0; t < seconds && !PlayerController.localInstance.isDead; t += 0.1f)
             {
                 Vector3 to = target() - Me().position;
                 to.y = 0f;
-                if (to.magnitude < distance) break;
-                Assert.True(GameHost.Drag(Hud + "PlayerControls/MoveStick", new Vector2(to.x, to.z)));
+                // The stick hides when a tutorial step hands over to the buttons.
+                if (to.magnitude < distance || !GameHost.Drag(Hud + "PlayerControls/MoveStick", new Vector2(to.x, to.z))) break;
                 GameHost.Wait(0.1f);
             }
             GameHost.Release(Hud + "PlayerControls/MoveStick");
@@ -161,7 +161,13 @@ namespace Game.Tests
         public void J11_DeathScreenRespawnPauseAndQuitToTheMenu()
         {
             Play(4);
-            for (int i = 0; i < 60 && !PlayerController.localInstance.isDead; i++) GameHost.Wait(0.5f);
+            // Walks into the bots until one of them kills the player.
+            for (int i = 0; i < 60 && !PlayerController.localInstance.isDead; i++)
+            {
+                var bot = Bots().Where(b => !b.isDead).OrderBy(b => (b.position - Me().position).sqrMagnitude).FirstOrDefault();
+                if (bot) WalkTo(() => bot.position, 0.5f, 0.5f);
+                GameHost.Wait(0.3f);
+            }
             Assert.True(PlayerController.localInstance.isDead);
             GameHost.Wait(HUDManager.instance.deathPopup.popupDelay + 0.5f);
             var screen = GameHost.Screen();
@@ -183,6 +189,42 @@ namespace Game.Tests
             Assert.True(Shown(Main + "MainMenu/PlayButton"));
             Assert.Equal(deaths, PlayerProfile.GetStatInt(PlayerProfileStats.Deaths));
             Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.ExitToMenu));
+            NoExceptions();
+        }
+
+        // The tutorial step shown now (each step is an object under the tutorial, active while it runs).
+        static string Step()
+        {
+            var step = TutorialManager.instance ? TutorialManager.instance.GetComponentsInChildren<TutorialStep>().FirstOrDefault() : null;
+            return step ? step.name : "";
+        }
+
+        // Runs from a first start through move, pips, move, attack and move; the dash step is as far as the host gets (see report).
+        [Fact]
+        public void J14_TheNoviceTutorialRunsItsStepsInOrder()
+        {
+            GameHost.Start();
+            GameHost.Tap(Consent);
+            GameHost.Tap(Agree);
+            GameHost.Wait(5);
+            WalkTo(() => new Vector3(0f, 0f, 6f), 1f);
+            Assert.Equal("CollectNpcPip", Step());
+            // The tutorial's pip river: walk over its blobs until they have raised the level.
+            while (Step() == "CollectNpcPip")
+            {
+                var blob = NPC.instances.Where(n => n && n.gameObject.activeInHierarchy && !n.isDead).OrderBy(n => (n.position - Me().position).sqrMagnitude).FirstOrDefault();
+                Assert.NotNull(blob);
+                WalkTo(() => blob.position, 0.2f, 1f);
+            }
+            Assert.Equal("MoveToPoint2", Step());
+            WalkTo(() => new Vector3(-6f, 0f, 0f), 1f);
+            Assert.Equal("KillBotWithAttack", Step());
+            Assert.False(Shown(Hud + "PlayerControls"));
+            for (int i = 0; i < 40 && Step() == "KillBotWithAttack"; i++) { GameHost.Tap(Buttons + "AttackButton"); GameHost.Wait(0.5f); }
+            Assert.Equal("KillEnemy", Step());
+            WalkTo(() => new Vector3(6f, 0f, 0f), 1f);
+            Assert.Equal("HiddenBotWithDash", Step());
+            Assert.True(SaveGameManager.showTutorial);
             NoExceptions();
         }
     }
