@@ -150,7 +150,6 @@ public class SaveGameManager : SingletonMonoBehaviourInit<SaveGameManager>
     {
         if (pauseStatus)
         {
-            PlayfabPrefs.SaveToPlayfab();
             Save();
         }
     }
