@@ -8,11 +8,13 @@ namespace Game.Tests
     // J23 forge, J24 reward tasks, J25 limited-time event, J26 achievements: from the host's start, through the menu's screens.
     public class ProgressTests : GameTest
     {
-        const string Main = "UIContainer/Canvas_Main/";
+        const string Main = "UIContainer/Canvas_Main/", Ended = "UIContainer/Canvas_HUD/GameEndedPopup/";
 
         static void LaunchToMenu()
         {
             Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
+            Yodo1U3dUtils.OnlineConfig["GameTotalTime"] = "10";
+            Yodo1U3dUtils.OnlineConfig["TrialCountInDay"] = "0";
             GameHost.Start();
             Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/ConsentToggle"));
             Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/PlayButton"));
@@ -68,14 +70,30 @@ namespace Game.Tests
             Assert.Contains(Main + "Forge/Incomplete/StateButton [button] \"Forge_Incompleted\"", GameHost.Screen());
             NoExceptions();
         }
-        // The end-of-round hooks a finished match calls: PlayerProfile.EndOfGameUpdate (coins, which feed the coin task at once),
-        // then GameEndedPopup's RewardTaskManager.Save (kills of the round, counted by Player as they happen).
-        static void FinishRound(int kills)
+        static bool Shown(string path) { return GameHost.Screen().Contains(path); }
+
+        // Plays a round from the menu's Play button through its end screens and leaves by Exit (GameEndedPopup.Exit, HUDManager.QuitToMenu).
+        static void PlayRound(int kills = 0)
         {
-            for (int i = 0; i < kills; i++)
-                RewardTaskManager.Instance.OnRewardTaskComplete(RewardTaskDetails.TaskType.Kill, 1, "AINAME_Bobo");
-            PlayerProfile.EndOfGameUpdate(true);
-            RewardTaskManager.Instance.Save();
+            Assert.True(GameHost.Tap(Main + "MainMenu/PlayButton"));
+            GameHost.Wait(3);
+            // Beating a bot with the stick and Attack is not steady (a wounded bot outruns the player): the test deals the local player's killing blows.
+            foreach (var bot in Player.instances.FindAll(p => p.controller.isBot).GetRange(0, kills))
+            {
+                bot.TakeDamage(1000f, PlayerController.localInstance, Player.DamageTypes.Fireball);
+                Assert.True(bot.isDead);
+            }
+            for (float t = 0; t < 20 && !GameHost.Tap(Ended + "StartPanel/ContinueButton"); t += 0.5f) GameHost.Wait(0.5f);
+            for (float t = 0; t < 15 && !Shown(Ended + "SecondPanel/ExitButton"); t += 0.5f)
+            {
+                // The second round always offers a chest (GameEndedPopup), and a level reached shows its chest.
+                GameHost.Tap(Ended + "GameEndRewardPanel/RareChestButton");
+                GameHost.Tap(Ended + "LevelUpChestPanel/ChestObtained(Clone)/CloseButton");
+                GameHost.Wait(0.5f);
+            }
+            Assert.True(GameHost.Tap(Ended + "SecondPanel/ExitButton"), GameHost.Screen());
+            GameHost.Wait(3);
+            Assert.True(Shown(Main + "MainMenu/PlayButton"));
         }
 
         static string Tasks(string path = "") { return Main + "RewardTasks/" + path; }
@@ -84,15 +102,18 @@ namespace Game.Tests
         public void J24_RoundsAdvanceTheTasksAndAClearedTierGivesItsRewardAndPerkOnce()
         {
             Yodo1U3dUtils.OnlineConfig["RewardTaskUnlockLevel"] = "1";
+            Yodo1U3dUtils.OnlineConfig["MinPlayersperRoomConfig"] = "3";
+            Yodo1U3dUtils.OnlineConfig["MaxPlayersperRoomConfig"] = "3";
             LaunchToMenu();
             Assert.True(GameHost.Tap(Main + "MainMenu/RewardTaskButton"));
             Assert.Contains(Tasks("Task/Details/TaskTips: \"RewardTask_Kill\""), GameHost.Screen());
             Assert.Contains(Tasks("Task/TaskReward/ClaimButton [button] \"Incompleted\""), GameHost.Screen());
             Assert.True(GameHost.Tap(Tasks("BackButton")));
 
-            FinishRound(2);
+            // The round's kills are counted as they happen and saved by its end screen.
+            PlayRound(2);
             Assert.Contains("\"QuantityCompleted\":2", RewardTaskSaveGameData.RewardTaskCurrentLevel);
-            FinishRound(1);
+            PlayRound(1);
             Assert.True(GameHost.Tap(Main + "MainMenu/RewardTaskButton"));
             Assert.Contains(Tasks("Task/TaskReward/ClaimButton [button] \"RewardTask_Receive\""), GameHost.Screen());
             Assert.True(GameHost.Tap(Tasks("Task/TaskReward/ClaimButton")));
@@ -100,7 +121,10 @@ namespace Game.Tests
             Assert.Contains(Tasks("Task/Details/TaskTips: \"RewardTask_GetCoins\""), GameHost.Screen());
             Assert.True(GameHost.Tap(Tasks("BackButton")));
 
-            for (int round = 0; round < 10 && !RewardTaskManager.Instance.CheckCurrentTaskIsFinish(); round++) FinishRound(0);
+            // The coins a round gives (PlayerProfile.EndOfGameUpdate) feed the coin task: two rounds give 200 or more.
+            PlayRound();
+            Assert.False(RewardTaskManager.Instance.CheckCurrentTaskIsFinish());
+            PlayRound();
             Assert.True(GameHost.Tap(Main + "MainMenu/RewardTaskButton"));
             Assert.True(GameHost.Tap(Tasks("Task/TaskReward/ClaimButton")));
             Assert.Equal(1, RewardTaskSaveGameData.DamageBonusFromRewardTask);
@@ -168,11 +192,13 @@ namespace Game.Tests
         public void J26_RoundsCompleteAnAchievementAndItsRewardIsClaimedOnce()
         {
             LaunchToMenu();
-            var badge = EngineHost.FindPath(Main + "Nav/AchievementNotification");
-            Assert.False(badge.activeSelf);
-            // Leaving a finished standard round calls OnGameComplete (HUDManager.QuitToMenu): ACH_WinFFA wants three.
-            for (int round = 0; round < 3; round++) AchievementManager.OnGameComplete(false);
-            Assert.True(badge.activeSelf);
+            Assert.False(EngineHost.FindPath(Main + "Nav/AchievementNotification").activeSelf);
+            // Leaving a finished standard round calls OnGameComplete (HUDManager.QuitToMenu): ACH_WinFFA counts three.
+            PlayRound();
+            PlayRound();
+            Assert.Equal(AchievementManager.AchievementState.NOT_COMPLETE, AchievementManager.GetAchievementState("ACH_WinFFA"));
+            PlayRound();
+            Assert.True(EngineHost.FindPath(Main + "Nav/AchievementNotification").activeSelf);
             Assert.Contains("ACH_WinFFA\t1\n", SaveGamePlayerData.Instance.GetData(PlayerDataKeys.achievements));
 
             int gems = SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems), coins = SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Coins);
