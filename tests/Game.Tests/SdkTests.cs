@@ -6,7 +6,7 @@ using GameMode = GameModeManager.GameMode;
 
 namespace Game.Tests
 {
-    // J3, J20, J37-J41: the game's own SDK classes driven against the SDK stand-ins.
+    // J3, J37-J41: the game's own SDK classes driven against the SDK stand-ins.
     public class SdkTests : GameTest
     {
         static T Add<T>(string name, Transform parent = null) where T : Component
@@ -110,34 +110,6 @@ namespace Game.Tests
             Yodo1U3dUtils.OnlineConfig["GameTotalTimeConfigABTest"] = "100";
             game.SetGameDuration(GameMode.FREE_FOR_ALL);
             Assert.Equal(100, game.GetGameDurationPass());
-        }
-
-        [Fact]
-        public void J20_BuyingGemsForMoneyCreditsOnlyWhenTheStorePays()
-        {
-            dalratra.Singleton<ShopBundles>.Instance.Load(false);
-            RunPlayfab("LoadSaveGame");
-            var panels = Panels((PanelID.SpinningAnimator, false), (PanelID.Popups, false));
-            Menu(panels);
-            Add<Yodo1SdkManager>("Yodo1SdkManager");
-            var bundle = Add<RestorePurchases>("GemBundle");
-            Set(bundle, "m_itemId", "GemBundle1");
-            Set(bundle, "isByGems", false);
-            Set(bundle, "m_txtReward", Add<Text>("Reward", bundle.transform));
-            Set(bundle, "m_txtPrice", Add<Text>("Price", bundle.transform));
-            EngineHost.Frame(1f / 30f);
-
-            bundle.PurchaseByRM();
-            Assert.Equal(0, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
-            Assert.True(panels.IsScreenEnabled(PanelID.Popups));
-            Assert.False(panels.IsScreenEnabled(PanelID.SpinningAnimator));
-
-            Yodo1U3dPayment.TestAnswerPaid = true;
-            bundle.PurchaseByRM();
-            Assert.Equal(100, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
-            Assert.Equal(99, PlayerProfile.GetStatInt(PlayerProfileStats.TotalMoney));
-            Assert.False(panels.IsScreenEnabled(PanelID.SpinningAnimator));
-            Assert.Equal(100, Saved(CurrencyTypes.Gems));
         }
 
         [Fact]

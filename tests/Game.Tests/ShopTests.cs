@@ -205,6 +205,10 @@ namespace Game.Tests
             Assert.Equal(10, Count(CurrencyTypes.Gems));
 
             Assert.Contains(Store + "GemBundle/Price: \"$0.99\"", GameHost.Screen());
+            Tap(Store + "GemBundle/BuyButton");
+            Assert.Contains(Popups + "SingleOption/Title: \"PURCHASE_FAILED_TITLE\"", GameHost.Screen());
+            Tap(Popups + "SingleOption/ConfirmButton");
+            Assert.Equal(10, Count(CurrencyTypes.Gems));
             Yodo1U3dPayment.TestAnswerPaid = true;
             Tap(Store + "GemBundle/BuyButton");
             Assert.Equal(110, Count(CurrencyTypes.Gems));
