@@ -243,8 +243,9 @@ public static partial class Scenes
         return button.gameObject;
     }
 
-    // The novice tutorial's steps, in the order they run, with the tips box and the skip button. The fireball steps
-    // (TutorialStep_BotWithFireball, TutorialStep_PlayerUseFireBall) are left out: they end on a fireball's trigger/physics hit.
+    // The novice tutorial's steps, in the order they run, with the tips box and the skip button. The fireball steps are left out:
+    // BotWithFireball ends when the bot's fireball touches the player (a trigger contact), PlayerUseFireBall on a fireball hit
+    // (Physics.SphereCastAll); the stand-in simulates no physics.
     static void BuildTutorial(Transform hud)
     {
         var tutorial = Make.Ui<TutorialManager>("Tutorial", hud);
@@ -252,15 +253,15 @@ public static partial class Scenes
         tutorial.tips = Make.Ui<TutorialTips>("Tips", tutorial.transform).Fill();
         var point = Prefabs.TutorialPoint;
         Step<TutorialStep_MoveToPoint>("MoveToPoint", tutorial.transform, TutorialStep.HUDElementsToEnable.NoChange)
-            .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(0f, 0f, 6f)).Set("pointRadius", 1.5f).Set("artScaleMultiplier", 1f);
+            .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(0f, 0f, -10f)).Set("pointRadius", 1.5f).Set("artScaleMultiplier", 1f);
         Step<TutorialStep_CollectNpcPip>("CollectNpcPip", tutorial.transform, TutorialStep.HUDElementsToEnable.CollectPip).Set("BlobPrefab", Prefabs.MapBlob);
         Step<TutorialStep_MoveToPoint>("MoveToPoint2", tutorial.transform, TutorialStep.HUDElementsToEnable.NoChange)
-            .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(-6f, 0f, 0f)).Set("pointRadius", 1.5f).Set("artScaleMultiplier", 1f);
+            .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(-8f, 0f, 1f)).Set("pointRadius", 1.5f).Set("artScaleMultiplier", 1f);
         Step<TutorialStep_KillBotWithAttack>("KillBotWithAttack", tutorial.transform, TutorialStep.HUDElementsToEnable.AttackButton).Set("botName", "Dummy");
         Step<TutorialStep_MoveToPoint>("KillEnemy", tutorial.transform, TutorialStep.HUDElementsToEnable.KillEnemy)
             .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(6f, 0f, 0f)).Set("pointRadius", 1.5f).Set("artScaleMultiplier", 1f);
         Step<TutorialStep_HiddenBotWithDash>("HiddenBotWithDash", tutorial.transform, TutorialStep.HUDElementsToEnable.HiddenBotWithDash)
-            .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(9f, 0f, 5f)).Set("pointRadius", 2f).Set("artScaleMultiplier", 1f);
+            .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(8f, 0f, 4f)).Set("pointRadius", 2f).Set("artScaleMultiplier", 1f);
         Step<TutorialStep_FinishTutorial>("FinishTutorial", tutorial.transform, TutorialStep.HUDElementsToEnable.FinishTutorial)
             .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(0f, 0f, 0f)).Set("pointRadius", 1.5f).Set("artScaleMultiplier", 1f);
         Step<TutorialStep_Gameplay>("Gameplay", tutorial.transform, TutorialStep.HUDElementsToEnable.Gameplay);

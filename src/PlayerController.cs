@@ -42,8 +42,9 @@ public class PlayerController : Controller
             team = GetTeamWithLeastPlayers(this);
         }
 
-        byte ability1 = (byte)SelectionMenuAbility.GetCurrentAbility(1);
-        byte ability2 = (byte)SelectionMenuAbility.GetCurrentAbility(2);
+        // In the tutorial each slot holds the ability numbered as the slot (dash, fireball), as its ability button shows.
+        byte ability1 = SaveGameManager.showTutorial ? (byte)1 : (byte)SelectionMenuAbility.GetCurrentAbility(1);
+        byte ability2 = SaveGameManager.showTutorial ? (byte)2 : (byte)SelectionMenuAbility.GetCurrentAbility(2);
         RuneManager.GetTotalEquippedRuneMults(out float damage, out float health, out float moveSpeed, out float attackSpeed, out float magnet);
         SetAbilitiesAndSkillsAndRunes(ability1, ability2, GetMetaLevel(ability1), GetMetaLevel(ability2), damage, health, moveSpeed, attackSpeed, magnet);
 

@@ -199,15 +199,17 @@ namespace Game.Tests
             return step ? step.name : "";
         }
 
-        // Runs from a first start through move, pips, move, attack and move; the dash step is as far as the host gets (see report).
+        // A first start runs move, pips, move, attack, move, dash and move to the end and records the tutorial as played:
+        // the menu then asks for a name, and the next start goes to the menu. (The fireball steps need physics contacts.)
         [Fact]
-        public void J14_TheNoviceTutorialRunsItsStepsInOrder()
+        public void J14_TheNoviceTutorialRunsItsStepsInOrderToTheEnd()
         {
             GameHost.Start();
             GameHost.Tap(Consent);
             GameHost.Tap(Agree);
-            GameHost.Wait(5);
-            WalkTo(() => new Vector3(0f, 0f, 6f), 1f);
+            GameHost.Wait(2);
+            Assert.Equal("MoveToPoint", Step());
+            WalkTo(() => new Vector3(0f, 0f, -10f), 1f);
             Assert.Equal("CollectNpcPip", Step());
             // The tutorial's pip river: walk over its blobs until they have raised the level.
             while (Step() == "CollectNpcPip")
@@ -217,14 +219,38 @@ namespace Game.Tests
                 WalkTo(() => blob.position, 0.2f, 1f);
             }
             Assert.Equal("MoveToPoint2", Step());
-            WalkTo(() => new Vector3(-6f, 0f, 0f), 1f);
+            WalkTo(() => new Vector3(-8f, 0f, 1f), 1f);
             Assert.Equal("KillBotWithAttack", Step());
             Assert.False(Shown(Hud + "PlayerControls"));
             for (int i = 0; i < 40 && Step() == "KillBotWithAttack"; i++) { GameHost.Tap(Buttons + "AttackButton"); GameHost.Wait(0.5f); }
             Assert.Equal("KillEnemy", Step());
             WalkTo(() => new Vector3(6f, 0f, 0f), 1f);
             Assert.Equal("HiddenBotWithDash", Step());
-            Assert.True(SaveGameManager.showTutorial);
+            // The dash button dragged toward the marker, up and right (the step takes 16° to 90°).
+            Vector3 to = new Vector3(8f, 0f, 4f) - Me().position;
+            Assert.True(GameHost.Drag(Buttons + "Ability1Button", new Vector2(to.x, to.z)));
+            Assert.True(GameHost.Release(Buttons + "Ability1Button"));
+            Assert.True(Me().isDashing);
+            GameHost.Wait(1);
+            Assert.Equal("FinishTutorial", Step());
+            WalkTo(() => Vector3.zero, 1f);
+            Assert.Equal("Gameplay", Step());
+            GameHost.Wait(3);
+            Assert.Equal(new[] { "1st", "2nd", "3rd", "4th", "5th" }.Select(n => "NoviceGuide." + n + "Step"),
+                Yodo1U3dAnalytics.Events.Select(e => e.EventId).Where(id => id != null && id.StartsWith("NoviceGuide.")));
+            Assert.Equal(1, PlayfabPrefs.GetInt("isFinishTutorial", 0));
+            Assert.True(Shown(Main + "SetNickName/OkButton"));
+            NoExceptions();
+            GameHost.Quit();
+
+            Restart();
+            GameHost.Start();
+            GameHost.Tap(Consent);
+            GameHost.Tap(Agree);
+            GameHost.Wait(5);
+            Assert.False(GameModeManager.instance.inTutorial);
+            Assert.Equal("", Step());
+            Assert.True(Shown(Main + "MainMenu/PlayButton"));
             NoExceptions();
         }
     }
