@@ -28,13 +28,14 @@ public static partial class Scenes
 // The match's prefabs: the local and bot controllers with their effects, the Player bodies, stats bars and maps.
 public static partial class Prefabs
 {
-    static GameObject s_StatsBar, s_Npc, s_NpcPip, s_StatPip;
+    static GameObject s_StatsBar, s_Npc, s_NpcPip, s_StatPip, s_Spike;
     static BotController s_BotController;
 
     public static BotController BotController { get { return s_BotController ?? (s_BotController = (BotController)Controller<BotController>("BotController")); } }
     public static GameObject TutorialPoint { get { return Art("TutorialPoint"); } }
     public static GameObject MapBlob { get { return Art("MapBlob"); } }
     public static GameObject StatsBar { get { return s_StatsBar ?? (s_StatsBar = MakeStatsBar()); } }
+    public static GameObject Spike { get { return s_Spike ?? (s_Spike = Pfx("Spike", typeof(Spike))); } }
 
     static void RegisterMatch()
     {
@@ -46,6 +47,10 @@ public static partial class Prefabs
         Resources.Register("NpcPip", NpcPip);
         Resources.Register("StatPip", StatPip);
         Resources.Register("Fireball", Prefab<Fireball>("Fireball").gameObject);
+        // The pickups a controller uses: the thrown bomb (its collider's radius is the blast's), its aiming range, the spike.
+        Resources.Register("Bomb", BombPrefab());
+        Resources.Register("BombRange", Prefab<BombRange>("BombRange").gameObject);
+        Resources.Register(Spike.name, Spike);
         // Skill effects named by the SkillEffects sheet.
         foreach (var fx in new[] { "FX_Fireball_Flame_1", "FX_Fireball_Flame_2" }) Resources.Register(fx, Prefab<Fireball>(fx).gameObject);
         foreach (var fx in new[] { "FX_Attack_Flame_1", "FX_Attack_Flame_2", "FX_Hook_Justice_1", "FX_Hook_Justice_2" }) Resources.Register(fx, Art(fx));
@@ -59,6 +64,19 @@ public static partial class Prefabs
             Resources.Register("Pickup_" + type, PickupPrefab(type, prefab));
         foreach (GameModeManager.LevelMap map in Enum.GetValues(typeof(GameModeManager.LevelMap)))
             if (map != GameModeManager.LevelMap.None) Resources.Register(map.ToString(), Map(map.ToString(), spawner));
+    }
+
+    static GameObject BombPrefab()
+    {
+        using (EngineHost.Assets())
+        {
+            var bomb = new GameObject("Bomb").AddComponent<Bomb>();
+            bomb.gameObject.AddComponent<SphereCollider>().radius = 3f;
+            var indicator = new GameObject("FadingIndicator").AddComponent<SpriteRenderer>();
+            indicator.transform.SetParent(bomb.transform, false);
+            bomb.Set("fadingIndicatorRenderers", new[] { indicator }).Set("throwAnimCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f)));
+            return bomb.Fill().gameObject;
+        }
     }
 
     // A map: blank ground with one pickup station in the middle.
@@ -153,7 +171,7 @@ public static partial class Prefabs
             c.attack1Pfx = Pfx("Attack1PFX"); c.attack2Pfx = Pfx("Attack2PFX"); c.attack3Pfx = Pfx("Attack3PFX"); c.attack4Pfx = Pfx("Attack4PFX");
             c.counterAttackPfx = Pfx("CounterAttackPFX"); c.blockStartPFX = Pfx("BlockStartPFX"); c.blockPFX = Pfx("BlockPFX", typeof(Animator));
             c.successfulBlockPFX = WithReference("SuccessfulBlockPFX"); c.blockBrokenPFX = Pfx("BlockBrokenPFX"); c.novaPFX = WithReference("NovaPFX");
-            c.Set("spikePrefab", Pfx("Spike", typeof(Spike)));
+            c.Set("spikePrefab", Spike);
             if (c is BotController bot) { bot.Set("onKillEmotes", new byte[] { 0, 1 }).Set("onDeathEmotes", new byte[] { 2, 3 }); }
             return c;
         }

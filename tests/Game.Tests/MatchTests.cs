@@ -14,11 +14,10 @@ namespace Game.Tests
         readonly ITestOutputHelper output;
         public MatchTests(ITestOutputHelper output) { this.output = output; }
 
-        // A start past the tutorial (skipped), on the main menu. The trial offer counts matches per run: a fresh run starts at 1.
+        // A start past the tutorial (skipped), on the main menu.
         static void ToMenu()
         {
             Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
-            TrialInDay.skipPopCount = 1;
             GameHost.Start();
             GameHost.Tap(Consent);
             GameHost.Tap(Agree);

@@ -238,29 +238,25 @@ namespace Game.Tests
         public void J30_TheTrialOfferDressesThePlayerForThisMatchOnlyWithinTheDailyLimit()
         {
             Yodo1U3dUtils.OnlineConfig["TrialCountInDay"] = "1";
-            // The offer shows once the count of matches to wait (a static the game starts at 1) is down to zero; it is put back after.
-            try
-            {
-                Launch();
-                TrialInDay.skipPopCount = 0;
-                Tap(Main + "MainMenu/PlayButton");
-                Assert.Contains(Popups + "WithModel/Title: \"TRIAL\"", GameHost.Screen());
-                Tap(Popups + "WithModel/ConfirmButton");
-                GameHost.Wait(1);
-                var worn = PlayerController.localInstance.equip;
-                var pack = System.Array.Find(PackItemStats.packStatsTrial, p => p.hat == Global.settings.hats[worn.hat].id);
-                Assert.NotNull(pack);
-                Assert.Equal(pack.weapon, Global.settings.weaponsSingleHanded[worn.weapon].id);
-                Assert.Equal(pack.color, Global.settings.colours[worn.colour].id);
-                Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.TrialCountInDay));
-                Assert.Equal("HAT_No Helmet", PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.hatChoice));
+            // The offer shows once the count of matches to wait (a static the game starts at 1) is down to zero.
+            Launch();
+            TrialInDay.skipPopCount = 0;
+            Tap(Main + "MainMenu/PlayButton");
+            Assert.Contains(Popups + "WithModel/Title: \"TRIAL\"", GameHost.Screen());
+            Tap(Popups + "WithModel/ConfirmButton");
+            GameHost.Wait(1);
+            var worn = PlayerController.localInstance.equip;
+            var pack = System.Array.Find(PackItemStats.packStatsTrial, p => p.hat == Global.settings.hats[worn.hat].id);
+            Assert.NotNull(pack);
+            Assert.Equal(pack.weapon, Global.settings.weaponsSingleHanded[worn.weapon].id);
+            Assert.Equal(pack.color, Global.settings.colours[worn.colour].id);
+            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.TrialCountInDay));
+            Assert.Equal("HAT_No Helmet", PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.hatChoice));
 
-                TrialInDay.skipPopCount = 0;
-                Assert.False(TrialInDay.TrialPop());
-                Yodo1U3dUtils.OnlineConfig["TrialCountInDay"] = "2";
-                Assert.True(TrialInDay.TrialPop());
-            }
-            finally { TrialInDay.skipPopCount = 1; }
+            TrialInDay.skipPopCount = 0;
+            Assert.False(TrialInDay.TrialPop());
+            Yodo1U3dUtils.OnlineConfig["TrialCountInDay"] = "2";
+            Assert.True(TrialInDay.TrialPop());
             Assert.Empty(EngineHost.LoggedExceptions);
 
             Reload();

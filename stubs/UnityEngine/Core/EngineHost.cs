@@ -2,7 +2,7 @@
 // Host API: SceneBuilder (builds a scene by name, run inside a Building block) and BuildScenes (build order, for Scene.buildIndex);
 // using (Building()) { ... } holds Awake/OnEnable until the outermost block ends; using (Assets()) { ... } makes prefab GameObjects
 // (never live; hand them to Resources.Register); LoadScene(name) loads at once; Frame(dt) and Run(seconds, step) run the loop;
-// FindPath("Canvas/Menu/PlayButton") and Roots() look at live objects; Reset() clears everything between tests;
+// FindPath("Canvas/Menu/PlayButton") and Roots() look at live objects; Reset() clears everything between tests (Random seeded 0);
 // LoggedExceptions/LoggedErrors collect what Debug logged; LastOpenedUrl, QuitRequested, Broadcast(message, args) for the rest.
 using System;
 using System.Collections;
@@ -132,6 +132,7 @@ namespace UnityEngine
             Time.frameCount = 0;
             Input.s_TapFrame = -1;
             Time.timeScale = 1f;
+            UnityEngine.Random.InitState(0);
             Resources.Clear();
             PlayerPrefs.Forget();
             Application.Reset();

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Mathf and UnityEngine.Random: float math with Unity's semantics, random numbers from System.Random.
+// Stand-in for Unity's UnityEngine.Mathf and UnityEngine.Random: float math with Unity's semantics, random numbers from System.Random (seeded at EngineHost.Reset, so runs repeat).
 using System;
 
 namespace UnityEngine
