@@ -246,6 +246,7 @@ public class HUDManager : MonoBehaviour
             }
         }
 
+        StaticResetter.ResetStaticReferences();
         // The scene load runs on the coroutine manager, so it does not depend on this HUD staying
         // alive; garbage is collected once the load finishes.
         CoroutineManager.instance.StartCoroutine(GameModeManager.instance.AsyncLoadScene(0.1f, () => { System.GC.Collect(); }, GameModeManager.instance.gameMode));

@@ -61,7 +61,6 @@ public class MedalsUI : MonoBehaviour
 	private void Awake()
 	{
 		instance = this;
-		MedalsManager.instance.ClearAllData();
 	}
 
 	/// <summary>
