@@ -139,7 +139,7 @@ public static class PlayerProfile
     }
 
     /// <summary>
-    /// Level-ups give the new level's rewards through PlayfabManager.LevelUp.
+    /// Level-ups give the new level's rewards through PlayfabManager.LevelUp and count for the level achievements.
     /// </summary>
     private static void AddXP(int a_xp)
     {
@@ -152,6 +152,7 @@ public static class PlayerProfile
             level++;
             SetStat(PlayerProfileStats.Level, level);
             PlayfabManager.instance.LevelUp(level, a_xp, null);
+            AchievementManager.OnProfileLevelIncreased(level);
         }
         SetStat(PlayerProfileStats.Level, level);
         SetStat(PlayerProfileStats.SubLevelProgress, xp);

@@ -194,7 +194,11 @@ namespace Game.Tests
             LaunchToMenu();
             Assert.False(EngineHost.FindPath(Main + "Nav/AchievementNotification").activeSelf);
             // Leaving a finished standard round calls OnGameComplete (HUDManager.QuitToMenu): ACH_WinFFA counts three.
+            // The first round's XP also reaches level 5 (ACH_Level5).
+            PlayerProfile.SetStat(PlayerProfileStats.Level, 4);
+            PlayerProfile.SetStat(PlayerProfileStats.SubLevelProgress, dalratra.Singleton<OutOfGameXPStats>.Instance.GetXPToLevel(4) - 1);
             PlayRound();
+            Assert.Equal(AchievementManager.AchievementState.COMPLETE, AchievementManager.GetAchievementState("ACH_Level5"));
             PlayRound();
             Assert.Equal(AchievementManager.AchievementState.NOT_COMPLETE, AchievementManager.GetAchievementState("ACH_WinFFA"));
             PlayRound();
