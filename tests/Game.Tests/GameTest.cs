@@ -15,6 +15,9 @@ namespace Game.Tests
         const BindingFlags AnyStatic = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
         static readonly Type[] Singletons = { typeof(dalratra.Singleton<>), typeof(dalratra.SingletonMonoBehaviourInit<>), typeof(SaveGameBase<>) };
 
+        protected const string Consent = "Canvas/Privacy/Agreement/ConsentToggle", Agree = "Canvas/Privacy/Agreement/PlayButton";
+        protected const string Main = "UIContainer/Canvas_Main/", Hud = "UIContainer/Canvas_HUD/", Popups = "UIContainer/Canvas_AlwaysInFront/Popups/";
+
         protected readonly string persistentPath = Directory.CreateTempSubdirectory("game-test-").FullName;
 
         protected GameTest()
@@ -67,6 +70,45 @@ namespace Game.Tests
                             try { values.Add((f, f.GetValue(null))); } catch (TypeInitializationException) { }
             return values;
         }
+
+        // The player's start: consent, agree, and the splash's load into the menu scene.
+        protected static void Launch()
+        {
+            GameHost.Start();
+            Assert.True(GameHost.Tap(Consent));
+            Assert.True(GameHost.Tap(Agree));
+            GameHost.Wait(5);
+        }
+
+        // A fresh save plays the novice tutorial; the remote switch OpenSkipTutorial offers its Skip button.
+        protected static void LaunchAndSkipTutorial()
+        {
+            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
+            Launch();
+            SkipTutorial();
+        }
+
+        protected static void SkipTutorial()
+        {
+            Assert.True(GameHost.Tap(Hud + "Tutorial/SkipButton"), string.Join("\n", GameHost.Problems()));
+            Assert.True(GameHost.Tap(Popups + "Default/ConfirmButton"));
+            GameHost.Wait(5);
+        }
+
+        // Past the tutorial (skipped on a first start) to the menu, with 10-second rounds and no trial-pack offer before a match.
+        protected static void LaunchToMenu()
+        {
+            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
+            Yodo1U3dUtils.OnlineConfig["GameTotalTime"] = "10";
+            Yodo1U3dUtils.OnlineConfig["TrialCountInDay"] = "0";
+            Launch();
+            if (Shown(Hud + "Tutorial/SkipButton")) SkipTutorial();
+            Assert.True(Shown(Main + "MainMenu/PlayButton"));
+        }
+
+        protected static bool Shown(string path) { return GameHost.Screen().Contains(path); }
+
+        protected static void NoExceptions() { Assert.Empty(EngineHost.LoggedExceptions); }
 
         // Runs one of PlayfabManager's start-up steps (LoadGameConfigs, LoadSaveGame) on the game's PlayfabManager.
         protected static void RunPlayfab(string step)

@@ -10,31 +10,6 @@ namespace Game.Tests
     // J1 launch, J6 main menu, J15 nickname: driven through the host as the player does (tap, type, wait, read the screen).
     public class LaunchTests : GameTest
     {
-        const string Consent = "Canvas/Privacy/Agreement/ConsentToggle", Agree = "Canvas/Privacy/Agreement/PlayButton";
-        const string Main = "UIContainer/Canvas_Main/", Front = "UIContainer/Canvas_AlwaysInFront/";
-
-        static void Launch()
-        {
-            GameHost.Start();
-            Assert.True(GameHost.Tap(Consent));
-            Assert.True(GameHost.Tap(Agree));
-            GameHost.Wait(5);
-        }
-
-        // A fresh save plays the novice tutorial; the remote switch OpenSkipTutorial offers its Skip button.
-        static void LaunchAndSkipTutorial()
-        {
-            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
-            Launch();
-            Assert.True(GameHost.Tap("UIContainer/Canvas_HUD/Tutorial/SkipButton"), string.Join("\n", GameHost.Problems()));
-            Assert.True(GameHost.Tap(Front + "Popups/Default/ConfirmButton"));
-            GameHost.Wait(5);
-        }
-
-        static bool Shown(string path) { return GameHost.Screen().Contains(path); }
-
-        static void NoExceptions() { Assert.Empty(EngineHost.LoggedExceptions); }
-
         [Fact]
         public void J1_ConsentThenTutorialThenMainMenu()
         {
@@ -128,14 +103,14 @@ namespace Game.Tests
             var closed = new List<string>();
             popups.PopupOrQueue(new PopupMessageBase.PopupInfo("FIRST", null, "one", "OK", PopupWindowContainer.PopupIDs.SingleOption, () => closed.Add("first")));
             popups.PopupOrQueue(new PopupMessageBase.PopupInfo("SECOND", null, "two", "OK", PopupWindowContainer.PopupIDs.Default, null, () => closed.Add("second")));
-            Assert.Contains(Front + "Popups/SingleOption/Title: \"FIRST\"", GameHost.Screen());
+            Assert.Contains(Popups + "SingleOption/Title: \"FIRST\"", GameHost.Screen());
             Assert.False(Shown("Popups/Default/"));
 
-            Assert.True(GameHost.Tap(Front + "Popups/SingleOption/ConfirmButton"));
-            Assert.Contains(Front + "Popups/Default/Title: \"SECOND\"", GameHost.Screen());
+            Assert.True(GameHost.Tap(Popups + "SingleOption/ConfirmButton"));
+            Assert.Contains(Popups + "Default/Title: \"SECOND\"", GameHost.Screen());
             Assert.False(Shown("Popups/SingleOption/"));
-            Assert.True(GameHost.Tap(Front + "Popups/Default/CancelButton"));
-            Assert.False(Shown(Front + "Popups"));
+            Assert.True(GameHost.Tap(Popups + "Default/CancelButton"));
+            Assert.False(Shown("UIContainer/Canvas_AlwaysInFront/Popups"));
             Assert.Equal(new[] { "first", "second" }, closed);
         }
 

@@ -9,23 +9,9 @@ namespace Game.Tests
     // J8 match against bots, J9 fight, J10 emote, J11 die/respawn/pause/quit, J14 novice tutorial: driven through the host.
     public class MatchTests : GameTest
     {
-        const string Consent = "Canvas/Privacy/Agreement/ConsentToggle", Agree = "Canvas/Privacy/Agreement/PlayButton";
-        const string Main = "UIContainer/Canvas_Main/", Hud = "UIContainer/Canvas_HUD/", Buttons = Hud + "GameplayButtons/";
+        const string Buttons = Hud + "GameplayButtons/";
         readonly ITestOutputHelper output;
         public MatchTests(ITestOutputHelper output) { this.output = output; }
-
-        // A start past the tutorial (skipped), on the main menu.
-        static void ToMenu()
-        {
-            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
-            GameHost.Start();
-            GameHost.Tap(Consent);
-            GameHost.Tap(Agree);
-            GameHost.Wait(5);
-            Assert.True(GameHost.Tap(Hud + "Tutorial/SkipButton"));
-            Assert.True(GameHost.Tap("UIContainer/Canvas_AlwaysInFront/Popups/Default/ConfirmButton"));
-            GameHost.Wait(5);
-        }
 
         // What the more-modes panel does on choosing a mode (MoreModePanel.AsyncChangeMode).
         static void ChooseMode(GameModeManager.GameMode mode)
@@ -39,7 +25,7 @@ namespace Game.Tests
         {
             Yodo1U3dUtils.OnlineConfig["MinPlayersperRoomConfig"] = roomSize.ToString();
             Yodo1U3dUtils.OnlineConfig["MaxPlayersperRoomConfig"] = roomSize.ToString();
-            ToMenu();
+            LaunchAndSkipTutorial();
             onMenu?.Invoke();
             Assert.True(GameHost.Tap(Main + "MainMenu/PlayButton"));
             GameHost.Wait(2);
@@ -47,8 +33,6 @@ namespace Game.Tests
 
         static Player Me() { return Player.instances.First(p => p.controller == PlayerController.localInstance); }
         static Player[] Bots() { return Player.instances.Where(p => p.controller.isBot).ToArray(); }
-        static bool Shown(string path) { return GameHost.Screen().Contains(path); }
-        static void NoExceptions() { Assert.Empty(EngineHost.LoggedExceptions); }
 
         [Fact]
         public void J8_FreeForAllFillsTheRoomWithBotsAndEndsWhenTheTimerRunsOut()
@@ -76,7 +60,7 @@ namespace Game.Tests
         public void J8_InfinitiAnd5v5StartWithTheirOwnRoomSizes(GameModeManager.GameMode mode, string sizeKey, int size, float pregame)
         {
             Yodo1U3dUtils.OnlineConfig[sizeKey] = size.ToString();
-            ToMenu();
+            LaunchAndSkipTutorial();
             ChooseMode(mode);
             Assert.True(GameHost.Tap(Main + "MainMenu/PlayButton"));
             GameHost.Wait(2 + pregame);

@@ -8,28 +8,9 @@ namespace Game.Tests
     // J23 forge, J24 reward tasks, J25 limited-time event, J26 achievements: from the host's start, through the menu's screens.
     public class ProgressTests : GameTest
     {
-        const string Main = "UIContainer/Canvas_Main/", Ended = "UIContainer/Canvas_HUD/GameEndedPopup/";
-
-        static void LaunchToMenu()
-        {
-            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
-            Yodo1U3dUtils.OnlineConfig["GameTotalTime"] = "10";
-            Yodo1U3dUtils.OnlineConfig["TrialCountInDay"] = "0";
-            GameHost.Start();
-            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/ConsentToggle"));
-            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/PlayButton"));
-            GameHost.Wait(5);
-            if (GameHost.Tap("UIContainer/Canvas_HUD/Tutorial/SkipButton"))
-            {
-                Assert.True(GameHost.Tap("UIContainer/Canvas_AlwaysInFront/Popups/Default/ConfirmButton"));
-                GameHost.Wait(5);
-            }
-            Assert.Contains(Main + "MainMenu/PlayButton", GameHost.Screen());
-        }
+        const string Ended = Hud + "GameEndedPopup/";
 
         static DateTime ForgeDone() { return Convert.ToDateTime(ForgeSaveGameData.ForgeCompleteTimeStamp); }
-
-        static void NoExceptions() { Assert.Empty(EngineHost.LoggedExceptions); }
 
         [Fact]
         public void J23_ForgeRunsDownShortenedByARoundAndAVideoThenGivesAnUnownedItemAndRestarts()
@@ -70,7 +51,6 @@ namespace Game.Tests
             Assert.Contains(Main + "Forge/Incomplete/StateButton [button] \"Forge_Incompleted\"", GameHost.Screen());
             NoExceptions();
         }
-        static bool Shown(string path) { return GameHost.Screen().Contains(path); }
 
         // Plays a round from the menu's Play button through its end screens and leaves by Exit (GameEndedPopup.Exit, HUDManager.QuitToMenu).
         static void PlayRound(int kills = 0)

@@ -9,37 +9,11 @@ namespace Game.Tests
     // J21 daily store, J22 daily login reward, J27 time reward, J28 mysterious gift, J35 survey: driven through the host's menu.
     public class RewardTests : GameTest
     {
-        const string Main = "UIContainer/Canvas_Main/", Popups = "UIContainer/Canvas_AlwaysInFront/Popups/";
-
-        static void Launch()
-        {
-            GameHost.Start();
-            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/ConsentToggle"));
-            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/PlayButton"));
-            GameHost.Wait(5);
-        }
-
-        static void LaunchAndSkipTutorial()
-        {
-            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
-            Launch();
-            Assert.True(GameHost.Tap("UIContainer/Canvas_HUD/Tutorial/SkipButton"), string.Join("\n", GameHost.Problems()));
-            Assert.True(GameHost.Tap(Popups + "Default/ConfirmButton"));
-            GameHost.Wait(5);
-        }
-
-        static bool Shown(string path) { return GameHost.Screen().Contains(path); }
         static int Currency(CurrencyTypes type) { return SaveGameInventory.Instance.GetCurrencyCount(type); }
         static int Owned(string id)
         {
             var items = SaveGameInventory.Instance.itemsList;
             return Enumerable.Range(0, items.Count).Count(i => items[i].ItemId == id);
-        }
-
-        // A granted item refreshes the equipment menu (host/Shop.cs); until it is in the scene that last step throws.
-        static void NoExceptionsOnceTheEquipmentMenuIsBuilt()
-        {
-            if (MenuManager.instance.equipMenu != null) Assert.Empty(EngineHost.LoggedExceptions);
         }
 
         [Fact]
@@ -72,7 +46,7 @@ namespace Game.Tests
             for (int i = 0; i < 3; i++) Assert.True(GameHost.Tap(Main + "DailyStore/Ad/BuyButton"));
             Assert.True(Shown(Popups + "SingleOption/Title: \"PURCHASE SUCCESSFUL!\""));
             Assert.Equal(1, Owned("COLOR_Blue"));
-            NoExceptionsOnceTheEquipmentMenuIsBuilt();
+            NoExceptions();
             GameHost.Quit();
 
             Restart();

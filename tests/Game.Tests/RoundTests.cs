@@ -8,24 +8,7 @@ namespace Game.Tests
     // J7 game modes, J12 end of round, J13 level up, J32 video bonus: driven through the host from its start.
     public class RoundTests : GameTest
     {
-        const string Main = "UIContainer/Canvas_Main/", Hud = "UIContainer/Canvas_HUD/", Ended = Hud + "GameEndedPopup/";
-
-        static void LaunchToMenu()
-        {
-            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
-            Yodo1U3dUtils.OnlineConfig["GameTotalTime"] = "10";
-            // No trial pack offer before a match.
-            Yodo1U3dUtils.OnlineConfig["TrialCountInDay"] = "0";
-            GameHost.Start();
-            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/ConsentToggle"));
-            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/PlayButton"));
-            GameHost.Wait(5);
-            if (GameHost.Tap(Hud + "Tutorial/SkipButton")) Assert.True(GameHost.Tap("UIContainer/Canvas_AlwaysInFront/Popups/Default/ConfirmButton"));
-            GameHost.Wait(5);
-            Assert.True(Shown(Main + "MainMenu/PlayButton"));
-        }
-
-        static bool Shown(string path) { return GameHost.Screen().Contains(path); }
+        const string Ended = Hud + "GameEndedPopup/";
 
         static string Text(string path) { return EngineHost.FindPath(path).GetComponent<Text>().text; }
 

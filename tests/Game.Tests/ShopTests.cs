@@ -6,23 +6,9 @@ namespace Game.Tests
     // J16-J20, J30, J36: the equipment menu, the chest screen, the store, the trial offer and the share panel, driven through the host.
     public class ShopTests : GameTest
     {
-        const string Main = "UIContainer/Canvas_Main/", Popups = "UIContainer/Canvas_AlwaysInFront/Popups/";
         const string Equip = Main + "Equipment/", Chest = Main + "Chest/ChestScreen/";
 
-        static void Launch()
-        {
-            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
-            GameHost.Start();
-            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/ConsentToggle"));
-            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/PlayButton"));
-            GameHost.Wait(5);
-            Assert.True(GameHost.Tap("UIContainer/Canvas_HUD/Tutorial/SkipButton"));
-            Assert.True(GameHost.Tap(Popups + "Default/ConfirmButton"));
-            GameHost.Wait(5);
-        }
-
         static void Tap(string path) { Assert.True(GameHost.Tap(path), path + " is not shown"); }
-        static bool Shown(string path) { return GameHost.Screen().Contains(path); }
         static int Count(CurrencyTypes type) { return SaveGameInventory.Instance.GetCurrencyCount(type); }
 
         // The player leaves the app; a second start reads the save back.
@@ -36,7 +22,7 @@ namespace Game.Tests
         [Fact]
         public void J16_SelectingAnOwnedItemEquipsItAndBuyingTakesThePriceOrIsRefused()
         {
-            Launch();
+            LaunchAndSkipTutorial();
             SaveGameInventory.Instance.AddCurrency(CurrencyTypes.Gems, 100);
             Tap(Main + "Nav/EquipmentButton");
             Tap(Equip + "Tabs/HAT");
@@ -86,7 +72,7 @@ namespace Game.Tests
         [Fact]
         public void J17_OpeningAChestRunsTheScreenSpendsTheChestAndAddsTheShownReward()
         {
-            Launch();
+            LaunchAndSkipTutorial();
             Tap(Main + "Nav/ChestButton");
             Assert.Contains(Chest + "NoChests: \"No chests\"", GameHost.Screen());
             Tap(Chest + "PreOpenButtons/OpenButton");
@@ -124,7 +110,7 @@ namespace Game.Tests
         [Fact]
         public void J19_BuyingAChestTakesItsPriceAndTooFewGemsRefuseIt()
         {
-            Launch();
+            LaunchAndSkipTutorial();
             SaveGameInventory.Instance.AddCurrency(CurrencyTypes.Gems, 600);
             Tap(Main + "Nav/ChestButton");
             Assert.Contains(Chest + "PreOpenButtons/BuyChestButton [button] \"500\"", GameHost.Screen());
@@ -149,7 +135,7 @@ namespace Game.Tests
         [Fact]
         public void J18_TheFreeVideoChestAndTheTimedChestEachOpenAChestAfterTheVideo()
         {
-            Launch();
+            LaunchAndSkipTutorial();
             Tap(Main + "Nav/ChestButton");
             Tap(Main + "Chest/FreeChestButton");
             GameHost.Wait(1);
@@ -190,7 +176,7 @@ namespace Game.Tests
         public void J20_TheStoreSellsCoinsForGemsAndGemsForMoneyAtTheStoresPrice()
         {
             const string Store = Main + "Chest/Store/";
-            Launch();
+            LaunchAndSkipTutorial();
             SaveGameInventory.Instance.AddCurrency(CurrencyTypes.Gems, 30);
             Tap(Main + "Nav/ChestButton");
             Assert.Contains(Store + "CoinBundle/Price: \"20  GEMS\"", GameHost.Screen());
@@ -222,7 +208,7 @@ namespace Game.Tests
         [Fact]
         public void J36_TheShareButtonTakesThePictureAndTheSharePanelShowsIt()
         {
-            Launch();
+            LaunchAndSkipTutorial();
             Tap(Main + "Nav/EquipmentButton");
             Assert.False(Shown(Main + "Share"));
             Tap(Equip + "ShareButton");
@@ -243,7 +229,7 @@ namespace Game.Tests
         {
             Yodo1U3dUtils.OnlineConfig["TrialCountInDay"] = "1";
             // The offer shows once the count of matches to wait (a static the game starts at 1) is down to zero.
-            Launch();
+            LaunchAndSkipTutorial();
             TrialInDay.skipPopCount = 0;
             Tap(Main + "MainMenu/PlayButton");
             Assert.Contains(Popups + "WithModel/Title: \"TRIAL\"", GameHost.Screen());

@@ -8,29 +8,6 @@ namespace Game.Tests
     // J29 abilities, J31 runes, J33 profile/season/leaderboard, J34 settings, J42 debug tools: driven through the host as the player does.
     public class UpgradeTests : GameTest
     {
-        const string Main = "UIContainer/Canvas_Main/", Front = "UIContainer/Canvas_AlwaysInFront/";
-
-        static void Launch()
-        {
-            GameHost.Start();
-            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/ConsentToggle"));
-            Assert.True(GameHost.Tap("Canvas/Privacy/Agreement/PlayButton"));
-            GameHost.Wait(5);
-        }
-
-        static void LaunchAndSkipTutorial()
-        {
-            Yodo1U3dUtils.OnlineConfig["OpenSkipTutorial"] = "true";
-            Launch();
-            Assert.True(GameHost.Tap("UIContainer/Canvas_HUD/Tutorial/SkipButton"), string.Join("\n", GameHost.Problems()));
-            Assert.True(GameHost.Tap(Front + "Popups/Default/ConfirmButton"));
-            GameHost.Wait(5);
-        }
-
-        static bool Shown(string path) { return GameHost.Screen().Contains(path); }
-
-        static void NoExceptions() { Assert.Empty(EngineHost.LoggedExceptions); }
-
         // Taps the list entry at an index (the entries are copies of one prefab, so they share a name).
         static void TapEntry(string list, int index)
         {
@@ -74,14 +51,14 @@ namespace Game.Tests
             SaveGameInventory.Instance.AddCurrency(CurrencyTypes.PowerBlobs, 19);
             Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
             Assert.True(GameHost.Tap(Main + "Upgrades/Abilities/UpgradeButton"));
-            Assert.Contains(Front + "Popups/SingleOption/Title: \"PURCHASE_FAILED_TITLE\"", GameHost.Screen());
-            Assert.True(GameHost.Tap(Front + "Popups/SingleOption/ConfirmButton"));
+            Assert.Contains(Popups + "SingleOption/Title: \"PURCHASE_FAILED_TITLE\"", GameHost.Screen());
+            Assert.True(GameHost.Tap(Popups + "SingleOption/ConfirmButton"));
             Assert.Equal(0, jump.level);
             Assert.Equal(19, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.PowerBlobs));
 
             SaveGameInventory.Instance.AddCurrency(CurrencyTypes.PowerBlobs, 6);
             Assert.True(GameHost.Tap(Main + "Upgrades/Abilities/UpgradeButton"));
-            Assert.True(GameHost.Tap(Front + "Popups/Default/ConfirmButton"));
+            Assert.True(GameHost.Tap(Popups + "Default/ConfirmButton"));
             Assert.Equal(1, jump.level);
             Assert.Equal(5, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.PowerBlobs));
             Assert.Contains(Main + "Upgrades/Abilities/SelectedAbilityUpgradeLevelRequirementText: \"3\"", GameHost.Screen());
@@ -130,7 +107,7 @@ namespace Game.Tests
 
             int gems = SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems);
             Assert.True(GameHost.Tap(Main + "RuneSelect/SellRuneButton"));
-            Assert.True(GameHost.Tap(Front + "Popups/Default/ConfirmButton"));
+            Assert.True(GameHost.Tap(Popups + "Default/ConfirmButton"));
             Assert.Equal(gems + 20, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
             Assert.Null(SaveGameInventory.Instance.GetItem("RUNE_Red_Common"));
             Assert.Empty(RuneManager.ownedRunes);
