@@ -9,7 +9,6 @@ public static partial class Scenes
     {
         var canvas = ui.Find("Canvas_Main");
         var main = canvas.Find("MainMenu");
-        if (main.GetComponentsInChildren<MoreModeButtonCtrl>(true).Length == 0) MoreModeButton(main);
         BuildForge(canvas, main);
         BuildRewardTasks(canvas, main);
         BuildActivityTask(canvas, main);
@@ -28,15 +27,6 @@ public static partial class Scenes
     }
 
     static GameObject Hidden(string name, Transform parent, string text = "") { return Make.Label(name, parent, text, false).gameObject; }
-
-    // RewardTaskBtnCtrl.Start reads MoreModeButtonCtrl.Instance: the menu's more-modes button, when no other screen built it.
-    static void MoreModeButton(Transform main)
-    {
-        var button = Make.Button("MoreModeButton", main);
-        var ctrl = button.gameObject.AddComponent<MoreModeButtonCtrl>();
-        ctrl.Set("showText", Make.Label("Text", button.transform, "")).Set("panelNotifier", button.gameObject.AddComponent<PanelNotifier>()).Fill();
-        button.onClick.AddListener(ctrl.OnButtonDownDelegate);
-    }
 
     static void BuildForge(Transform canvas, Transform main)
     {

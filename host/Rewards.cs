@@ -8,13 +8,6 @@ public static partial class Scenes
     {
         var canvas = ui.Find("Canvas_Main");
         var main = canvas.Find("MainMenu");
-        var menu = canvas.GetComponent<MenuManager>();
-        if (menu.scrollNav == null)
-        {
-            menu.scrollNav = Make.Ui<MainMenuScrollNav>("ScrollNav", canvas);
-            menu.scrollNav.notiIconLoadout = Make.Ui<NotiIconWithChildren>("LoadoutBadge", menu.scrollNav.transform).Set("iconId", NotiIcon.ParentIcons.MainMenu_Loadout).Fill();
-            menu.scrollNav.notiIconUpgrades = Make.Ui<NotiIconWithChildren>("UpgradesBadge", menu.scrollNav.transform).Set("iconId", NotiIcon.ParentIcons.MainMenu_Upgrades).Fill();
-        }
         BuildDailyStore(canvas, main);
         BuildDailyLogin(canvas, main);
         BuildTimeReward(canvas, main);
@@ -183,6 +176,6 @@ public static partial class Scenes
         var close = Make.Button("CloseButton", survey.transform, pop.Close, "Close");
         close.onClick.AddListener(() => survey.gameObject.SetActive(false));
         var menu = main.GetComponent<Menu>();
-        if (menu.firstBattleGlowImage == null) menu.firstBattleGlowImage = Make.Ui("FirstBattleGlow", main, false);
+        menu.firstBattleGlowImage = Make.Ui("FirstBattleGlow", main, false);
     }
 }

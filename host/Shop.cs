@@ -10,12 +10,6 @@ public static partial class Scenes
     {
         var canvas = ui.Find("Canvas_Main");
         var menu = canvas.GetComponent<MenuManager>();
-        if (menu.scrollNav == null)
-        {
-            menu.scrollNav = Make.Ui<MainMenuScrollNav>("ScrollNav", canvas);
-            menu.scrollNav.notiIconLoadout = Make.Ui<NotiIconWithChildren>("LoadoutBadge", menu.scrollNav.transform).Set("iconId", NotiIcon.ParentIcons.MainMenu_Loadout).Fill();
-            menu.scrollNav.notiIconUpgrades = Make.Ui<NotiIconWithChildren>("UpgradesBadge", menu.scrollNav.transform).Set("iconId", NotiIcon.ParentIcons.MainMenu_Upgrades).Fill();
-        }
         var lootBox = LootBoxPrefab();
         var card = RewardCardPrefab();
         BuildChestScreen(canvas.Find("Chest"), lootBox, card);

@@ -16,8 +16,6 @@ public static partial class Scenes
         var canvas = ui.Find("Canvas_Main");
         var menuManager = canvas.GetComponent<MenuManager>();
         var upgrades = canvas.Find("Upgrades");
-        if (menuManager.scrollNav == null)
-            menuManager.scrollNav = Make.Ui<MainMenuScrollNav>("ScrollNav", canvas.Find("Nav")).Fill(1);
 
         var screen = upgrades.gameObject.AddComponent<UIUpgradesScreen>();
         var badge = Make.Ui("UpgradeBadge", upgrades);
