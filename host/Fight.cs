@@ -35,6 +35,9 @@ public static partial class Scenes
         BuildProgressScreens(ui.transform);
         BuildUpgradeScreens(ui.transform);
         BuildSettingsScreens(ui.transform);
+        // The menu's screens are padded in from the edges of a notched or tall screen.
+        foreach (var screen in ui.transform.Find("Canvas_Main").GetComponent<ScreenScroller>().scrollPanelList) screen.gameObject.AddComponent<UIPadding>();
+        Make.Obj<DebugConsole>("DebugConsole");
         Make.Obj<EventSystem>("EventSystem");
     }
 
@@ -114,16 +117,7 @@ public static partial class Scenes
         var nav = Make.Ui<UIMainNav>("Nav", canvas.transform);
         var buttons = new List<UIMainNavButton>();
         foreach (var (name, id, label) in new[] { ("ChestButton", PanelID.Chest, "Chests"), ("MainMenuButton", PanelID.MainMenu, "Battle"), ("UpgradesButton", PanelID.Upgrades, "Upgrades") })
-        {
-            var button = Make.Button(name, nav.transform, null, label);
-            button.gameObject.AddComponent<Animator>();
-            var navButton = button.gameObject.AddComponent<UIMainNavButton>();
-            navButton.button = button;
-            navButton.targetPanelID = id;
-            navButton.objectsToDisableForFTUE = new GameObject[0];
-            button.onClick.AddListener(navButton.SetCurrentPanel);
-            buttons.Add(navButton);
-        }
+            buttons.Add(NavButton(name, nav.transform, id, label));
         nav.mainNavButtons = buttons.ToArray();
         nav.Fill();
         nav.gameObject.AddComponent<NavButtonNotifications>().Fill();
@@ -192,6 +186,7 @@ public static partial class Scenes
         Make.Button("ResumeButton", hud.pauseWindowHeirarchy.transform, () => pause.PauseGame(false), "Resume");
         Make.Button("QuitButton", hud.pauseWindowHeirarchy.transform, pause.QuitToMenu, "Quit");
         hud.deathPopup = Make.Ui<DeathPopup>("DeathPopup", canvas.transform, false).Fill();
+        hud.deathPopup.Set("objectsToDisableOnTimerComplete", new[] { Field<Text>(hud.deathPopup, "respawnTimer").gameObject });
         hud.deathPopup.GetComponentsInChildren<Button>(true)[0].onClick.AddListener(hud.deathPopup.Respawn);
         var emotes = Make.Button("EmoteMenuButton", canvas.transform, null, "Emote").gameObject.AddComponent<EmoteMenuButton>();
         emotes.GetComponent<Button>().onClick.AddListener(emotes.ToggleEmoteButtons);

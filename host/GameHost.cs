@@ -14,6 +14,9 @@ public static class GameHost
 
     public static void Start()
     {
+        // The device's screen, as WIDTHxHEIGHT in UNITY_SCREEN_SIZE (e.g. 1080x2340, a tall phone held upright); else the stand-in's 1920x1080.
+        var size = Environment.GetEnvironmentVariable("UNITY_SCREEN_SIZE")?.Split('x');
+        if (size?.Length == 2) UnityEngine.Screen.SetResolution(int.Parse(size[0]), int.Parse(size[1]), true);
         held.Clear();
         EngineHost.BuildScenes = Scenes.BuildOrder;
         EngineHost.SceneBuilder = Scenes.Build;
@@ -98,6 +101,16 @@ public static class GameHost
         if (field == null) return false;
         field.text = text;
         foreach (var shown in target.GetComponentsInChildren<Text>(true)) shown.text = text;
+        Frames(FramesAfterInput);
+        return true;
+    }
+
+    // A push notification's payload, handed to the TT SDK's receiver as the phone does (by object name); false when there is none.
+    public static bool Push(string payload)
+    {
+        var receiver = EngineHost.FindPath("TTSDK");
+        if (receiver == null) return false;
+        Send(() => receiver.GetComponent<TTSDK>().HandlePushCallBackResult(payload));
         Frames(FramesAfterInput);
         return true;
     }

@@ -29,6 +29,7 @@ public static class Program
                         Console.WriteLine("> nothing shown at " + arg);
                     break;
                 case "release": if (!GameHost.Release(arg)) Console.WriteLine("> no finger down at " + arg); break;
+                case "push": if (!GameHost.Push(arg)) Console.WriteLine("> no push receiver yet"); break;
                 case "wait": GameHost.Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
                 case "screen": Console.Write(GameHost.Screen()); break;
                 case "quit": GameHost.Quit(); return 0;

@@ -65,22 +65,30 @@ public static partial class Scenes
         };
         Make.Obj<PlayfabManager>("PlayfabManager").fileName = new[] { "csv", "csv1", "csv2" };
         Make.Obj<Yodo1SdkManager>("Yodo1SdkManager");
+        // The receiver the TT SDK's native side calls by object name (A/B configs, pushes); it keeps itself over scene loads.
+        Make.Obj<TTSDK>("TTSDK");
 
         var canvas = Make.Canvas("Canvas");
         canvas.AddComponent<PanelManager>();
         Make.Ui<Panel>("AccountLogin", canvas.transform, false).id = PanelID.AccountLogin;
         var login = Make.Ui<Panel>("AccountLoginPopup", canvas.transform, false);
         login.id = PanelID.AccountLoginPopup;
-        var form = login.gameObject.AddComponent<AccountLoginPopup>();
-        form.Set("userNameField", Make.Input("UserName", login.transform, out _)).Set("displayNameField", Make.Input("DisplayName", login.transform, out _))
-            .Set("passwordField", Make.Input("Password", login.transform, out _)).Set("emailField", Make.Input("Email", login.transform, out _));
-        Make.Button("SubmitButton", login.transform, form.Submit, "OK");
+        AccountForm(login.transform);
         Make.Ui<Panel>("SpinningAnimator", canvas.transform, false).id = PanelID.SpinningAnimator;
         var splash = Make.Ui<SplashScreen>("Splash", canvas.transform);
         Make.Label("Title", splash.transform, "Loading");
         splash.Set("loadingBar", Make.Ui<Slider>("LoadingBar", splash.transform)).Set("inverseLerpSpeed", 0.1f);
         splash.popupUI = Popups(canvas.transform, PopupWindowContainer.PopupIDs.SingleOption);
         Make.Obj<EventSystem>("EventSystem");
+    }
+
+    // The account form: user name, display name, password and email, and OK that adds them to the local account.
+    static void AccountForm(Transform panel)
+    {
+        var form = panel.gameObject.AddComponent<AccountLoginPopup>();
+        form.Set("userNameField", Make.Input("UserName", panel, out _)).Set("displayNameField", Make.Input("DisplayName", panel, out _))
+            .Set("passwordField", Make.Input("Password", panel, out _)).Set("emailField", Make.Input("Email", panel, out _));
+        Make.Button("SubmitButton", panel, form.Submit, "OK");
     }
 
     // The Popups panel (hidden until a popup shows) with one container per layout asked for.

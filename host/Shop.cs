@@ -36,9 +36,11 @@ public static partial class Scenes
         var spawner = Make.Obj<SpawnObjectOnCreate>("RewardSpawner", screen.transform);
         spawner.prefab = Blank("Reward");
         spawner.parent = spawner.transform;
-        var after = Make.Ui("PostOpenButtons", screen.transform, false);
+        // The post-open part (hidden again when the next chest appears) holds the post-open buttons.
+        var postOpen = Make.Ui("PostOpen", screen.transform, false);
+        var after = Make.Ui("PostOpenButtons", postOpen.transform, false);
         screen.Set("chestPrefab", lootBox).Set("rewardCardPrefab", card).Set("openChestButton", open).Set("buyChestButton", buy)
-            .Set("backButton", AnimatedButton("BackButton", screen.transform, null, "Back"))
+            .Set("backButton", NavButton("BackButton", screen.transform, PanelID.MainMenu, "Back").button).Set("postOpenHierarchy", postOpen)
             .Set("nextChestButton", Make.Button("NextChestButton", after.transform, screen.AdvanceState, "Next chest").gameObject)
             .Set("okayButton", Make.Button("OkayButton", after.transform, screen.SetFinishState, "OK").gameObject)
             .Set("preOpenButtonContainer", before).Set("postOpenButtonContainer", after).Set("centerChestAmountText", Make.Label("ChestCount", screen.transform, ""))
@@ -66,6 +68,7 @@ public static partial class Scenes
         var store = Make.Ui("Store", panel);
         Bundle("CoinBundle", store.transform, "CoinBundle1", true);
         Bundle("GemBundle", store.transform, "GemBundle1", false);
+        Bundle("PowerGelBundle", store.transform, "PowerGelBundle1", true).Set("RewardCurrency", CurrencyTypes.PowerBlobs);
     }
 
     static Button AnimatedButton(string name, Transform parent, UnityEngine.Events.UnityAction onClick, string text)
@@ -76,12 +79,13 @@ public static partial class Scenes
     }
 
     // A store entry: a bundle of the ShopBundles sheet bought with gems, or with money through the store.
-    static void Bundle(string name, Transform parent, string bundle, bool byGems)
+    static RestorePurchases Bundle(string name, Transform parent, string bundle, bool byGems)
     {
         var entry = Make.Ui<RestorePurchases>(name, parent);
         entry.Set("m_itemId", bundle).Set("isByGems", byGems).Set("currency", CurrencyTypes.Gems)
             .Set("m_txtReward", Make.Label("Reward", entry.transform, "")).Set("m_txtPrice", Make.Label("Price", entry.transform, ""));
         Make.Button("BuyButton", entry.transform, byGems ? entry.PurchaseByGem : (UnityEngine.Events.UnityAction)entry.PurchaseByRM, "Buy");
+        return entry;
     }
 
     static void BuildFreeChestScreen(Transform canvas, GameObject lootBox, GameObject card)
@@ -169,7 +173,7 @@ public static partial class Scenes
         var toChest = showChest.gameObject.AddComponent<PanelNotifier>();
         toChest.transitions = new[] { new PanelNotifier.PanelTransition { panel = PanelID.Chest, transition = "On" } };
         var share = Make.Button("ShareButton", panel.transform, equip.ShareButtonDown, "Share");
-        var fx = Make.Ui<TryFxContent>("FxContent", panel.transform).Fill();
+        var fx = BuildTryFx(panel.transform);
         equip.Set("itemsList", Make.Ui("Items", panel.transform).transform).Set("equipmentListItemPrefab", EquipItemPrefab())
             .Set("selectedTypeText", Make.Label("Type", panel.transform, "")).Set("buyButton", buy).Set("buyButtonCostText", Make.Label("Cost", buy.transform, ""))
             .Set("tabButtonAnimators", animators.ToArray()).Set("showChestButton", showChest).Set("FxContent", fx.gameObject).Set("shareButton", share);
@@ -187,14 +191,37 @@ public static partial class Scenes
         var scroller = canvas.GetComponent<ScreenScroller>();
         scroller.scrollPanelList.Add(panel);
         var nav = canvas.Find("Nav").GetComponent<UIMainNav>();
-        var button = AnimatedButton("EquipmentButton", nav.transform, null, "Equipment");
+        nav.mainNavButtons = new List<UIMainNavButton>(nav.mainNavButtons) { NavButton("EquipmentButton", nav.transform, PanelID.Equipment, "Equipment") }.ToArray();
+        return equip;
+    }
+
+    // A button that scrolls the menu to its screen, as the nav bar's do.
+    static UIMainNavButton NavButton(string name, Transform parent, PanelID target, string text)
+    {
+        var button = AnimatedButton(name, parent, null, text);
         var navButton = button.gameObject.AddComponent<UIMainNavButton>();
         navButton.button = button;
-        navButton.targetPanelID = PanelID.Equipment;
+        navButton.targetPanelID = target;
         navButton.objectsToDisableForFTUE = new GameObject[0];
         button.onClick.AddListener(navButton.SetCurrentPanel);
-        nav.mainNavButtons = new List<UIMainNavButton>(nav.mainNavButtons) { navButton }.ToArray();
-        return equip;
+        return navButton;
+    }
+
+    // The selected item's skill-effect try: a tab per effect level, the try button (a video, then the SKILLTRYPLAY match)
+    // or the collected mark, the skill's name and art.
+    static TryFxContent BuildTryFx(Transform parent)
+    {
+        var fx = Make.Ui<TryFxContent>("FxContent", parent);
+        var tabs = Make.Ui("Tabs", fx.transform);
+        var animators = new Animator[2];
+        for (int i = 0; i < animators.Length; i++)
+        {
+            int level = i;
+            animators[i] = AnimatedButton("Level" + (i + 1), tabs.transform, () => fx.SelectSkillType(level), new string('*', i + 1)).animator;
+        }
+        fx.BtnVideo = Make.Button("TryButton", fx.transform, fx.SkillTryButton, "Try").gameObject;
+        fx.BtnCollected = Make.Label("Collected", fx.transform, "Collected", false).gameObject;
+        return fx.Set("tabButtonAnimators", animators).Fill();
     }
 
     // One entry of the item list; it takes the item's id as its name, so a tap finds it by path.

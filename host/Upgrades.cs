@@ -177,6 +177,19 @@ public static partial class Scenes
         Make.Button("MoreGamesButton", settings.transform, links.OpenURL_MoreNick, "More games");
         Make.Button("MovieButton", settings.transform, links.OpenURL_SeeTheMovie, "See the movie");
 
+        // The account button (shown to an anonymous login) opens the account form; the Facebook link; the KTPlay community
+        // among the option buttons (behind its remote switch).
+        var account = Make.Button("AccountButton", settings.transform, null, "Account");
+        account.gameObject.AddComponent<ButtonAccount>();
+        Open(account, PanelID.AccountLogin);
+        var login = Screen("AccountLogin", canvas, PanelID.AccountLogin, false);
+        AccountForm(login.transform);
+        Close(Make.Button("CloseButton", login.transform, null, "Close"), PanelID.AccountLogin);
+        var facebook = Make.Button("FacebookButton", settings.transform, null, "Link Facebook");
+        facebook.onClick.AddListener(facebook.gameObject.AddComponent<ButtonLinkFacebook>().LinkToFacebook);
+        var community = Make.Button("KTPlayButton", canvas.Find("OptionButtons"), null, "Community");
+        community.onClick.AddListener(community.gameObject.AddComponent<ButtonKTPlay>().ShowKTPlay);
+
         var debug = Make.Ui<DisableIfFinal>("DebugPanel", settings.transform);
         debug.isDebug = true;
         var commands = debug.gameObject.AddComponent<DebugMenuButtons>();
@@ -187,6 +200,13 @@ public static partial class Scenes
         Make.Button("AddLevelButton", debug.transform, commands.AddLevel, "+1 level");
         Make.Button("AddEloButton", debug.transform, commands.AddElo, "Next rank");
         Make.Button("UnlockEquipButton", debug.transform, commands.UnlockEquip, "Unlock equipment");
+        Make.Button("PlayOfflineButton", debug.transform, commands.PlayOffline, "Play offline");
+        Make.Button("PlayBattleRoyaleButton", debug.transform, commands.PlayBattleRoyale, "Play battle royale");
+        Make.Button("PlayBattleRoyaleNoBotsButton", debug.transform, commands.PlayBattleRoyaleNoBots, "Battle royale without bots");
+        var skip = Make.Button("SkipPregameButton", debug.transform, null, "Skip pregame");
+        skip.onClick.AddListener(skip.gameObject.AddComponent<DebugSkipPregameButton>().SkipPregame);
+        var reset = Make.Button("ResetButton", debug.transform, null, "Reset save");
+        reset.onClick.AddListener(reset.gameObject.AddComponent<ResetSaveData>().ResetData);
         debug.gameObject.AddComponent<ShowFPS>();
     }
 }

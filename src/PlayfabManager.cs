@@ -255,6 +255,7 @@ public class PlayfabManager : UnityEngine.MonoBehaviour
 	{
 		logger.Log( "Logged in!" );
 		loginState = LoginState.LOGGED_IN;
+		loginType = attemptedLoginType;
 
 		// Login finished, move to next stage of loadup!
 		PlayerProfile.AddStat( PlayerProfileStats.LoginDays, 1 );

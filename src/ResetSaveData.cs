@@ -7,13 +7,11 @@ public class ResetSaveData : MonoBehaviour
 
 
 	/// <summary>
-	/// After deleting, the empty state is saved, then the scene reloads so everything is rebuilt
-	/// from the reset data.
+	/// After deleting, the empty state is saved, then the persistent managers are shut down and the
+	/// splash scene reloads so everything is rebuilt from the reset data.
 	/// </summary>
 	public void ResetData()
 	{
-		SaveGameManager.DeleteSaveGame();
-		SaveGameManager.Save();
-		SceneManager.LoadScene(sceneToReload);
+		SplashScreen.ReturnToSplashScreen(true);
 	}
 }

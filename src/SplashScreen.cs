@@ -75,6 +75,7 @@ public class SplashScreen : MonoBehaviour
 
         Global.instance = null;
         instance = null;
+        dalratra.Singletons.ForgetAll();
 
         // On logout the save is wiped and the empty state is written out before the reload.
         if(a_logout)

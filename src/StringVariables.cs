@@ -16,8 +16,7 @@ public class StringVariables : Singleton<StringVariables>
 	// Members
 	private Config m_config;
 	/// <summary>
-	/// This dictionary is static and never cleared, so it is shared by every instance and a second
-	/// Load throws on its first key.
+	/// This dictionary is static, so it is shared by every instance; each Load fills it anew.
 	/// </summary>
 	private static Dictionary<string, string> variables = new Dictionary<string, string>();
 	
@@ -26,6 +25,7 @@ public class StringVariables : Singleton<StringVariables>
 	{
 		m_config = new Config( "YOUR_GOOGLE_SHEET_ID", "StringVariables", null );
 		m_config.Load( a_forceUpdateFromGoogle );
+		variables.Clear();
 		InitValues();
 	}
 	

@@ -50,6 +50,7 @@ namespace Game.Tests
             Yodo1U3dPayment.TestAnswerPaid = false;
             Yodo1U3dUtils.OnlineConfig.Clear();
             Environment.SetEnvironmentVariable("YODO1_ONLINE_CONFIG", null);
+            Environment.SetEnvironmentVariable("UNITY_SCREEN_SIZE", null);
             Yodo1U3dAnalytics.Events.Clear();
             Yodo1LocalPushNotification.Scheduled.Clear();
             TTAnalytics.Events.Clear();

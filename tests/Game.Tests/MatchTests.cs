@@ -155,10 +155,13 @@ namespace Game.Tests
             GameHost.Wait(HUDManager.instance.deathPopup.popupDelay + 0.5f);
             var screen = GameHost.Screen();
             Assert.Contains(Hud + "DeathPopup/KillerPlayerName: \"AINAME_", screen);
-            // The button takes the tap once the respawn countdown has run out.
+            // The button takes the tap once the respawn countdown has run out, when its number goes.
+            Assert.Contains(Hud + "DeathPopup/RespawnTimer: \"", screen);
             Assert.True(GameHost.Tap(Hud + "DeathPopup/RespawnButton"));
             Assert.True(PlayerController.localInstance.isDead);
-            for (int i = 0; i < 20 && PlayerController.localInstance.isDead; i++, GameHost.Wait(0.5f)) GameHost.Tap(Hud + "DeathPopup/RespawnButton");
+            for (int i = 0; i < 20 && Shown(Hud + "DeathPopup/RespawnTimer"); i++) GameHost.Wait(0.5f);
+            Assert.False(Shown(Hud + "DeathPopup/RespawnTimer"));
+            Assert.True(GameHost.Tap(Hud + "DeathPopup/RespawnButton"));
             Assert.False(PlayerController.localInstance.isDead);
             Assert.True(Me().health > 0);
             Assert.False(Shown(Hud + "DeathPopup"));

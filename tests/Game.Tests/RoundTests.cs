@@ -50,6 +50,7 @@ namespace Game.Tests
             Assert.True(GameHost.Tap(Ended + "GameEndRewardPanel/RareChestButton"));
             Assert.Equal(1, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.RareChests));
             Assert.True(Shown(Ended + "LevelUpChestPanel/ChestObtained(Clone)/RareChest"));
+            Assert.False(Shown(Ended + "LevelUpChestPanel/ChestObtained(Clone)/NextRewards"));
             Assert.True(GameHost.Tap(Ended + "LevelUpChestPanel/ChestObtained(Clone)/CloseButton"));
             // Short of a level: no level-up screen and no bonus.
             Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.Level));
@@ -80,10 +81,15 @@ namespace Game.Tests
             Assert.Equal(1, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.CommonChests));
 
             Assert.True(GameHost.Tap(Ended + "StartPanel/ContinueButton"));
-            WaitFor(Ended + "LevelUpChestPanel/NextRewards", 10);
+            const string Next = Ended + "LevelUpChestPanel/ChestObtained(Clone)/NextRewards/";
+            WaitFor(Next + "Coins", 10);
             var screen = GameHost.Screen();
-            Assert.Contains(Ended + "LevelUpChestPanel/NextRewards/Coins/Amount: \"" + xpStats.GetCoinRewardForLevel(2) + "\"", screen);
-            Assert.Contains(Ended + "LevelUpChestPanel/NextRewards/CommonChest", screen);
+            Assert.Contains(Next + "Coins/Amount: \"" + xpStats.GetCoinRewardForLevel(2) + "\"", screen);
+            Assert.Contains(Next + "CommonChest", screen);
+            // The ability the next level unlocks (Hook at 3) and the rune slot.
+            Assert.Contains(Next + "HookAbility: \"Hook\"", screen);
+            Assert.DoesNotContain(Next + "SlamAbility", screen);
+            Assert.Contains(Next + "RuneSlot: \"RUNE_SLOT\"", screen);
             Assert.Equal(0, SaveGameManager.DamageBonus);
             Assert.True(GameHost.Tap(Ended + "LevelUpChestPanel/ChestObtained(Clone)/CloseButton"));
             WaitFor(Ended + "SecondPanel/ExitButton", 10);

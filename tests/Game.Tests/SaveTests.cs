@@ -55,32 +55,44 @@ namespace Game.Tests
             Assert.DoesNotContain("HAT_Crown", bytes);
         }
 
+        // J5: the account form adds the details to an anonymous login; the debug panel's reset wipes the save and starts over
+        // from the splash, with the tutorial again.
         [Fact]
-        public void ResetButtonWritesTheEmptySaveAndReloadsSplash()
+        public void J5_AccountDetailsAreAddedAndResetStartsOverOnAnEmptySave()
         {
-            StartGame();
+            const string Settings = Main + "Settings/";
+            Yodo1U3dUtils.OnlineConfig["ShowDebug"] = "true";
+            LaunchToMenu();
             WriteProgress();
-            var button = new GameObject("ResetSaveData").AddComponent<ResetSaveData>();
-            string loaded = null;
-            EngineHost.SceneBuilder = name => loaded = name;
+            Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
+            Assert.True(GameHost.Tap(Settings + "AccountButton"));
+            Assert.True(GameHost.Type(Main + "AccountLogin/UserName", "knight1"));
+            Assert.True(GameHost.Tap(Main + "AccountLogin/SubmitButton"));
+            Assert.Equal("knight1", SaveGameAccountInfo.Instance.UserName);
+            Assert.False(Shown(Settings));
+            Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
+            Assert.False(Shown(Settings + "AccountButton"));
 
-            button.ResetData();
-            EngineHost.Frame(0.02f);
-            Assert.Equal("Splash", loaded);
-            Assert.True(File.Exists(SaveFile));
-            AssertDefaults();
+            for (int i = 0; i < 10; i++) Assert.True(GameHost.Tap(Settings + "MusicButton"));
+            Assert.True(GameHost.Tap(Settings + "DebugPanel/ResetButton"));
+            GameHost.Wait(5);
+            Assert.True(Shown(Hud + "Tutorial/SkipButton"));
+            AssertProgressGone();
+            NoExceptions();
             Restart();
             StartGame();
-            AssertDefaults();
+            AssertProgressGone();
         }
 
-        static void AssertDefaults()
+        // None of WriteProgress's progress is left (a new start writes its own first values).
+        static void AssertProgressGone()
         {
             Assert.Equal(0, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Coins));
             Assert.Null(SaveGameInventory.Instance.GetItem("HAT_Crown"));
-            Assert.Equal(0, PlayfabPrefs.GetInt("abilityChoice1"));
-            Assert.False(PlayerProfile.GetIsStatDefined(PlayerProfileStats.Level));
-            Assert.False(PlayfabManager.instance.isSetNickName);
+            Assert.NotEqual(3, PlayfabPrefs.GetInt("abilityChoice1"));
+            Assert.NotEqual(7, PlayerProfile.GetStatInt(PlayerProfileStats.Level));
+            Assert.Equal("", SaveGameAccountInfo.Instance.UserName ?? "");
+            Assert.NotEqual("Knight", SaveGameAccountInfo.Instance.DisplayName);
         }
 
         [Fact]

@@ -21,33 +21,6 @@ namespace Game.Tests
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
         }
 
-        static PanelManager Panels(params (PanelID Id, bool Shown)[] panels)
-        {
-            using (EngineHost.Building())
-            {
-                var manager = Add<PanelManager>("Canvas");
-                foreach (var (id, shown) in panels)
-                {
-                    var panel = Add<Panel>(id.ToString(), manager.transform);
-                    panel.id = id;
-                    panel.gameObject.SetActive(shown);
-                }
-                return manager;
-            }
-        }
-
-        static MenuManager Menu(PanelManager panels)
-        {
-            using (EngineHost.Building())
-            {
-                var menu = Add<MenuManager>("MenuManager");
-                menu.enabled = false;
-                var popups = panels.transform.Find(PanelID.Popups.ToString());
-                if (popups != null) menu.popupController = popups.gameObject.AddComponent<PopupWindowUI>();
-                return menu;
-            }
-        }
-
         static int Saved(CurrencyTypes currency)
         {
             Restart();
@@ -90,64 +63,55 @@ namespace Game.Tests
             Assert.Equal(150, game.GetGameDurationPass());
         }
 
+        // The TT A/B answer of the game's start puts group b on the test round length (the online GameTotalTimeConfigABTest).
         [Fact]
         public void J3_AbTestGroupBPlaysTheTestMatchLength()
         {
-            Add<Yodo1SdkManager>("Yodo1SdkManager");
-            Add<TTSDK>("TTSDK");
-            var game = Add<PhotonGameController>("PhotonGameController");
-            Yodo1U3dUtils.OnlineConfig["GameTotalTime"] = "90";
-
-            TTAnalytics.AbTestConfigs["battle-duration-key"] = "a";
-            TTAnalytics.GetAbTestConfigs();
-            game.SetGameDuration(GameMode.FREE_FOR_ALL);
-            Assert.Equal(90, game.GetGameDurationPass());
-
             TTAnalytics.AbTestConfigs["battle-duration-key"] = "b";
-            TTAnalytics.GetAbTestConfigs();
-            game.SetGameDuration(GameMode.FREE_FOR_ALL);
-            Assert.Equal(120, game.GetGameDurationPass());
-            Yodo1U3dUtils.OnlineConfig["GameTotalTimeConfigABTest"] = "100";
-            game.SetGameDuration(GameMode.FREE_FOR_ALL);
-            Assert.Equal(100, game.GetGameDurationPass());
+            Yodo1U3dUtils.OnlineConfig["GameTotalTimeConfigABTest"] = "30";
+            LaunchToMenu();
+            Assert.True(TTSDK.isGameTotalTime_ABTest);
+            Assert.True(GameHost.Tap(Main + "MainMenu/PlayButton"));
+            GameHost.Wait(2);
+            Assert.Contains(Hud + "GameTimer/TimerText: \"00:2", GameHost.Screen());
         }
 
+        // A push opens its page when the menu shows: at once at the menu, or when the menu comes after the splash.
         [Fact]
-        public void J37_PushPayloadOpensItsPageWhileTheMenuShows()
+        public void J37_APushOpensItsPageWhenTheMenuShows()
         {
-            Add<Yodo1SdkManager>("Yodo1SdkManager");
-            var panels = Panels((PanelID.MainMenu, true), (PanelID.TimeReward, false), (PanelID.MysteriousGiftPanel, false));
-            Menu(panels);
-            var tt = Add<TTSDK>("TTSDK");
-
-            tt.HandlePushCallBackResult("{\"title\":\"Gift\",\"extra_str\":{\"push_timereward_page\":\"1\"}}");
-            Assert.True(panels.IsScreenEnabled(PanelID.TimeReward));
+            LaunchToMenu();
+            Assert.True(GameHost.Push("{\"title\":\"Gift\",\"extra_str\":{\"push_timereward_page\":\"1\"}}"));
+            Assert.True(Shown(Main + "TimeReward/CollectButton"));
             Assert.Equal(PanelID.EOR, TTSDK.jumpID);
+            GameHost.Quit();
 
-            tt.HandlePushCallBackResult("{\"extra_str\":\"push_mysterious_page\"}");
-            Assert.True(panels.IsScreenEnabled(PanelID.MysteriousGiftPanel));
+            Restart();
+            GameHost.Start();
+            Assert.True(GameHost.Tap(Consent));
+            Assert.True(GameHost.Tap(Agree));
+            Assert.True(GameHost.Push("{\"extra_str\":\"push_mysterious_page\"}"));
+            Assert.Equal(PanelID.MysteriousGiftPanel, TTSDK.jumpID);
+            GameHost.Wait(5);
+            Assert.True(Shown(Main + "MysteriousGift/OpenButton"));
+            Assert.Equal(PanelID.EOR, TTSDK.jumpID);
+            NoExceptions();
         }
 
+        // The community button shows behind its remote switch and opens the KTPlay overlay; KTPlay's rewards reach the save.
         [Fact]
-        public void J37_PushPayloadWaitsWhileTheMenuIsHidden()
+        public void J38_KTPlayOpensBehindItsSwitchAndItsRewardsAddCoinsAndGems()
         {
-            Add<Yodo1SdkManager>("Yodo1SdkManager");
-            var panels = Panels((PanelID.MainMenu, false), (PanelID.DailyRward, false));
-            Menu(panels);
-
-            Add<TTSDK>("TTSDK").HandlePushCallBackResult("{\"extra_str\":{\"push_dr_\":\"1\"}}");
-            Assert.False(panels.IsScreenEnabled(PanelID.DailyRward));
-            Assert.Equal(PanelID.DailyRward, TTSDK.jumpID);
-        }
-
-        [Fact]
-        public void J38_KTPlayRewardAddsCoinsAndGemsToTheSave()
-        {
-            RunPlayfab("LoadSaveGame");
-            KTManager.CreateInstance();
+            Yodo1U3dUtils.OnlineConfig["KTPlaySwitch"] = "true";
+            LaunchToMenu();
+            Assert.True(GameHost.Tap(Main + "OptionButtons/KTPlayButton"));
+            Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
+            Assert.True(GameHost.Tap(Main + "Settings/FacebookButton"));
 
             KTPlay.DispatchRewards(new KTPlayRewardsItem { typeId = "gems", value = 30 }, new KTPlayRewardsItem { typeId = "coins", value = 500 },
                 new KTPlayRewardsItem { typeId = "unknown", value = 7 });
+            NoExceptions();
+            GameHost.Quit();
             Assert.Equal(500, Saved(CurrencyTypes.Coins));
             Assert.Equal(30, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
         }
@@ -167,18 +131,19 @@ namespace Game.Tests
             Assert.Contains(TTAnalytics.Events, e => e.EventId == "ad_show" && e.Params == "{\"ad_position\":\"video_free_gems\",\"is_success\":\"yes\"}");
         }
 
+        // A tall screen (the host's UNITY_SCREEN_SIZE) pads the menu's screens in from its edges.
         [Fact]
-        public void J40_UIPaddingPadsOnlyForANotchOrATallScreen()
+        public void J40_ATallScreenPadsTheMenuScreens()
         {
-            Add<Camera>("Main Camera");
-            var wide = Add<UIPadding>("Wide").GetComponent<RectTransform>();
+            System.Environment.SetEnvironmentVariable("UNITY_SCREEN_SIZE", "1080x2340");
+            LaunchToMenu();
             Assert.False(Valdedor.NotchAdapter.NotchAdapterSDK.IsNotchEnable());
-            Assert.Equal(-50f, wide.offsetMin.x);
-
-            Screen.SetResolution(1080, 2340, true);
-            var tall = Add<UIPadding>("Tall").GetComponent<RectTransform>();
-            Assert.Equal(125f, tall.offsetMin.x);
-            Assert.Equal(-125f, tall.offsetMax.x);
+            foreach (var screen in new[] { "MainMenu", "Chest", "Upgrades", "Equipment" })
+            {
+                var padded = (RectTransform)EngineHost.FindPath(Main + screen).transform;
+                Assert.Equal(125f, padded.offsetMin.x);
+                Assert.Equal(-125f, padded.offsetMax.x);
+            }
         }
 
         [Fact]

@@ -50,6 +50,15 @@ namespace Game.Tests
             Tap(Equip + "Tabs/PACK");
             Tap(Equip + "Items/Pack_Default");
             Assert.Equal("Pack_Default", PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.packChoice));
+
+            // An item with a skill effect offers its try: a level's tab, then a video and the SKILLTRYPLAY match with it.
+            Tap(Equip + "Tabs/WEAPON");
+            Tap(Equip + "Items/WEAPON_Flame");
+            Tap(Equip + "FxContent/Tabs/Level2");
+            Tap(Equip + "FxContent/TryButton");
+            GameHost.Wait(1);
+            Assert.Equal(GameModeManager.GameMode.SKILLTRYPLAY, GameModeManager.instance.gameMode);
+            Assert.Contains(Hud + "SkillTryPlayButton [button]", GameHost.Screen());
             Assert.Empty(EngineHost.LoggedExceptions);
 
             Reload();
@@ -77,7 +86,7 @@ namespace Game.Tests
             Assert.Contains(Chest + "NoChests: \"No chests\"", GameHost.Screen());
             Tap(Chest + "PreOpenButtons/OpenButton");
             GameHost.Wait(5);
-            Assert.False(Shown(Chest + "PostOpenButtons/OkayButton"));
+            Assert.False(Shown(Chest + "PostOpen/PostOpenButtons/OkayButton"));
 
             SaveGameInventory.Instance.AddCurrency(CurrencyTypes.LegendaryChests, 1);
             GameHost.Wait(0.5f);
@@ -86,7 +95,7 @@ namespace Game.Tests
             Assert.False(Shown(Chest + "PreOpenButtons/OpenButton"));
             Assert.Equal(0, Count(CurrencyTypes.LegendaryChests));
             GameHost.Wait(5);
-            Assert.Contains(Chest + "PostOpenButtons/OkayButton [button] \"OK\"", GameHost.Screen());
+            Assert.Contains(Chest + "PostOpen/PostOpenButtons/OkayButton [button] \"OK\"", GameHost.Screen());
             var shown = Cards();
             var coins = Count(CurrencyTypes.Coins);
             var gems = Count(CurrencyTypes.Gems);
@@ -96,8 +105,13 @@ namespace Game.Tests
             else Assert.NotNull(SaveGameInventory.Instance.GetItem(shown[0].Replace("_DISPLAYNAME", "")));
             Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.LegendaryChestOpen));
 
-            Tap(Chest + "PostOpenButtons/OkayButton");
+            Tap(Chest + "PostOpen/PostOpenButtons/OkayButton");
             Assert.Contains(Chest + "NoChests: \"No chests\"", GameHost.Screen());
+            Assert.False(Shown(Chest + "PostOpen/PostOpenButtons/OkayButton"));
+            Tap(Chest + "BackButton");
+            GameHost.Wait(1);
+            Assert.True(Shown(Main + "MainMenu/PlayButton"));
+            Assert.False(Shown(Chest));
             Assert.Empty(EngineHost.LoggedExceptions);
             var items = SaveGameInventory.Instance.itemsList.Count;
             Reload();
@@ -153,12 +167,12 @@ namespace Game.Tests
             int gems = Count(CurrencyTypes.Gems);
             Tap(Main + "Chest/OuhuangChestButton");
             GameHost.Wait(5);
-            Assert.Contains(Chest + "PostOpenButtons/OkayButton [button]", GameHost.Screen());
+            Assert.Contains(Chest + "PostOpen/PostOpenButtons/OkayButton [button]", GameHost.Screen());
             Assert.True(Count(CurrencyTypes.Gems) > gems);
             Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.TimeRewardCount));
             Assert.Equal(Global.LoginTime.AddSeconds(240).ToString(), PlayerProfile.GetStatString(PlayerProfileStats.TimeRewardExpireTime));
             Assert.Matches("OuhuangChestButton \\[button\\] \"0[34]:", GameHost.Screen());
-            Tap(Chest + "PostOpenButtons/OkayButton");
+            Tap(Chest + "PostOpen/PostOpenButtons/OkayButton");
             gems = Count(CurrencyTypes.Gems);
             Tap(Main + "Chest/OuhuangChestButton");
             GameHost.Wait(5);
@@ -173,7 +187,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J20_TheStoreSellsCoinsForGemsAndGemsForMoneyAtTheStoresPrice()
+        public void J20_TheStoreSellsCoinsAndPowerGelForGemsAndGemsForMoneyAtTheStoresPrice()
         {
             const string Store = Main + "Chest/Store/";
             LaunchAndSkipTutorial();
@@ -199,10 +213,17 @@ namespace Game.Tests
             Tap(Store + "GemBundle/BuyButton");
             Assert.Equal(110, Count(CurrencyTypes.Gems));
             Assert.False(Shown(Popups));
+
+            Assert.Contains(Store + "PowerGelBundle/Price: \"20  GEMS\"", GameHost.Screen());
+            Tap(Store + "PowerGelBundle/BuyButton");
+            Tap(Popups + "Default/ConfirmButton");
+            Assert.Equal(100, Count(CurrencyTypes.PowerBlobs));
+            Assert.Equal(90, Count(CurrencyTypes.Gems));
             Assert.Empty(EngineHost.LoggedExceptions);
             Reload();
-            Assert.Equal(110, Count(CurrencyTypes.Gems));
+            Assert.Equal(90, Count(CurrencyTypes.Gems));
             Assert.Equal(1000, Count(CurrencyTypes.Coins));
+            Assert.Equal(100, Count(CurrencyTypes.PowerBlobs));
         }
 
         [Fact]

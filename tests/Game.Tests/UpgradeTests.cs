@@ -188,6 +188,7 @@ namespace Game.Tests
         {
             const string Settings = Main + "Settings/";
             Yodo1U3dUtils.OnlineConfig["ShowDebug"] = "true";
+            Yodo1U3dUtils.OnlineConfig["TEAM5V5ModelUnlockLevel"] = "1";
             LaunchAndSkipTutorial();
             Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
             for (int i = 0; i < 9; i++) Assert.True(GameHost.Tap(Settings + "MusicButton"));
@@ -201,6 +202,21 @@ namespace Game.Tests
             Assert.Equal(1000, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
             Assert.Contains(Main + "CurrencyBar/Currency/Gems: \"01000\"", GameHost.Screen());
             Assert.Equal(level + 1, PlayerProfile.GetStatInt(PlayerProfileStats.Level));
+
+            // Play offline starts a round of the chosen mode (5v5, with its pregame) under the menu; skip-pregame ends the pregame.
+            Assert.True(GameHost.Tap(Settings + "CloseButton"));
+            Assert.True(GameHost.Tap(Main + "MainMenu/MoreModeButton"));
+            Assert.True(GameHost.Tap(Main + "MoreModes/ModeList/Team5v5/SelectButton"));
+            GameHost.Wait(1);
+            Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
+            Assert.True(GameHost.Tap(Settings + "DebugPanel/PlayOfflineButton"));
+            GameHost.Wait(2);
+            int roundTime = DefaultVariables.Instance.GetInt("GameTime5v5");
+            Assert.True(PhotonGameController.instance.GetDisplayTime() > roundTime);
+            Assert.Single(Controller.instances);
+            Assert.True(GameHost.Tap(Settings + "DebugPanel/SkipPregameButton"));
+            Assert.InRange(PhotonGameController.instance.GetDisplayTime(), roundTime - 1, roundTime);
+            Assert.True(Controller.instances.Count > 1);
             NoExceptions();
         }
 
