@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-// The engine's part, for the command loop and for tests: start the game, tap, type, wait, read the screen.
+// The engine's part, for the command loop and for tests: start the game, tap, type, drag, press a key, wait, read the screen.
 // The loop advances only on Wait, and a few frames after each tap or typed text, so a session is deterministic.
 public static class GameHost
 {
@@ -15,6 +16,7 @@ public static class GameHost
     public static void Start()
     {
         held.Clear();
+        UnityEngine.Random.InitState(0);
         EngineHost.BuildScenes = Scenes.BuildOrder;
         EngineHost.SceneBuilder = Scenes.Build;
         Prefabs.Register();
@@ -29,10 +31,36 @@ public static class GameHost
 
     public static void Wait(float seconds) { EngineHost.Run(seconds, Step); }
 
+    // The live object at a path as Screen prints it: names from a root down, `Name#2` for the second of the siblings of one name.
+    public static GameObject Find(string path)
+    {
+        Transform found = null;
+        foreach (var part in path.Split('/'))
+        {
+            int mark = part.LastIndexOf('#'), index = 1;
+            string name = part;
+            if (mark > 0 && int.TryParse(part.Substring(mark + 1), out int n)) { name = part.Substring(0, mark); index = n; }
+            Transform next = null;
+            foreach (var t in Siblings(found))
+                if (t.name == name && --index == 0) { next = t; break; }
+            if ((found = next) == null) return null;
+        }
+        return found?.gameObject;
+    }
+
+    // The children of a transform, or the roots for null.
+    static List<Transform> Siblings(Transform parent)
+    {
+        if (parent == null) return EngineHost.Roots().ConvertAll(go => go.transform);
+        var list = new List<Transform>();
+        foreach (Transform child in parent) list.Add(child);
+        return list;
+    }
+
     // Pointer down, up and click on the object at the path, as a touch gives them; false when it isn't shown.
     public static bool Tap(string path)
     {
-        var target = EngineHost.FindPath(path);
+        var target = Find(path);
         if (target == null || !target.activeInHierarchy) return false;
         var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickCount = 1 };
         EngineHost.PointerDown();
@@ -49,18 +77,21 @@ public static class GameHost
     // (screen x right, y up); it stays down until Release. False when nothing is shown there.
     public static bool Drag(string path, Vector2 direction)
     {
-        var target = EngineHost.FindPath(path);
+        var target = Find(path);
         if (target == null || !target.activeInHierarchy) return false;
         direction = direction.normalized;
         Vector2 home = ScreenPoint(target.transform);
         if (!held.TryGetValue(path, out var data))
         {
-            data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, position = home + direction * 10f };
+            data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, position = home + direction * 10f, pointerId = NewFinger() };
             held[path] = data;
             Send(() => data.pointerPress = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler));
+            EngineHost.TouchDown(data.pointerId, data.position);
+            Frames(1);
         }
         data.position = home + direction * 100f;
         Send(() => ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.dragHandler));
+        EngineHost.TouchMove(data.pointerId, data.position);
         Frames(FramesAfterInput);
         return true;
     }
@@ -68,9 +99,27 @@ public static class GameHost
     // Lifts the finger that Drag put down on the object at the path.
     public static bool Release(string path)
     {
-        var target = EngineHost.FindPath(path);
+        var target = Find(path);
         if (target == null || !held.Remove(path, out var data)) return false;
         Send(() => ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler));
+        EngineHost.TouchUp(data.pointerId);
+        Frames(FramesAfterInput);
+        return true;
+    }
+
+    // The lowest finger id no held finger has.
+    static int NewFinger()
+    {
+        int finger = 0;
+        while (held.Values.Any(d => d.pointerId == finger)) finger++;
+        return finger;
+    }
+
+    // A key of the keyboard (a KeyCode name such as S or Escape) pressed and let go: down for one frame. False for no such key.
+    public static bool Key(string name)
+    {
+        if (!Enum.TryParse(name, true, out KeyCode key) || int.TryParse(name, out _)) return false;
+        EngineHost.KeyDown(key);
         Frames(FramesAfterInput);
         return true;
     }
@@ -93,7 +142,7 @@ public static class GameHost
     // Types into the input field at the path: its text and the Text that shows it.
     public static bool Type(string path, string text)
     {
-        var target = EngineHost.FindPath(path);
+        var target = Find(path);
         var field = target != null && target.activeInHierarchy ? target.GetComponent<InputField>() : null;
         if (field == null) return false;
         field.text = text;
@@ -109,8 +158,9 @@ public static class GameHost
         EngineHost.Broadcast("OnApplicationQuit");
     }
 
-    // What the screen shows: under each Canvas, the active objects on it (scrolled-out screens left out) that show a text,
-    // take a tap or are a screen, one a line by path (the path `tap` takes).
+    // What the screen shows: under each Canvas, the active objects on it (scrolled-out screens left out) that show a text
+    // (a Text or a 3D TextMesh), take a tap (`, off` when they can't be pressed) or are a screen, one a line by the path
+    // `tap` takes; then during a match the arena: each player (name, position, health) and each pickup (kind, position).
     public static string Screen()
     {
         var sb = new StringBuilder();
@@ -119,28 +169,38 @@ public static class GameHost
                 if (!UnderCanvas(canvas.transform.parent))
                 {
                     sb.Append(Path(canvas.transform)).Append('\n');
-                    foreach (Transform child in canvas.transform) Write(sb, child);
+                    foreach (Transform child in canvas.transform) Write(sb, child, null);
                 }
+        if (!HUDManager.instance || !HUDManager.instance.gameObject.activeInHierarchy) return sb.ToString();
+        sb.Append("Arena\n");
+        foreach (var player in Player.instances)
+            if (player && player.controller)
+                sb.Append("  player \"").Append(player.controller.playerNameString).Append("\" at ").Append(player.position)
+                    .Append(" health ").Append(Mathf.CeilToInt(player.health)).Append('/').Append(Mathf.CeilToInt(player.maxHealth)).Append('\n');
+        foreach (var pickup in Pickup.instances)
+            if (pickup && !pickup.isDead) sb.Append("  pickup ").Append(pickup.pickupType).Append(" at ").Append(pickup.position).Append('\n');
         return sb.ToString();
     }
 
-    static void Write(StringBuilder sb, Transform t)
+    // One object and what is under it; `label` is the text a button above it shows on its own line, not printed again.
+    static void Write(StringBuilder sb, Transform t, Text label)
     {
-        if (!t.gameObject.activeSelf || OffScreen(t)) return;
+        if (!t.gameObject.activeSelf || t.GetComponent<Panel>() != null && OffScreen(t)) return;
         var control = t.GetComponent<Selectable>();
         var text = t.GetComponent<Text>();
+        var mesh = t.GetComponent<TextMesh>();
+        string shown = text != null && text != label ? text.text : mesh != null ? mesh.text : null;
         if (control != null)
         {
-            string kind = control is Toggle toggle ? (toggle.isOn ? "[x]" : "[ ]") : control is InputField ? "[field]" : "[button]";
-            var label = t.GetComponentInChildren<Text>();
-            sb.Append("  ").Append(Path(t)).Append(' ').Append(kind);
+            string kind = control is Toggle toggle ? (toggle.isOn ? "x" : " ") : control is InputField ? "field" : "button";
+            label = t.GetComponentInChildren<Text>();
+            sb.Append("  ").Append(Path(t)).Append(" [").Append(kind).Append(control.IsInteractable() ? "]" : ", off]");
             if (label != null && !string.IsNullOrEmpty(label.text)) sb.Append(" \"").Append(label.text.Replace("\n", " ")).Append('"');
             sb.Append('\n');
-            return;
         }
-        if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append("  ").Append(Path(t)).Append(": \"").Append(text.text.Replace("\n", " ")).Append("\"\n");
+        else if (!string.IsNullOrEmpty(shown)) sb.Append("  ").Append(Path(t)).Append(": \"").Append(shown.Replace("\n", " ")).Append("\"\n");
         else if (t.GetComponent<Panel>() != null) sb.Append("  ").Append(Path(t)).Append('\n');
-        foreach (Transform child in t) Write(sb, child);
+        foreach (Transform child in t) Write(sb, child, label);
     }
 
     // A screen the menu has scrolled away: its anchors lie outside the canvas.
@@ -155,9 +215,17 @@ public static class GameHost
         return false;
     }
 
+    // The path Find takes: a first or only sibling of its name by the name alone, the second as `Name#2`, and so on.
     public static string Path(Transform t)
     {
-        return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+        int count = 0;
+        foreach (var sibling in Siblings(t.parent))
+        {
+            if (sibling.name == t.name) count++;
+            if (sibling == t) break;
+        }
+        string name = count > 1 ? t.name + "#" + count : t.name;
+        return t.parent == null ? name : Path(t.parent) + "/" + name;
     }
 
     public static IEnumerable<string> Problems()

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using UnityEngine;
 
-// The start: builds the first scene and reads commands (tap PATH, type PATH TEXT, drag PATH DX DY, release PATH, wait SECONDS, screen, quit) from standard input.
+// The start: builds the first scene and reads commands (tap PATH, type PATH TEXT, drag PATH DX DY, release PATH, key KEY, wait SECONDS, screen, quit) from standard input.
 public static class Program
 {
     public static int Main()
@@ -29,10 +29,11 @@ public static class Program
                         Console.WriteLine("> nothing shown at " + arg);
                     break;
                 case "release": if (!GameHost.Release(arg)) Console.WriteLine("> no finger down at " + arg); break;
+                case "key": if (!GameHost.Key(arg)) Console.WriteLine("> no key named " + arg); break;
                 case "wait": GameHost.Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
                 case "screen": Console.Write(GameHost.Screen()); break;
                 case "quit": GameHost.Quit(); return 0;
-                default: Console.WriteLine("> commands: tap PATH, type PATH TEXT, drag PATH DX DY, release PATH, wait SECONDS, screen, quit"); break;
+                default: Console.WriteLine("> commands: tap PATH, type PATH TEXT, drag PATH DX DY, release PATH, key KEY, wait SECONDS, screen, quit"); break;
             }
             if (EngineHost.QuitRequested) break;
         }

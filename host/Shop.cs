@@ -21,6 +21,7 @@ public static partial class Scenes
 
     static void BuildChestScreen(Transform panel, GameObject lootBox, GameObject card)
     {
+        panel.gameObject.AddComponent<RotateChest>(); // the carousel: a swipe on the screen turns to the next or previous chest type
         foreach (var type in new[] { ChestTypes.Common, ChestTypes.Rare, ChestTypes.Epic, ChestTypes.Legendary })
             Make.Label(type + "Title", panel, type.ToString()).gameObject.AddComponent<ChestScreenRarityTitle>().Set("type", type);
         var screen = Make.Ui<ChestRewardScreen>("ChestScreen", panel);

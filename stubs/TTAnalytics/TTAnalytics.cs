@@ -1,4 +1,4 @@
-// Stand-in for the TT analytics/A-B SDK: events are recorded, nothing is sent; A/B configs (AbTestConfigs, empty unless a test fills it) are answered to the game's TTSDK receiver.
+// Stand-in for the TT analytics/A-B SDK: events are recorded and printed ("> TT analytics NAME JSON"), nothing is sent; A/B configs (AbTestConfigs, empty unless a test fills it) are answered to the game's TTSDK receiver.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -8,7 +8,11 @@ public static class TTAnalytics
     public static readonly List<(string EventId, string Params)> Events = new List<(string, string)>();
     public static readonly Dictionary<string, string> AbTestConfigs = new Dictionary<string, string>();
 
-    public static void Event(string eventId, string paramsJson) => Events.Add((eventId, paramsJson));
+    public static void Event(string eventId, string paramsJson)
+    {
+        Events.Add((eventId, paramsJson));
+        UnityEngine.EngineHost.Print("> TT analytics " + eventId + (paramsJson == null ? "" : " " + paramsJson));
+    }
 
     public static void GetAbTestConfigs() => SendToReceiver("TTSDK", "AbTestCallBackResult", JsonSerializer.Serialize(AbTestConfigs));
 

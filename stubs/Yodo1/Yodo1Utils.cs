@@ -1,4 +1,4 @@
-// Stand-in for the Yodo1 SDK's init, account, analytics, online-config, utility and local-push APIs: nothing is sent; events and pushes are recorded.
+// Stand-in for the Yodo1 SDK's init, account, analytics, online-config, utility and local-push APIs: nothing is sent; events and pushes are recorded (each event also printed).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,9 +38,18 @@ public static class Yodo1U3dAnalytics
 {
     public static readonly List<(string Kind, string EventId, Dictionary<string, string> Values)> Events = new List<(string, string, Dictionary<string, string>)>();
 
-    public static void customEvent(string eventId, Dictionary<string, string> values) => Events.Add(("custom", eventId, values));
-    public static void customEventSwrve(string eventId, Dictionary<string, string> values) => Events.Add(("swrve", eventId, values));
-    public static void UserUpdateSwrve(Dictionary<string, string> values) => Events.Add(("user", null, values));
+    public static void customEvent(string eventId, Dictionary<string, string> values) => Record("custom", eventId, values);
+    public static void customEventSwrve(string eventId, Dictionary<string, string> values) => Record("swrve", eventId, values);
+    public static void UserUpdateSwrve(Dictionary<string, string> values) => Record("user", null, values);
+
+    // Recorded, and printed as one line: "> Yodo1 analytics KIND NAME key=value ...".
+    static void Record(string kind, string eventId, Dictionary<string, string> values)
+    {
+        Events.Add((kind, eventId, values));
+        var line = "> Yodo1 analytics " + kind + (eventId == null ? "" : " " + eventId);
+        if (values != null) foreach (var pair in values) line += " " + pair.Key + "=" + pair.Value;
+        EngineHost.Print(line);
+    }
 }
 
 public static class Yodo1U3dUtils

@@ -32,7 +32,7 @@ namespace Game.Tests
             Assert.True(GameHost.Tap(Main + "Forge/Incomplete/StateButton"));
             Assert.Equal(Global.LoginTime.AddMinutes(1).ToString(), ForgeSaveGameData.ForgeCompleteTimeStamp);
             Assert.Equal(0, ForgeSaveGameData.ForgeShowVideoButtonRound);
-            Assert.Contains("StateButton [button] \"Forge_Incompleted\"", GameHost.Screen());
+            Assert.Contains("StateButton [button, off] \"Forge_Incompleted\"", GameHost.Screen());
 
             GameHost.Wait(30);
             Assert.Contains(Main + "Forge/Incomplete/CountDown/Time: \"Forge_Time00:00:", GameHost.Screen());
@@ -48,7 +48,7 @@ namespace Game.Tests
 
             Assert.True(GameHost.Tap(Main + "Forge/Obtained/OkButton"));
             Assert.DoesNotContain("Forge/Obtained", GameHost.Screen());
-            Assert.Contains(Main + "Forge/Incomplete/StateButton [button] \"Forge_Incompleted\"", GameHost.Screen());
+            Assert.Contains(Main + "Forge/Incomplete/StateButton [button, off] \"Forge_Incompleted\"", GameHost.Screen());
             NoExceptions();
         }
 
@@ -87,7 +87,7 @@ namespace Game.Tests
             LaunchToMenu();
             Assert.True(GameHost.Tap(Main + "MainMenu/RewardTaskButton"));
             Assert.Contains(Tasks("Task/Details/TaskTips: \"RewardTask_Kill\""), GameHost.Screen());
-            Assert.Contains(Tasks("Task/TaskReward/ClaimButton [button] \"Incompleted\""), GameHost.Screen());
+            Assert.Contains(Tasks("Task/TaskReward/ClaimButton [button, off] \"Incompleted\""), GameHost.Screen());
             Assert.True(GameHost.Tap(Tasks("BackButton")));
 
             // The round's kills are counted as they happen and saved by its end screen.
@@ -113,13 +113,13 @@ namespace Game.Tests
             int gifts = MysteriousGiftSaveGameData.MysteriousGiftReceiveCound;
             Assert.Contains(Main + "RewardTaskReward/Title: \"RewardTask_Title\"", GameHost.Screen());
             Assert.Contains(Tasks("Task/Details/TaskTips: \"LadderTournamentRewardTask_Rank\""), GameHost.Screen());
-            Assert.Matches("ClaimButton \\[button\\] \"\\d\\d:\\d\\d:\\d\\d\"", GameHost.Screen());
+            Assert.Matches("ClaimButton \\[button, off\\] \"\\d\\d:\\d\\d:\\d\\d\"", GameHost.Screen());
             Assert.True(GameHost.Tap(Main + "RewardTaskReward/OkButton"));
             GameHost.Wait(1);
 
             // The cleared tier shows its tasks received and gives nothing again.
             Assert.True(GameHost.Tap(Tasks("Tabs/Tab_Brave")));
-            Assert.Contains(Tasks("Task/TaskReward/ClaimButton [button] \"DAILYBLOCKBTN_RECEIVEED\""), GameHost.Screen());
+            Assert.Contains(Tasks("Task/TaskReward/ClaimButton [button, off] \"DAILYBLOCKBTN_RECEIVEED\""), GameHost.Screen());
             Assert.True(GameHost.Tap(Tasks("Task/TaskReward/ClaimButton")));
             RewardTaskManager.Instance.Init();
             Assert.Equal(1, RewardTaskSaveGameData.HealthBonusFromRewardTask);
@@ -140,7 +140,7 @@ namespace Game.Tests
             LaunchToMenu();
             Assert.True(GameHost.Tap(Main + "MainMenu/ActivityTaskButton"));
             Assert.Contains(Main + "ActivityTask/Title: \"LONELYDOG_1\"", GameHost.Screen());
-            Assert.Contains(Main + "ActivityTask/DisabledButton [button] \"Incompleted\"", GameHost.Screen());
+            Assert.Contains(Main + "ActivityTask/DisabledButton [button, off] \"Incompleted\"", GameHost.Screen());
             Assert.False(GameHost.Tap(Main + "ActivityTask/ReceiveButton"));
             Assert.True(GameHost.Tap(Main + "ActivityTask/CloseButton"));
 

@@ -3,6 +3,7 @@
 // using (Building()) { ... } holds Awake/OnEnable until the outermost block ends; using (Assets()) { ... } makes prefab GameObjects
 // (never live; hand them to Resources.Register); LoadScene(name) loads at once; Frame(dt) and Run(seconds, step) run the loop;
 // FindPath("Canvas/Menu/PlayButton") and Roots() look at live objects; Reset() clears everything between tests (Random seeded 0);
+// PointerDown, KeyDown and TouchDown/TouchMove/TouchUp give Input what a tap, a key or a held finger gives from the next frame;
 // LoggedExceptions/LoggedErrors collect what Debug logged; LastOpenedUrl, QuitRequested, Broadcast(message, args) for the rest.
 using System;
 using System.Collections;
@@ -76,6 +77,20 @@ namespace UnityEngine
         }
 
         public static void PointerDown() { Input.s_TapFrame = Time.frameCount + 1; }
+        public static void KeyDown(KeyCode key) { Input.s_Key = key; Input.s_KeyFrame = Time.frameCount + 1; }
+        public static void TouchDown(int finger, Vector2 position) { Input.s_Touches.Add(new Touch { fingerId = finger, position = position, phase = TouchPhase.Began }); }
+
+        public static void TouchMove(int finger, Vector2 position)
+        {
+            int i = Input.s_Touches.FindIndex(t => t.fingerId == finger);
+            if (i >= 0) Input.s_Touches[i] = new Touch { fingerId = finger, position = position, deltaPosition = position - Input.s_Touches[i].position, phase = TouchPhase.Moved };
+        }
+
+        public static void TouchUp(int finger)
+        {
+            int i = Input.s_Touches.FindIndex(t => t.fingerId == finger);
+            if (i >= 0) Input.s_Touches[i] = new Touch { fingerId = finger, position = Input.s_Touches[i].position, phase = TouchPhase.Ended };
+        }
 
         public static void Run(float seconds, float step = 1f / 30f)
         {
@@ -108,7 +123,11 @@ namespace UnityEngine
             RunCoroutines(true);
             RunDestroys();
             RunLoads();
+            Input.EndFrame();
         }
+
+        // A line of what the stand-ins do out of sight (a link opened, an analytics event), printed like Debug.Log.
+        internal static void Print(string line) { if (LogToConsole) Console.WriteLine(line); }
 
         public static void Broadcast(string message, params object[] args)
         {
@@ -130,7 +149,8 @@ namespace UnityEngine
             Time.s_Time = Time.s_FixedTime = Time.s_Realtime = 0;
             Time.deltaTime = 0f;
             Time.frameCount = 0;
-            Input.s_TapFrame = -1;
+            Input.s_TapFrame = Input.s_KeyFrame = -1;
+            Input.s_Touches.Clear();
             Time.timeScale = 1f;
             UnityEngine.Random.InitState(0);
             Resources.Clear();

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine services: Time (advanced by EngineHost's loop), Debug (to standard output), UnityException, Application, PlayerPrefs (a JSON file under persistentDataPath), Resources (assets the host registered) and ScreenCapture.
+// Stand-in for Unity's engine services: Time (advanced by EngineHost's loop), Debug (to standard output), UnityException, Application (OpenURL printed as "> open URL"), PlayerPrefs (a JSON file under persistentDataPath), Resources (assets the host registered) and ScreenCapture.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -62,7 +62,7 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         // Settable so a test can take the network away.
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static void OpenURL(string url) { EngineHost.LastOpenedUrl = url; }
+        public static void OpenURL(string url) { EngineHost.LastOpenedUrl = url; EngineHost.Print("> open " + url); }
         public static void Quit() { EngineHost.QuitRequested = true; }
 
         internal static void Reset() { s_PersistentDataPath = null; internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }

@@ -1,4 +1,8 @@
-// Stand-in for Unity's UnityEngine.Input, Touch and KeyCode: there is no keyboard, mouse or touch screen here (the host delivers taps as UI pointer events), so no key is ever down and there are no touches; as a touch does in Unity, a tap puts mouse button 0 down for the next frame.
+// Stand-in for Unity's UnityEngine.Input, Touch and KeyCode: there is no keyboard, mouse or touch screen here; the host delivers taps
+// as UI pointer events (as a touch does in Unity, a tap puts mouse button 0 down for the next frame), a key press as a key down for
+// one frame (EngineHost.KeyDown), and the fingers it holds down as touches (EngineHost.TouchDown/TouchMove/TouchUp, seen from the next frame).
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public enum KeyCode
@@ -21,18 +25,27 @@ namespace UnityEngine
 
     public class Input
     {
-        static readonly Touch[] s_NoTouches = new Touch[0];
+        internal static readonly List<Touch> s_Touches = new List<Touch>();
         public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return s_NoTouches; } }
-        public static Touch GetTouch(int index) { return s_NoTouches[index]; }
-        public static bool GetKey(KeyCode key) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
+        public static int touchCount { get { return s_Touches.Count; } }
+        public static Touch[] touches { get { return s_Touches.ToArray(); } }
+        public static Touch GetTouch(int index) { return s_Touches[index]; }
+        public static bool GetKey(KeyCode key) { return key == s_Key && Time.frameCount == s_KeyFrame; }
+        public static bool GetKeyDown(KeyCode key) { return GetKey(key); }
+        internal static KeyCode s_Key;
+        internal static int s_KeyFrame = -1;
         public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == s_TapFrame; }
         internal static int s_TapFrame = -1;
         public static bool GetMouseButtonUp(int button) { return false; }
+
+        // After a frame: a finger lifted is gone, one put down or moved now rests where it is.
+        internal static void EndFrame()
+        {
+            s_Touches.RemoveAll(t => t.phase == TouchPhase.Ended);
+            for (int i = 0; i < s_Touches.Count; i++) s_Touches[i] = new Touch { fingerId = s_Touches[i].fingerId, position = s_Touches[i].position, phase = TouchPhase.Stationary };
+        }
     }
 }
