@@ -78,7 +78,7 @@ namespace Game.Tests
             Assert.True(Shown(Main + "Upgrades/Title"));
             Assert.False(Shown(Main + "Chest/Title"));
             // UIMainNav marks the main menu's button selected when the bar shows, and such a button takes no press.
-            Assert.False(EngineHost.FindPath(Main + "Nav/MainMenuButton").GetComponent<Button>().interactable);
+            Assert.Contains(Main + "Nav/MainMenuButton [button, off]", GameHost.Screen());
             NoExceptions();
         }
 

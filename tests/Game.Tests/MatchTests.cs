@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
@@ -71,6 +73,14 @@ namespace Game.Tests
         }
 
         // Walks the local player with the move stick toward the point until it is within the distance.
+        // Where the screen's arena lines show the first player or pickup whose line starts with `line`, on the ground; null when none is shown.
+        static Vector3? ShownAt(string line)
+        {
+            var at = Regex.Match(GameHost.Screen(), Regex.Escape("\n  " + line) + @"[^\n]* at \(([-\d.]+), [-\d.]+, ([-\d.]+)\)");
+            if (!at.Success) return null;
+            return new Vector3(float.Parse(at.Groups[1].Value, CultureInfo.InvariantCulture), 0f, float.Parse(at.Groups[2].Value, CultureInfo.InvariantCulture));
+        }
+
         static void WalkTo(Func<Vector3> target, float distance, float seconds = 10f)
         {
             for (float t = 0; t < seconds && !PlayerController.localInstance.isDead; t += 0.1f)
@@ -95,7 +105,7 @@ namespace Game.Tests
             GameHost.Wait(DashAbilityStats.Instance.GetDashTime(PlayerController.localInstance.abilityLevel) + 0.1f);
             Assert.False(me.isDashing);
 
-            WalkTo(() => bot.position, me.scaledAttackRange(1) + bot.scaledRadius);
+            WalkTo(() => ShownAt("player \"" + bot.controller.playerNameString + "\"").Value, me.scaledAttackRange(1) + bot.scaledRadius);
             Assert.True(GameHost.Tap(Buttons + "BlockButton"));
             Assert.Equal(Player.BlockState.Blocking, me.blockState);
             float before = bot.health;
@@ -111,13 +121,14 @@ namespace Game.Tests
         public void J9_APickupInReachIsCollected()
         {
             Play(1);
-            Pickup pickup = null;
-            for (int i = 0; i < 40 && pickup == null; i++, GameHost.Wait(0.5f)) pickup = Pickup.instances.FirstOrDefault(p => p.gameObject.activeInHierarchy);
-            Assert.NotNull(pickup);
+            Vector3? at = null;
+            for (int i = 0; i < 40 && at == null; i++, GameHost.Wait(0.5f)) at = ShownAt("pickup ");
+            Assert.NotNull(at);
+            var pickup = Pickup.instances.Single(p => p.gameObject.activeInHierarchy);
             Assert.Null(PlayerController.localInstance.currentPickup);
-            WalkTo(() => pickup.position, Player.collectPickupRadius * 0.5f);
+            WalkTo(() => at.Value, Player.collectPickupRadius * 0.5f);
             GameHost.Wait(0.2f);
-            Assert.False(pickup.gameObject.activeSelf);
+            Assert.Null(ShownAt("pickup "));
             Assert.Equal(pickup, PlayerController.localInstance.currentPickup);
             Assert.Contains(Buttons + "PickupButton/LabelText: \"" + pickup.pickupName + "\"", GameHost.Screen());
             NoExceptions();
@@ -216,6 +227,7 @@ namespace Game.Tests
             Assert.True(Me().isDashing);
             GameHost.Wait(1);
             Assert.Equal("FinishTutorial", Step());
+            Assert.Contains(Hud + "Tutorial/Tips/Des: \"NoviceTutrialTips_Finish\"", GameHost.Screen()); // the tips box, now in the top-left corner
             WalkTo(() => Vector3.zero, 1f);
             Assert.Equal("Gameplay", Step());
             GameHost.Wait(3);

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
@@ -72,20 +71,10 @@ namespace Game.Tests
             Assert.Empty(EngineHost.LoggedExceptions);
         }
 
-        // The day tiles are clones of one prefab with the same name: tap the button of the tile at an index, as a touch on it would.
-        static GameObject DayButton(int index, string button)
+        // A part of the tile of a day (1 to 7): the tiles are clones of one prefab, the second shown and tapped as `Name#2`.
+        static string Day(int day, string part)
         {
-            return EngineHost.FindPath(Main + "DailyReward/Blocks").transform.GetChild(index).Find(button).gameObject;
-        }
-
-        static bool TapDay(int index, string button)
-        {
-            var target = DayButton(index, button);
-            if (!target.activeInHierarchy) return false;
-            var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickCount = 1 };
-            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
-            GameHost.Frames(3);
-            return true;
+            return Main + "DailyReward/Blocks/DailyRewardBlock(Clone)" + (day > 1 ? "#" + day : "") + "/" + part;
         }
 
         // As the days pass: the saved claim time and calendar time move back.
@@ -104,11 +93,11 @@ namespace Game.Tests
 
             Restart();
             Launch();
-            Assert.True(Shown(Main + "DailyReward/Blocks/DailyRewardBlock(Clone)/ClaimButton"));
-            Assert.True(TapDay(0, "ClaimButton"));
+            Assert.True(Shown(Day(1, "ClaimButton")));
+            Assert.True(GameHost.Tap(Day(1, "ClaimButton")));
             Assert.Equal(200, Currency(CurrencyTypes.Coins));
             GameHost.Wait(3);
-            Assert.True(DayButton(0, "Claimed").activeInHierarchy);
+            Assert.Contains(Day(1, "Claimed: \"Claimed\""), GameHost.Screen());
             Assert.False(Shown("ClaimButton"));
             DaysPass(3);
             GameHost.Quit();
@@ -118,11 +107,11 @@ namespace Game.Tests
             Launch();
             Assert.True(Shown(Main + "MainMenu/DailyRewardBadge"));
             Assert.True(GameHost.Tap(Main + "MainMenu/DailyRewardButton"));
-            Assert.False(DayButton(2, "ClaimButton").activeSelf);
-            Assert.True(TapDay(2, "MakeUpButton"));
+            Assert.False(Shown(Day(3, "ClaimButton")));
+            Assert.True(GameHost.Tap(Day(3, "MakeUpButton")));
             Assert.Equal(20, Currency(CurrencyTypes.Gems));
             GameHost.Wait(3);
-            Assert.True(TapDay(3, "ClaimButton"));
+            Assert.True(GameHost.Tap(Day(4, "ClaimButton")));
             Assert.Equal(1, Currency(CurrencyTypes.RareChests));
             Assert.Equal(3, DailyReward.ReceiveDay);
             GameHost.Wait(3);
@@ -134,11 +123,14 @@ namespace Game.Tests
             Launch();
             Assert.True(GameHost.Tap(Main + "MainMenu/DailyRewardButton"));
             Assert.False(Shown("ClaimButton"));
-            Assert.True(DayButton(1, "MakeUpButton").activeInHierarchy);
-            Assert.False(DayButton(2, "MakeUpButton").activeSelf);
+            Assert.True(Shown(Day(2, "MakeUpButton")));
+            Assert.False(Shown(Day(3, "MakeUpButton")));
             Assert.False(Shown(Main + "MainMenu/DailyRewardBadge"));
             Assert.Equal(20, Currency(CurrencyTypes.Gems));
             Assert.Equal(1, Currency(CurrencyTypes.RareChests));
+            Assert.True(GameHost.Tap(Day(2, "MakeUpButton")));
+            GameHost.Wait(3);
+            Assert.Contains(Day(2, "Claimed: \"Claimed\""), GameHost.Screen());
         }
 
         static void OpenTimeReward(string count)

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -59,14 +62,11 @@ namespace Game.Tests
             Assert.Equal("", PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.hatChoice));
         }
 
-        // The reward shown on each card the chest screen has dealt: its amount, or the item's display name.
-        static System.Collections.Generic.List<string> Cards(string screen = Chest)
+        // The reward shown on each card the chest screen has dealt (their 3D texts, as the screen lists them): its amount, or the item's display name.
+        static List<string> Cards(string screen = Chest)
         {
-            var shown = new System.Collections.Generic.List<string>();
-            foreach (var card in EngineHost.FindPath(screen.TrimEnd('/') + "/RewardCardParentContainer").GetComponentsInChildren<ChestRewardCard>())
-                foreach (var label in card.GetComponentsInChildren<TextMesh>())
-                    if (label.name != "DuplicateAmount") shown.Add(label.text);
-            return shown;
+            var card = Regex.Escape(screen.TrimEnd('/') + "/RewardCardParentContainer/RewardCard(Clone)");
+            return Regex.Matches(GameHost.Screen(), card + @"(#\d+)?/Item(Name|Amount)Label: ""(.*)""").Select(m => m.Groups[3].Value).ToList();
         }
 
         [Fact]
@@ -126,6 +126,10 @@ namespace Game.Tests
             Assert.Equal(100, Count(CurrencyTypes.Gems));
             Assert.Equal(1, Count(CurrencyTypes.LegendaryChests));
             Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.BuyLegendaryChest));
+            // A swipe to the left on the chest screen turns the carousel to the next chest type.
+            Assert.True(GameHost.Drag(Main + "Chest", Vector2.left));
+            Assert.True(GameHost.Release(Main + "Chest"));
+            Assert.Contains(Chest + "PreOpenButtons/BuyChestButton/Name: \"Rare Chest\"", GameHost.Screen());
             Assert.Empty(EngineHost.LoggedExceptions);
             Reload();
             Assert.Equal(1, Count(CurrencyTypes.LegendaryChests));

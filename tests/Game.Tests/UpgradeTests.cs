@@ -1,6 +1,5 @@
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
@@ -8,13 +7,8 @@ namespace Game.Tests
     // J29 abilities, J31 runes, J33 profile/season/leaderboard, J34 settings, J42 debug tools: driven through the host as the player does.
     public class UpgradeTests : GameTest
     {
-        // Taps the list entry at an index (the entries are copies of one prefab, so they share a name).
-        static void TapEntry(string list, int index)
-        {
-            var entry = EngineHost.FindPath(list).transform.GetChild(index).gameObject;
-            ExecuteEvents.Execute(entry, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-            GameHost.Frames(3);
-        }
+        // The ability list's entries are copies of one prefab, told apart as the screen shows them: the first by its name, the third as `Name#3`.
+        const string Abilities = Main + "AbilitySelect/ListHierarchy/AbilityListItem(Clone)";
 
         static object Field(object target, string name)
         {
@@ -28,7 +22,7 @@ namespace Game.Tests
             Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
             Assert.True(GameHost.Tap(Main + "Upgrades/Abilities/Slot2Button"));
             Assert.True(GameHost.Tap(Main + "Upgrades/Abilities/ChangeButton"));
-            TapEntry(Main + "AbilitySelect/ListHierarchy", (int)MetaAbilityType.Dash);
+            Assert.True(GameHost.Tap(Abilities));
             Assert.True(GameHost.Tap(Main + "AbilitySelect/Info/EquipButton"));
             Assert.Equal((int)MetaAbilityType.Dash, PlayfabPrefs.GetInt("abilityChoice2"));
             Assert.Contains(Main + "Upgrades/Abilities/Ability2Label: \"ABILITY_DASH_DISPLAYNAME\"", GameHost.Screen());
@@ -71,7 +65,7 @@ namespace Game.Tests
             LaunchAndSkipTutorial();
             Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
             Assert.True(GameHost.Tap(Main + "Upgrades/Abilities/ChangeButton"));
-            TapEntry(Main + "AbilitySelect/ListHierarchy", (int)MetaAbilityType.Hook);
+            Assert.True(GameHost.Tap(Abilities + "#3"));
             Assert.False(Shown(Main + "AbilitySelect/Info/EquipButton"));
             Assert.True(GameHost.Tap(Main + "AbilitySelect/Info/TrialButton"));
             GameHost.Wait(1);
@@ -86,10 +80,13 @@ namespace Game.Tests
         public void J31_RuneIsEquippedUnequippedAndSoldForItsPriceOnce()
         {
             LaunchAndSkipTutorial();
+            var other = SaveGameInventory.Instance.AddItem(ShopItems.Instance.GetShopItemInfo("RUNE_Blue_Common"));
+            RuneManager.AddOwnedRune(other);
             var item = SaveGameInventory.Instance.AddItem(ShopItems.Instance.GetShopItemInfo("RUNE_Red_Common"));
             RuneManager.AddOwnedRune(item);
             Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
             Assert.True(GameHost.Tap(Main + "Upgrades/Runes/RuneButton0"));
+            Assert.True(GameHost.Tap(Main + "RuneSelect/Scroll/Content/RuneListItem(Clone)#2"));
             Assert.True(GameHost.Tap(Main + "RuneSelect/EquipRuneButton"));
             Assert.Equal(item.ItemInstanceId, PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.equippedRune + 0));
             Assert.True(GameHost.Tap(Main + "RuneSelect/CloseButton"));
@@ -110,7 +107,7 @@ namespace Game.Tests
             Assert.True(GameHost.Tap(Popups + "Default/ConfirmButton"));
             Assert.Equal(gems + 20, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
             Assert.Null(SaveGameInventory.Instance.GetItem("RUNE_Red_Common"));
-            Assert.Empty(RuneManager.ownedRunes);
+            Assert.Equal(other.ItemInstanceId, Assert.Single(RuneManager.ownedRunes).instanceId);
             NoExceptions();
         }
 
@@ -176,8 +173,8 @@ namespace Game.Tests
             Assert.Empty(Vibration.Requests);
             Assert.Equal(0, PlayfabPrefs.GetInt(StaticStrings.PlayerPrefsKeys.FxEnabled, 1));
             Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
-            Assert.True(EngineHost.FindPath(Settings + "EffectsButton/Off").activeSelf);
-            Assert.True(EngineHost.FindPath(Settings + "HapticsButton/Off").activeSelf);
+            Assert.Contains(Settings + "EffectsButton/Off: \"Off\"", GameHost.Screen());
+            Assert.Contains(Settings + "HapticsButton/Off: \"Off\"", GameHost.Screen());
             Assert.True(GameHost.Tap(Settings + "EnglishButton"));
             Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
             NoExceptions();
@@ -201,6 +198,8 @@ namespace Game.Tests
             Assert.Equal(1000, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
             Assert.Contains(Main + "CurrencyBar/Currency/Gems: \"01000\"", GameHost.Screen());
             Assert.Equal(level + 1, PlayerProfile.GetStatInt(PlayerProfileStats.Level));
+            Assert.True(GameHost.Key("S"));
+            Assert.Single(System.IO.Directory.GetFiles(persistentPath, "Screenshot_*.png"));
             NoExceptions();
         }
 
