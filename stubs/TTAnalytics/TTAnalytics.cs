@@ -1,4 +1,4 @@
-// Stand-in for the TT analytics/A-B SDK: events are recorded, nothing is sent; A/B configs are answered to the game's TTSDK receiver:
+// Stand-in for the TT analytics/A-B SDK: events are recorded and printed ("> TT analytics NAME JSON"), nothing is sent; A/B configs are answered to the game's TTSDK receiver:
 // those of the JSON file named by TT_AB_TEST_CONFIG (e.g. {"battle-duration-key": "b"}), and over them AbTestConfigs (empty unless a test fills it).
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,11 @@ public static class TTAnalytics
     public static readonly List<(string EventId, string Params)> Events = new List<(string, string)>();
     public static readonly Dictionary<string, string> AbTestConfigs = new Dictionary<string, string>();
 
-    public static void Event(string eventId, string paramsJson) => Events.Add((eventId, paramsJson));
+    public static void Event(string eventId, string paramsJson)
+    {
+        Events.Add((eventId, paramsJson));
+        UnityEngine.EngineHost.Print("> TT analytics " + eventId + (paramsJson == null ? "" : " " + paramsJson));
+    }
 
     public static void GetAbTestConfigs()
     {
