@@ -265,21 +265,17 @@ public class FreeChestReward : MonoBehaviour
 			rewards[rewardIndex] = new ChestRewardScreen.Reward(a_obtainedItemsID[i], a_duplicateIds[i]);
 			if (a_obtainedItemsID[i].StartsWith ("GemPack"))
 			{
-				// Currency items are credited here; only non-currency items with no duplicate id
-				// get unseen markers below.
-				SaveGameBase<SaveGameInventory>.Instance.AddCurrency(CurrencyTypes.Gems, rewards[rewardIndex].itemCount, false);
+				// Currency items were credited by UseChest; only non-currency items with no duplicate
+				// id get unseen markers below.
 			}
 			else if (a_obtainedItemsID[i].StartsWith ("Gem_"))
 			{
-				SaveGameBase<SaveGameInventory>.Instance.AddCurrency(CurrencyTypes.Gems, rewards[rewardIndex].itemCount, false);
 			}
 			else if (a_obtainedItemsID[i].StartsWith ("Coin_"))
 			{
-				SaveGameBase<SaveGameInventory>.Instance.AddCurrency(CurrencyTypes.Coins, rewards[rewardIndex].itemCount, false);
 			}
 			else if (a_obtainedItemsID[i].StartsWith ("PowerGelPack"))
 			{
-				SaveGameBase<SaveGameInventory>.Instance.AddCurrency(CurrencyTypes.PowerBlobs, rewards[rewardIndex].itemCount, false);
 			}
 			else if (string.IsNullOrEmpty(a_duplicateIds[i]))
 			{

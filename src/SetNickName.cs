@@ -61,6 +61,7 @@ public class SetNickName : MonoBehaviour
             // Saved first, because the name delegate reads it back from PlayerPrefs.
             PlayerPrefs.SetString("name", nickName);
             OwnPlayerLevelIcon.UpdateNameDelegate(PlayerPrefs.GetString("name"));
+            Menu.instance.OnUpdateName(nickName);
             PlayerNameTxt.text = nickName;
             SaveGameAccountInfo.Instance.DisplayName = nickName;
             inputField.text = SaveGameAccountInfo.Instance.DisplayName;

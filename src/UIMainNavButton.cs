@@ -45,6 +45,7 @@ public class UIMainNavButton : MonoBehaviour
         }
 
         ScreenScroller.Instance.SetCurrentPanel(targetPanelID);
+        UIMainNav.Instance.SetButtonHighlighted(targetPanelID);
 
         // The 5v5 tutorial prompt is started on Menu so it runs regardless of this button's active
         // state.

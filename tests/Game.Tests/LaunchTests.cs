@@ -77,8 +77,11 @@ namespace Game.Tests
             GameHost.Wait(2);
             Assert.True(Shown(Main + "Upgrades/Title"));
             Assert.False(Shown(Main + "Chest/Title"));
-            // UIMainNav marks the main menu's button selected when the bar shows, and such a button takes no press.
-            Assert.False(EngineHost.FindPath(Main + "Nav/MainMenuButton").GetComponent<Button>().interactable);
+            // The shown screen's button takes no press; Battle leads back to Play.
+            Assert.False(EngineHost.FindPath(Main + "Nav/UpgradesButton").GetComponent<Button>().interactable);
+            Assert.True(GameHost.Tap(Main + "Nav/MainMenuButton"));
+            GameHost.Wait(2);
+            Assert.True(Shown(Main + "MainMenu/PlayButton"));
             NoExceptions();
         }
 
@@ -144,6 +147,7 @@ namespace Game.Tests
             Assert.Equal("Alexande", PlayerController.localInstance.playerNameString);
             var screen = GameHost.Screen();
             Assert.Contains("Profile/LevelIcon/LevelIcon(Clone)/NameText: \"Alexande\"", screen);
+            Assert.Contains("MainMenu/Profile/Name: \"Alexande\"", screen);
             Assert.DoesNotContain(Main + "SetNickName", screen);
             NoExceptions();
         }

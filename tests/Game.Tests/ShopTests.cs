@@ -136,6 +136,7 @@ namespace Game.Tests
         public void J18_TheFreeVideoChestAndTheTimedChestEachOpenAChestAfterTheVideo()
         {
             LaunchAndSkipTutorial();
+            int gems = Count(CurrencyTypes.Gems);
             Tap(Main + "Nav/ChestButton");
             Tap(Main + "Chest/FreeChestButton");
             GameHost.Wait(1);
@@ -144,13 +145,13 @@ namespace Game.Tests
             GameHost.Wait(5);
             Assert.Contains(Main + "FreeChestScreen/OKButton [button]", GameHost.Screen());
             Assert.Contains("488", Cards(Main + "FreeChestScreen"));
-            Assert.True(Count(CurrencyTypes.Gems) >= 488);
+            Assert.Equal(gems + 488, Count(CurrencyTypes.Gems));
             Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.FreeChestOpen));
             Assert.True(PlayfabManager.instance.nextFreeChestTime <= System.DateTime.UtcNow);
             Tap(Main + "FreeChestScreen/OKButton");
             Assert.False(Shown(Main + "FreeChestScreen/OKButton"));
 
-            int gems = Count(CurrencyTypes.Gems);
+            gems = Count(CurrencyTypes.Gems);
             Tap(Main + "Chest/OuhuangChestButton");
             GameHost.Wait(5);
             Assert.Contains(Chest + "PostOpenButtons/OkayButton [button]", GameHost.Screen());
