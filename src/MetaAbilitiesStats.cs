@@ -70,9 +70,8 @@ public class MetaAbilitiesStats
 
 		public void Upgrade()
         {
-            // Increments level before the lookup, so this adds the item for the next step. At
-            // level 5 the lookup returns null.
-            SaveGameBase<SaveGameInventory>.Instance.AddItem(GetPlayfabCatalogItem(type, ++level));
+            // The bought step's item was added by the purchase; only the level moves on.
+            ++level;
 		}
             
 		public void Unlock()

@@ -260,6 +260,8 @@ public class PlayfabManager : UnityEngine.MonoBehaviour
 		PlayerProfile.AddStat( PlayerProfileStats.LoginDays, 1 );
 		LoadGameConfigs();
 		LoadSaveGame();
+		// The ability levels are read from the loaded inventory.
+		MetaAbilitiesStats.ReadFromPlayFab();
 
 		LoadNext();
 
@@ -445,8 +447,6 @@ public class PlayfabManager : UnityEngine.MonoBehaviour
 		dalratra.Singleton<RewardChest>.Instance.Load( false );
 		dalratra.Singleton<RewardTaskLevel>.Instance.Load( false );
 		dalratra.Singleton<RewardTaskDetails>.Instance.Load( false );
-
-		MetaAbilitiesStats.ReadFromPlayFab();
 
 		InitPipRiverConfig();
 

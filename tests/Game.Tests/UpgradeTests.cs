@@ -62,7 +62,15 @@ namespace Game.Tests
             Assert.Equal(1, jump.level);
             Assert.Equal(5, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.PowerBlobs));
             Assert.Contains(Main + "Upgrades/Abilities/SelectedAbilityUpgradeLevelRequirementText: \"3\"", GameHost.Screen());
+            var items = SaveGameInventory.Instance.itemsList;
+            Assert.Equal(1, System.Linq.Enumerable.Count(System.Linq.Enumerable.Range(0, items.Count), i => items[i].ItemId == "ABILITY_JumpAttackUpgrade1"));
             NoExceptions();
+            GameHost.Quit();
+
+            Restart();
+            Launch();
+            Assert.Equal(1, MetaAbilitiesStats.sortedStats[Warrior.Ability.EAbilityType.JumpAttack].level);
+            Assert.Equal(1, Field(PlayerController.localInstance, "ability1MetaLevel"));
         }
 
         [Fact]
