@@ -237,9 +237,8 @@ public class ChestRewardCard : MonoBehaviour
 
                 RuneArt runeArt = spawnedReward3D.GetComponent<RuneArt>();
 
-                // The indexer throws if RewardID is not a known rune, so rune rewards must carry a
-                // valid rune id.
-                Rune rune = Singleton<RuneStats>.Instance.allRunes[a_reward.RewardID];
+                // As for equipment, a duplicate shows the rune it converted from (isDuplicate).
+                Rune rune = Singleton<RuneStats>.Instance.allRunes[string.IsNullOrEmpty(a_reward.isDuplicate) ? a_reward.RewardID : a_reward.isDuplicate];
                 runeArt.UpdateArt(rune.rarity, rune.colourType, rune.runeListIndex);
                 Singleton<ChestRewardCardTransformStats>.Instance.cardTransforms[ChestRewardCardTransformStats.Row.Rune].UpdateTransform(spawnedReward3D.transform);
                 break;

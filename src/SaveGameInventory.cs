@@ -472,6 +472,7 @@ public class SaveGameInventory : SaveGameBase<SaveGameInventory>
             else
             {
                 ItemInfo shopItem = this.AddItem(item);
+                if (shopItem.ItemId.StartsWith("RUNE")) RuneManager.AddOwnedRune(shopItem);
                 rewardIDs.Add(shopItem.ItemId);
 
             }

@@ -60,7 +60,7 @@ namespace Game.Tests
         }
 
         // The reward shown on each card the chest screen has dealt: its amount, or the item's display name.
-        static System.Collections.Generic.List<string> Cards(string screen = Chest)
+        internal static System.Collections.Generic.List<string> Cards(string screen = Chest)
         {
             var shown = new System.Collections.Generic.List<string>();
             foreach (var card in EngineHost.FindPath(screen.TrimEnd('/') + "/RewardCardParentContainer").GetComponentsInChildren<ChestRewardCard>())

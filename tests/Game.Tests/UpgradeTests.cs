@@ -91,22 +91,40 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J31_RuneIsEquippedUnequippedAndSoldForItsPriceOnce()
+        public void J31_ARuneFromAChestIsListedAtOnceEquippedUnequippedAndSoldForItsPriceOnce()
         {
+            const string Chest = Main + "Chest/ChestScreen/";
             LaunchAndSkipTutorial();
-            var item = SaveGameInventory.Instance.AddItem(ShopItems.Instance.GetShopItemInfo("RUNE_Red_Common"));
-            RuneManager.AddOwnedRune(item);
-            Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
-            Assert.True(GameHost.Tap(Main + "Upgrades/Runes/RuneButton0"));
-            Assert.True(GameHost.Tap(Main + "RuneSelect/EquipRuneButton"));
-            Assert.Equal(item.ItemInstanceId, PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.equippedRune + 0));
-            Assert.True(GameHost.Tap(Main + "RuneSelect/CloseButton"));
-            Assert.Contains(Main + "Upgrades/Runes/DamagePercentText: \"+5%\"", GameHost.Screen());
+            SaveGameInventory.Instance.AddCurrency(CurrencyTypes.RareChests, 100);
             GameHost.Quit();
 
             Restart();
             Launch();
-            Assert.Equal(item.ItemInstanceId, RuneManager.equippedRunes[0]);
+            Assert.True(GameHost.Tap(Main + "Nav/ChestButton"));
+            // Rare chests are opened until more rune cards have shown than runes are owned: a rune rolled again, whose card shows it turned to gems.
+            string open = Chest + "PreOpenButtons/OpenButton";
+            int runeCards = 0;
+            while (runeCards <= RuneManager.ownedRunes.Count)
+            {
+                Assert.True(GameHost.Tap(open));
+                GameHost.Wait(5);
+                if (ShopTests.Cards().Exists(label => label.StartsWith("RUNE_"))) runeCards++;
+                open = Chest + "PostOpenButtons/NextChestButton";
+            }
+            Assert.NotEmpty(RuneManager.ownedRunes);
+            NoExceptions();
+            var rune = RuneManager.ownedRunes[0];
+            Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
+            Assert.True(GameHost.Tap(Main + "Upgrades/Runes/RuneButton0"));
+            Assert.True(GameHost.Tap(Main + "RuneSelect/EquipRuneButton"));
+            Assert.Equal(rune.instanceId, PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.equippedRune + 0));
+            Assert.True(GameHost.Tap(Main + "RuneSelect/CloseButton"));
+            Assert.Contains(Main + "Upgrades/Runes/MagnetStrengthPercentText: \"+5%\"", GameHost.Screen());
+            GameHost.Quit();
+
+            Restart();
+            Launch();
+            Assert.Equal(rune.instanceId, RuneManager.equippedRunes[0]);
             Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
             Assert.True(GameHost.Tap(Main + "Upgrades/Runes/RuneButton0"));
             Assert.True(GameHost.Tap(Main + "RuneSelect/UnequipRuneButton"));
@@ -116,9 +134,9 @@ namespace Game.Tests
             int gems = SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems);
             Assert.True(GameHost.Tap(Main + "RuneSelect/SellRuneButton"));
             Assert.True(GameHost.Tap(Popups + "Default/ConfirmButton"));
-            Assert.Equal(gems + 20, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
-            Assert.Null(SaveGameInventory.Instance.GetItem("RUNE_Red_Common"));
-            Assert.Empty(RuneManager.ownedRunes);
+            Assert.Equal(gems + 50, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
+            Assert.Null(SaveGameInventory.Instance.GetItem(rune.rune.itemId));
+            Assert.DoesNotContain(RuneManager.ownedRunes, owned => owned.instanceId == rune.instanceId);
             NoExceptions();
         }
 
