@@ -59,8 +59,8 @@ public class AchievementManager
                     break;
                 case AchievementType.WIN_GAME_WITH_ABILITIES:
                     // Either order of the two equipped abilities matches.
-                    if ((stat.value1 == ability1 && stat.value2 == ability2)
-                        || (stat.value1 == ability2 && stat.value2 == ability1))
+                    if (a_wonGame && ((stat.value1 == ability1 && stat.value2 == ability2)
+                        || (stat.value1 == ability2 && stat.value2 == ability1)))
                     {
                         IncrementAchievement(stat.achievementID);
 
@@ -77,7 +77,7 @@ public class AchievementManager
                     }
                     break;
                 case AchievementType.WIN_2V2_GAMES:
-                    if (GameModeManager.instance.gameMode == GameModeManager.GameMode.TEAM_2V2)
+                    if (a_wonGame && GameModeManager.instance.gameMode == GameModeManager.GameMode.TEAM_2V2)
                     {
                         IncrementAchievement(stat.achievementID);
 
@@ -88,7 +88,7 @@ public class AchievementManager
                     }
                     break;
                 case AchievementType.WIN_5V5_GAMES:
-                    if (GameModeManager.instance.gameMode == GameModeManager.GameMode.TEAM_5V5)
+                    if (a_wonGame && GameModeManager.instance.gameMode == GameModeManager.GameMode.TEAM_5V5)
                     {
                         IncrementAchievement(stat.achievementID);
 
@@ -99,9 +99,9 @@ public class AchievementManager
                     }
                     break;
                 case AchievementType.WIN_STANDARD_GAMES:
-                    if (GameModeManager.instance.gameMode == GameModeManager.GameMode.FREE_FOR_ALL
+                    if (a_wonGame && (GameModeManager.instance.gameMode == GameModeManager.GameMode.FREE_FOR_ALL
                         || GameModeManager.instance.gameMode == GameModeManager.GameMode.FFA_TUTORIAL
-                        || GameModeManager.instance.gameMode == GameModeManager.GameMode.INFINITI)
+                        || GameModeManager.instance.gameMode == GameModeManager.GameMode.INFINITI))
                     {
                         IncrementAchievement(stat.achievementID);
 

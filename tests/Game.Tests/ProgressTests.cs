@@ -173,33 +173,31 @@ namespace Game.Tests
         {
             LaunchToMenu();
             Assert.False(EngineHost.FindPath(Main + "Nav/AchievementNotification").activeSelf);
-            // Leaving a finished standard round calls OnGameComplete (HUDManager.QuitToMenu): ACH_WinFFA counts three.
-            // The first round's XP also reaches level 5 (ACH_Level5).
+            // Leaving a finished standard round calls OnGameComplete (HUDManager.QuitToMenu): a lost round counts toward no win (ACH_WinFFA).
+            // The round's XP reaches level 5 (ACH_Level5).
             PlayerProfile.SetStat(PlayerProfileStats.Level, 4);
             PlayerProfile.SetStat(PlayerProfileStats.SubLevelProgress, dalratra.Singleton<OutOfGameXPStats>.Instance.GetXPToLevel(4) - 1);
             PlayRound();
             Assert.Equal(AchievementManager.AchievementState.COMPLETE, AchievementManager.GetAchievementState("ACH_Level5"));
-            PlayRound();
-            Assert.Equal(AchievementManager.AchievementState.NOT_COMPLETE, AchievementManager.GetAchievementState("ACH_WinFFA"));
-            PlayRound();
+            Assert.Equal(0f, AchievementManager.GetAchievementProgress("ACH_WinFFA"));
             Assert.True(EngineHost.FindPath(Main + "Nav/AchievementNotification").activeSelf);
-            Assert.Contains("ACH_WinFFA\t1\n", SaveGamePlayerData.Instance.GetData(PlayerDataKeys.achievements));
+            Assert.Contains("ACH_Level5\t1\n", SaveGamePlayerData.Instance.GetData(PlayerDataKeys.achievements));
 
             int gems = SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems), coins = SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Coins);
             var results = new System.Collections.Generic.List<bool>();
             // No screen in the game calls ClaimAchievement: the test makes the claims.
-            AchievementManager.ClaimAchievement("ACH_WinFFA", (ok, g, chest, message) => results.Add(ok));
-            AchievementManager.ClaimAchievement("ACH_WinFFA", (ok, g, chest, message) => results.Add(ok));
+            AchievementManager.ClaimAchievement("ACH_Level5", (ok, g, chest, message) => results.Add(ok));
+            AchievementManager.ClaimAchievement("ACH_Level5", (ok, g, chest, message) => results.Add(ok));
             Assert.Equal(new[] { true, false }, results);
             Assert.Equal(gems + 10, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
             Assert.Equal(coins + 200, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Coins));
-            Assert.Equal(AchievementManager.AchievementState.CLAIMED, AchievementManager.GetAchievementState("ACH_WinFFA"));
+            Assert.Equal(AchievementManager.AchievementState.CLAIMED, AchievementManager.GetAchievementState("ACH_Level5"));
             GameHost.Quit();
 
             Restart();
             LaunchToMenu();
-            Assert.Equal(AchievementManager.AchievementState.CLAIMED, AchievementManager.GetAchievementState("ACH_WinFFA"));
-            AchievementManager.ClaimAchievement("ACH_WinFFA", (ok, g, chest, message) => results.Add(ok));
+            Assert.Equal(AchievementManager.AchievementState.CLAIMED, AchievementManager.GetAchievementState("ACH_Level5"));
+            AchievementManager.ClaimAchievement("ACH_Level5", (ok, g, chest, message) => results.Add(ok));
             Assert.False(results[2]);
             Assert.Equal(gems + 10, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
             NoExceptions();
