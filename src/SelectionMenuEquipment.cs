@@ -1141,11 +1141,14 @@ public class SelectionMenuEquipment : SelectionMenu {
 	protected override void PurchaseSucceeded(bool success,string a_errorMsg)
 	{
 		base.PurchaseSucceeded(success,a_errorMsg);
-		// The list is rebuilt so the bought item shows as unlocked.
+		// The list is rebuilt so the bought item shows as unlocked; the bought item stays selected
+		// for OSelected, which the success popup runs.
 		if(success)
 		{
 			AchievementManager.OnEquipmentItemPurchased();
+			int boughtItem = selectedItem;
 			PopulateItemsList();
+			selectedItem = boughtItem;
 			AudioController.Play ("UI_Purchase");
 		}
 	}

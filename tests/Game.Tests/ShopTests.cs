@@ -36,7 +36,6 @@ namespace Game.Tests
             Tap(Popups + "SingleOptionWithBuyPFX/ConfirmButton");
             Assert.Equal(60, Count(CurrencyTypes.Gems));
             Assert.NotNull(SaveGameInventory.Instance.GetItem("HAT_Knight"));
-            Tap(Equip + "Items/HAT_Knight");
             Assert.Equal("HAT_Knight", PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.hatChoice));
             Assert.False(Shown(Equip + "BuyButton"));
 
