@@ -33,6 +33,8 @@ public class LeaderboardScreen : MonoBehaviour
 
     public void CheckIfLeaderboardIsReady()
     {
+        // No leaderboard server here: the board is never ready.
+        OnLeaderboardCheckComplete(false);
     }
 
     /// <summary>

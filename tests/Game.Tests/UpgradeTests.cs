@@ -174,7 +174,8 @@ namespace Game.Tests
             Assert.True(GameHost.Tap(Main + "SeasonEnd/OkButton"));
 
             Assert.True(GameHost.Tap(Main + "PlayerProfile/LeaderboardButton"));
-            Assert.Contains(Main + "Leaderboard/Waiting: \"Loading the leaderboard...\"", GameHost.Screen());
+            Assert.Contains(Main + "Leaderboard/NotYetAvailable: \"Not yet available\"", GameHost.Screen());
+            Assert.False(Shown(Main + "Leaderboard/Waiting"));
             NoExceptions();
         }
 
