@@ -742,6 +742,10 @@ public class PlayfabManager : UnityEngine.MonoBehaviour
 
 	public void UpdateDailyStore( Action a_onComplete, float a_timeToCheckUntil )
 	{
+		// The store is local (the sheet's row) and ready at once; it answers a frame later, after the
+		// caller has shown its restocking view.
+		StartCoroutine( AnswerNextFrame() );
+		IEnumerator AnswerNextFrame() { yield return null; a_onComplete(); }
 	}
 	
 	public void CompleteAchievement( string _achievementID, Action<bool, int, ChestTypes, string> callback )

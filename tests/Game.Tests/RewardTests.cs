@@ -54,6 +54,15 @@ namespace Game.Tests
             Assert.Equal(30, Currency(CurrencyTypes.Gems));
             Assert.Equal(1, Owned("WEAPON_Steel"));
             Assert.Equal(1, Owned("COLOR_Blue"));
+
+            // The daily refresh passes while the menu shows: the open store closes, and the button restocks from the local sheet at once.
+            Assert.True(GameHost.Tap(Main + "MainMenu/DailyStoreButton"));
+            Assert.True(Shown(Main + "DailyStore/"));
+            typeof(PlayfabManager).GetField("storeUpdateTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(PlayfabManager.instance, DateTime.UtcNow.AddSeconds(-1));
+            GameHost.Wait(1);
+            Assert.False(Shown(Main + "DailyStore/"));
+            Assert.False(EngineHost.FindPath(Main + "MainMenu/DailyStoreButton/Restocking").activeSelf);
+            NoExceptions();
         }
 
         // The funds are checked again when the purchase runs: spent in between, nothing is added and nothing taken.
