@@ -261,6 +261,8 @@ public class PlayfabManager : UnityEngine.MonoBehaviour
 		PlayerProfile.AddStat( PlayerProfileStats.LoginDays, 1 );
 		LoadGameConfigs();
 		LoadSaveGame();
+		// The ability levels are read from the loaded inventory.
+		MetaAbilitiesStats.ReadFromPlayFab();
 
 		LoadNext();
 
@@ -446,8 +448,6 @@ public class PlayfabManager : UnityEngine.MonoBehaviour
 		dalratra.Singleton<RewardChest>.Instance.Load( false );
 		dalratra.Singleton<RewardTaskLevel>.Instance.Load( false );
 		dalratra.Singleton<RewardTaskDetails>.Instance.Load( false );
-
-		MetaAbilitiesStats.ReadFromPlayFab();
 
 		InitPipRiverConfig();
 
@@ -743,6 +743,10 @@ public class PlayfabManager : UnityEngine.MonoBehaviour
 
 	public void UpdateDailyStore( Action a_onComplete, float a_timeToCheckUntil )
 	{
+		// The store is local (the sheet's row) and ready at once; it answers a frame later, after the
+		// caller has shown its restocking view.
+		StartCoroutine( AnswerNextFrame() );
+		IEnumerator AnswerNextFrame() { yield return null; a_onComplete(); }
 	}
 	
 	public void CompleteAchievement( string _achievementID, Action<bool, int, ChestTypes, string> callback )

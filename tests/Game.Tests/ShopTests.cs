@@ -39,7 +39,6 @@ namespace Game.Tests
             Tap(Popups + "SingleOptionWithBuyPFX/ConfirmButton");
             Assert.Equal(60, Count(CurrencyTypes.Gems));
             Assert.NotNull(SaveGameInventory.Instance.GetItem("HAT_Knight"));
-            Tap(Equip + "Items/HAT_Knight");
             Assert.Equal("HAT_Knight", PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.hatChoice));
             Assert.False(Shown(Equip + "BuyButton"));
 
@@ -72,7 +71,7 @@ namespace Game.Tests
         }
 
         // The reward shown on each card the chest screen has dealt (their 3D texts, as the screen lists them): its amount, or the item's display name.
-        static List<string> Cards(string screen = Chest)
+        internal static List<string> Cards(string screen = Chest)
         {
             var card = Regex.Escape(screen.TrimEnd('/') + "/RewardCardParentContainer/RewardCard(Clone)");
             return Regex.Matches(GameHost.Screen(), card + @"(#\d+)?/Item(Name|Amount)Label: ""(.*)""").Select(m => m.Groups[3].Value).ToList();
@@ -154,6 +153,7 @@ namespace Game.Tests
         public void J18_TheFreeVideoChestAndTheTimedChestEachOpenAChestAfterTheVideo()
         {
             LaunchAndSkipTutorial();
+            int gems = Count(CurrencyTypes.Gems);
             Tap(Main + "Nav/ChestButton");
             Tap(Main + "Chest/FreeChestButton");
             GameHost.Wait(1);
@@ -162,13 +162,13 @@ namespace Game.Tests
             GameHost.Wait(5);
             Assert.Contains(Main + "FreeChestScreen/OKButton [button]", GameHost.Screen());
             Assert.Contains("488", Cards(Main + "FreeChestScreen"));
-            Assert.True(Count(CurrencyTypes.Gems) >= 488);
+            Assert.Equal(gems + 488, Count(CurrencyTypes.Gems));
             Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.FreeChestOpen));
             Assert.True(PlayfabManager.instance.nextFreeChestTime <= System.DateTime.UtcNow);
             Tap(Main + "FreeChestScreen/OKButton");
             Assert.False(Shown(Main + "FreeChestScreen/OKButton"));
 
-            int gems = Count(CurrencyTypes.Gems);
+            gems = Count(CurrencyTypes.Gems);
             Tap(Main + "Chest/OuhuangChestButton");
             GameHost.Wait(5);
             Assert.Contains(Chest + "PostOpen/PostOpenButtons/OkayButton [button]", GameHost.Screen());

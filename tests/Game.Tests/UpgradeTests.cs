@@ -56,7 +56,15 @@ namespace Game.Tests
             Assert.Equal(1, jump.level);
             Assert.Equal(5, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.PowerBlobs));
             Assert.Contains(Main + "Upgrades/Abilities/SelectedAbilityUpgradeLevelRequirementText: \"3\"", GameHost.Screen());
+            var items = SaveGameInventory.Instance.itemsList;
+            Assert.Equal(1, System.Linq.Enumerable.Count(System.Linq.Enumerable.Range(0, items.Count), i => items[i].ItemId == "ABILITY_JumpAttackUpgrade1"));
             NoExceptions();
+            GameHost.Quit();
+
+            Restart();
+            Launch();
+            Assert.Equal(1, MetaAbilitiesStats.sortedStats[Warrior.Ability.EAbilityType.JumpAttack].level);
+            Assert.Equal(1, Field(PlayerController.localInstance, "ability1MetaLevel"));
         }
 
         [Fact]
@@ -77,25 +85,41 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J31_RuneIsEquippedUnequippedAndSoldForItsPriceOnce()
+        public void J31_ARuneFromAChestIsListedAtOnceEquippedUnequippedAndSoldForItsPriceOnce()
         {
+            const string Chest = Main + "Chest/ChestScreen/";
             LaunchAndSkipTutorial();
-            var other = SaveGameInventory.Instance.AddItem(ShopItems.Instance.GetShopItemInfo("RUNE_Blue_Common"));
-            RuneManager.AddOwnedRune(other);
-            var item = SaveGameInventory.Instance.AddItem(ShopItems.Instance.GetShopItemInfo("RUNE_Red_Common"));
-            RuneManager.AddOwnedRune(item);
-            Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
-            Assert.True(GameHost.Tap(Main + "Upgrades/Runes/RuneButton0"));
-            Assert.True(GameHost.Tap(Main + "RuneSelect/Scroll/Content/RuneListItem(Clone)#2"));
-            Assert.True(GameHost.Tap(Main + "RuneSelect/EquipRuneButton"));
-            Assert.Equal(item.ItemInstanceId, PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.equippedRune + 0));
-            Assert.True(GameHost.Tap(Main + "RuneSelect/CloseButton"));
-            Assert.Contains(Main + "Upgrades/Runes/DamagePercentText: \"+5%\"", GameHost.Screen());
+            SaveGameInventory.Instance.AddCurrency(CurrencyTypes.RareChests, 100);
             GameHost.Quit();
 
             Restart();
             Launch();
-            Assert.Equal(item.ItemInstanceId, RuneManager.equippedRunes[0]);
+            Assert.True(GameHost.Tap(Main + "Nav/ChestButton"));
+            // Rare chests are opened until both rare runes are owned and more rune cards have shown than runes are owned: a rune rolled
+            // again, whose card shows it turned to gems.
+            string open = Chest + "PreOpenButtons/OpenButton";
+            int runeCards = 0;
+            while (runeCards <= RuneManager.ownedRunes.Count || RuneManager.ownedRunes.Count < 2)
+            {
+                Assert.True(GameHost.Tap(open));
+                GameHost.Wait(5);
+                if (ShopTests.Cards().Exists(label => label.StartsWith("RUNE_"))) runeCards++;
+                open = Chest + "PostOpen/PostOpenButtons/NextChestButton";
+            }
+            NoExceptions();
+            var rune = RuneManager.ownedRunes[1];
+            Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
+            Assert.True(GameHost.Tap(Main + "Upgrades/Runes/RuneButton0"));
+            Assert.True(GameHost.Tap(Main + "RuneSelect/Scroll/Content/RuneListItem(Clone)#2"));
+            Assert.True(GameHost.Tap(Main + "RuneSelect/EquipRuneButton"));
+            Assert.Equal(rune.instanceId, PlayfabPrefs.GetString(StaticStrings.PlayerPrefsKeys.equippedRune + 0));
+            Assert.True(GameHost.Tap(Main + "RuneSelect/CloseButton"));
+            Assert.Contains(Main + "Upgrades/Runes/MagnetStrengthPercentText: \"+5%\"", GameHost.Screen());
+            GameHost.Quit();
+
+            Restart();
+            Launch();
+            Assert.Equal(rune.instanceId, RuneManager.equippedRunes[0]);
             Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
             Assert.True(GameHost.Tap(Main + "Upgrades/Runes/RuneButton0"));
             Assert.True(GameHost.Tap(Main + "RuneSelect/UnequipRuneButton"));
@@ -105,9 +129,9 @@ namespace Game.Tests
             int gems = SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems);
             Assert.True(GameHost.Tap(Main + "RuneSelect/SellRuneButton"));
             Assert.True(GameHost.Tap(Popups + "Default/ConfirmButton"));
-            Assert.Equal(gems + 20, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
-            Assert.Null(SaveGameInventory.Instance.GetItem("RUNE_Red_Common"));
-            Assert.Equal(other.ItemInstanceId, Assert.Single(RuneManager.ownedRunes).instanceId);
+            Assert.Equal(gems + 50, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
+            Assert.Null(SaveGameInventory.Instance.GetItem(rune.rune.itemId));
+            Assert.DoesNotContain(RuneManager.ownedRunes, owned => owned.instanceId == rune.instanceId);
             NoExceptions();
         }
 
@@ -145,7 +169,8 @@ namespace Game.Tests
             Assert.True(GameHost.Tap(Main + "SeasonEnd/OkButton"));
 
             Assert.True(GameHost.Tap(Main + "PlayerProfile/LeaderboardButton"));
-            Assert.Contains(Main + "Leaderboard/Waiting: \"Loading the leaderboard...\"", GameHost.Screen());
+            Assert.Contains(Main + "Leaderboard/NotYetAvailable: \"Not yet available\"", GameHost.Screen());
+            Assert.False(Shown(Main + "Leaderboard/Waiting"));
             NoExceptions();
         }
 
