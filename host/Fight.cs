@@ -213,6 +213,7 @@ public static partial class Scenes
         var texts = Make.Ui<EventTextManager>("EventText", canvas.transform);
         foreach (var field in new[] { "damageText", "damageAbilityText", "levelUpText", "scoreLossText", "blockText" }) texts.Set(field, Prefabs.Prefab<Text>(field, true).gameObject);
         texts.Fill();
+        texts.damageDisplayDuration = texts.damageAbilityDisplayDuration = texts.levelUpDisplayDuration = texts.blockDisplayDuration = 1f;
         hud.Set("magicBombCountDown", Make.Ui<RefreshMagicBombCountdown>("MagicBombCountDown", canvas.transform).Fill().gameObject);
         hud.statsBarOwnPlayer = Prefabs.StatsBar;
         hud.statsBarBot = Prefabs.StatsBar;

@@ -62,8 +62,12 @@ public static partial class Prefabs
             (Pickup.Types.HealthLarge, typeof(PickupHealth)), (Pickup.Types.Bomb, typeof(PickupBomb)), (Pickup.Types.Shield, typeof(PickupShield)),
             (Pickup.Types.Spike, typeof(PickupSpike)), (Pickup.Types.Flag, typeof(PickupFlag)), (Pickup.Types.MagicBomb, typeof(PickupMagicBomb)) })
             Resources.Register("Pickup_" + type, PickupPrefab(type, prefab));
+        // The 5v5 map's flag station: its flag scores for the team that holds it.
+        var flagSpawner = PickupSpawnerPrefab("FlagSpawner", Pickup.Types.Flag);
+        Resources.Register(flagSpawner.name, flagSpawner);
         foreach (GameModeManager.LevelMap map in Enum.GetValues(typeof(GameModeManager.LevelMap)))
-            if (map != GameModeManager.LevelMap.None) Resources.Register(map.ToString(), Map(map.ToString(), spawner));
+            if (map != GameModeManager.LevelMap.None)
+                Resources.Register(map.ToString(), Map(map.ToString(), spawner, map == GameModeManager.LevelMap.Level_Map_5v5 ? flagSpawner : null));
     }
 
     static GameObject BombPrefab()
@@ -79,23 +83,34 @@ public static partial class Prefabs
         }
     }
 
-    // A map: blank ground with one pickup station in the middle.
-    static GameObject Map(string name, GameObject spawner)
+    // A map: blank ground with one pickup station in the middle, and a flag station beside it where given.
+    static GameObject Map(string name, GameObject spawner, GameObject flagSpawner)
     {
         using (EngineHost.Assets())
         {
             var map = new GameObject(name);
-            var locator = new GameObject("PickupLocator", typeof(PickupLocator));
-            locator.transform.SetParent(map.transform, false);
-            locator.GetComponent<PickupLocator>().Set("prefabToSpawn", spawner);
+            Locator(map, spawner, Vector3.zero, 0);
+            if (flagSpawner) Locator(map, flagSpawner, new Vector3(6f, 0f, 0f), 1);
             return map;
         }
     }
 
-    static GameObject PickupSpawnerPrefab()
+    static void Locator(GameObject map, GameObject spawner, Vector3 position, byte id)
+    {
+        var locator = new GameObject("PickupLocator", typeof(PickupLocator));
+        locator.transform.SetParent(map.transform, false);
+        locator.transform.localPosition = position;
+        locator.GetComponent<PickupLocator>().Set("prefabToSpawn", spawner).id = id;
+    }
+
+    static GameObject PickupSpawnerPrefab(string name = "PickupSpawner", Pickup.Types type = Pickup.Types.None)
     {
         using (EngineHost.Assets())
-            return new GameObject("PickupSpawner").AddComponent<PickupSpawner>().Set("spawnerPrefab", Prefab<PickupPlatform>("PickupPlatform", false, 1)).gameObject;
+        {
+            var spawner = new GameObject(name).AddComponent<PickupSpawner>().Set("spawnerPrefab", Prefab<PickupPlatform>("PickupPlatform", false, 1));
+            spawner.pickupOverride = type;
+            return spawner.gameObject;
+        }
     }
 
     static GameObject PickupPrefab(Pickup.Types type, Type script)

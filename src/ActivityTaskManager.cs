@@ -189,8 +189,8 @@ public class ActivityTaskManager : MonoBehaviour
                 if (DateTime.TryParse(dates[0], out StartTime)
                     && DateTime.TryParse(dates[1], out EndTime))
                 {
-                    // Compares against login time, not the current clock, so a session that
-                    // crosses a boundary keeps its status until the next login.
+                    // Compares against the clock when the event is registered, so a session that
+                    // crosses a boundary keeps its status until the next registration.
                     var now = Global.LoginTime;
                     isStarted = now > StartTime;
                     isExpired = now > EndTime;

@@ -17,9 +17,15 @@ public class Global : MonoBehaviour
 	private GlobalSettings globalSettings;
 
 	/// <summary>
-	/// "Now" for daily resets and timers, taken once at login.
+	/// "Now" for daily resets and timers: the time taken at login, run on by the real time since.
 	/// </summary>
-	public static DateTime LoginTime = DateTime.Now;
+	public static DateTime LoginTime
+	{
+		get { return loginTime.AddSeconds(Time.realtimeSinceStartup - loginRealtime); }
+	}
+
+	private static DateTime loginTime = DateTime.Now;
+	private static float loginRealtime;
 
 	/// <summary>
 	/// The Unix epoch in local time, so (LoginTime - StartTime) is Unix time.
@@ -50,7 +56,8 @@ public class Global : MonoBehaviour
 	/// </summary>
 	public IEnumerator getNetTime()
 	{
-		LoginTime = DateTime.Now;
+		loginTime = DateTime.Now;
+		loginRealtime = Time.realtimeSinceStartup;
 		IsAlreadyGetTime = true;
 		if (getNetTimeComplete != null)
 		{

@@ -246,10 +246,10 @@ public class HUDManager : MonoBehaviour
             }
         }
 
-        StaticResetter.ResetStaticReferences();
         // The scene load runs on the coroutine manager, so it does not depend on this HUD staying
-        // alive; garbage is collected once the load finishes.
-        CoroutineManager.instance.StartCoroutine(GameModeManager.instance.AsyncLoadScene(0.1f, () => { System.GC.Collect(); }, GameModeManager.instance.gameMode));
+        // alive; the match's statics are reset and garbage is collected once the load finishes,
+        // as the match scene goes.
+        CoroutineManager.instance.StartCoroutine(GameModeManager.instance.AsyncLoadScene(0.1f, () => { StaticResetter.ResetStaticReferences(); System.GC.Collect(); }, GameModeManager.instance.gameMode));
         gameTimer.enabled = false;
     }
     float offset = 30f;

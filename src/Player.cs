@@ -855,6 +855,7 @@ public class Player : Killable
 
         int attackerId = a_attacker ? a_attacker.PlayerId : -1;
         RpcSetHealth(SmallFloatToShort(health - a_damage), SmallFloatToShort(health), 0, true, a_damageType, superArmor ? Vector3.zero : a_knockback, attackerId);
+        ShowEventText(a_damageType == DamageTypes.PlayerAttack ? EventTextType.DAMAGE : EventTextType.DAMAGE_ABILITY, a_damage, a_attacker);
 
         if (health <= 0f)
         {
@@ -875,6 +876,7 @@ public class Player : Killable
     {
         controller.successfulBlockPFX.SetActive(false);
         controller.successfulBlockPFX.SetActive(true);
+        ShowEventText(EventTextType.BLOCK, 0f, a_attacker);
         if (a_attacker && a_attacker.controlledPlayer)
         {
             Player attacker = a_attacker.controlledPlayer;
@@ -888,6 +890,17 @@ public class Player : Killable
         if (controller.isMe && GameModeManager.instance.inTutorial && TutorialManager.instance)
         {
             TutorialManager.instance.OnBlock();
+        }
+    }
+
+    /// <summary>
+    /// A hit or block that the local player deals or takes floats its text over this body.
+    /// </summary>
+    void ShowEventText(EventTextType a_type, float a_damage, Controller a_attacker)
+    {
+        if (controller.isMe || (a_attacker && a_attacker.isMe))
+        {
+            EventTextManager.instance.SpawnText(a_type, Mathf.RoundToInt(a_damage), transform, false);
         }
     }
 
@@ -1055,7 +1068,7 @@ public class Player : Killable
 
     /// <summary>
     /// A block first waits the level's start delay, then lasts the block duration. In Infiniti,
-    /// after the invincibility video, it lasts until DelayStopBlock ends it.
+    /// after the invincibility video, it lasts the online invincibility time.
     /// </summary>
     public void RpcSetBlockState(BlockState a_state)
     {
@@ -1087,9 +1100,10 @@ public class Player : Killable
         {
             blockRoutine = StartCoroutine(DelayedBlockState(currentStats.blockStartDelay, BlockState.Blocking));
         }
-        else if (blocking && !(GameModeManager.instance.inInfiniti && VideoBuffButton.isWatchedVideoBuffInInfiniti))
+        else if (blocking)
         {
-            blockRoutine = StartCoroutine(DelayedBlockState(blockDuration, BlockState.NotBlocking));
+            bool invincible = GameModeManager.instance.inInfiniti && VideoBuffButton.isWatchedVideoBuffInInfiniti;
+            blockRoutine = StartCoroutine(DelayedBlockState(invincible ? Yodo1OnlineManager.InvincibleTime : blockDuration, BlockState.NotBlocking));
         }
     }
 
@@ -1109,17 +1123,16 @@ public class Player : Killable
     }
 
     /// <summary>
-    /// Ends the block once the invincibility time has passed.
+    /// Ends the block once the invincibility time has passed, unless a later block state takes
+    /// over the timer.
     /// </summary>
     public void DelayStopBlock()
     {
-        StartCoroutine(DelayedStopBlock());
-    }
-
-    IEnumerator DelayedStopBlock()
-    {
-        yield return new WaitForSeconds(Yodo1OnlineManager.InvincibleTime);
-        stopBlock();
+        if (blockRoutine != null)
+        {
+            StopCoroutine(blockRoutine);
+        }
+        blockRoutine = StartCoroutine(DelayedBlockState(Yodo1OnlineManager.InvincibleTime, BlockState.NotBlocking));
     }
 
     /// <summary>
@@ -1246,9 +1259,11 @@ public class Player : Killable
             if (killer.isMe)
             {
                 RewardTaskManager.Instance.OnRewardTaskComplete(RewardTaskDetails.TaskType.Kill, (int)killer.level, controller.playerNameString);
+                AdvanceEvent(ActivityTaskManager.AcitivityType.LonelyDog_1);
                 if (damageType == DamageTypes.Bomb)
                 {
                     RewardTaskManager.Instance.OnRewardTaskComplete(RewardTaskDetails.TaskType.BombKill, controller.playerNameString, damageType);
+                    AdvanceEvent(ActivityTaskManager.AcitivityType.LonelyDog_2);
                 }
                 if (HUDManager.instance.killStreakPopup)
                 {
@@ -1303,6 +1318,20 @@ public class Player : Killable
             HUDManager.instance.ShowDeathScreen(killer);
         }
         StartCoroutine(DelayedDeathAnimationComplete());
+    }
+
+    /// <summary>
+    /// A step of the limited-time event (kills for the first task, bomb kills for the second),
+    /// counted only while the event runs and in its task's mode; the feed shows it.
+    /// </summary>
+    static void AdvanceEvent(ActivityTaskManager.AcitivityType a_type)
+    {
+        ActivityTaskManager.ActivityTaskData data = ActivityTaskManager.GetDataByType(a_type);
+        if (data.onProgressing && data.activityTaskDesciption.mode == GameModeManager.instance.gameMode)
+        {
+            ActivityTaskManager.Instance.OnComplete(a_type);
+            HUDManager.instance.teamFeed.ShowActivitySingleDogMessage();
+        }
     }
 
     IEnumerator DelayedDeathAnimationComplete()

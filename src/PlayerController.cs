@@ -14,7 +14,7 @@ public class PlayerController : Controller
     float previousLivesTimeAlive;
 
     /// <summary>
-    /// Time alive over every life of the round.
+    /// Time alive over every life of the round, from the round's start.
     /// </summary>
     public float totalTimeAlive { get { return previousLivesTimeAlive + (isDead ? 0f : timeAlive); } }
 
@@ -76,6 +76,15 @@ public class PlayerController : Controller
         {
             previousLivesTimeAlive += lifeTime;
         }
+    }
+
+    /// <summary>
+    /// The round starts: the life begun in the menu counts only from here.
+    /// </summary>
+    public override void ResetFromPregameFinishedAll()
+    {
+        base.ResetFromPregameFinishedAll();
+        previousLivesTimeAlive = isDead ? 0f : -timeAlive;
     }
 
     protected override void OnDestroy()

@@ -67,10 +67,10 @@ public static class PlayerProfile
     }
 
     /// <summary>
-    /// The ranked Elo, or the placement Elo while not yet ranked; with a_ranked false, the unranked
-    /// Elo.
+    /// The unranked Elo, the one the round's end and the debug menu read and set; with a_ranked
+    /// true, the ranked Elo, or the placement Elo while not yet ranked.
     /// </summary>
-    public static int GetElo(bool a_ranked = true)
+    public static int GetElo(bool a_ranked = false)
     {
         if (!a_ranked)
         {

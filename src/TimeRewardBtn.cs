@@ -46,8 +46,8 @@ public class TimeRewardBtn : MonoBehaviour
     {
         m_GemNum = Yodo1OnlineManager.GetRewardNum;
         
-        // The stored expiry is parsed as a date string; the wait is measured against login time,
-        // not the current clock, and clamped at zero.
+        // The stored expiry is parsed as a date string; the wait is measured against
+        // Global.LoginTime and clamped at zero.
         var lastTime = Convert.ToDateTime(ExpireTime().Trim());
         var waitSecond = Mathf.Max(0, (int)(lastTime - Global.LoginTime).TotalSeconds);
 

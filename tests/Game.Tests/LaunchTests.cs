@@ -149,6 +149,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J15_ANameWithAListedWordIsMasked()
+        {
+            LaunchAndSkipTutorial();
+            Assert.True(GameHost.Type(Main + "SetNickName/NameField", "bullshit"));
+            Assert.True(GameHost.Tap(Main + "SetNickName/OkButton"));
+            Assert.Equal("*******", SaveGameAccountInfo.Instance.DisplayName);
+            NoExceptions();
+        }
+
+        [Fact]
         public void J15_ABlankNameWithNoShownNameChangesNothing()
         {
             LaunchAndSkipTutorial();

@@ -38,7 +38,7 @@ namespace Game.Tests
         public void J8_FreeForAllFillsTheRoomWithBotsAndEndsWhenTheTimerRunsOut()
         {
             Yodo1U3dUtils.OnlineConfig["GameTotalTime"] = "20";
-            Play(6);
+            Play(6, () => GameHost.Wait(20));
             Assert.Equal(6, Controller.instances.Count);
             Assert.Equal(5, Controller.instances.Count(c => c.isBot));
             Assert.Matches("GameTimer/TimerText: \"00:1[0-9]\"", GameHost.Screen());
@@ -52,6 +52,8 @@ namespace Game.Tests
             // After the banner's delay the HUD's controls go and the end-of-round screen is filled.
             GameHost.Wait(DefaultVariables.Instance.GetFloat("DelayBeforeShowingEORScreen") + 0.5f);
             Assert.False(HUDManager.instance.playerControlsHierarchy.activeSelf);
+            // The time alive is the round's, not the 20 seconds the player stood in the menu before it.
+            Assert.InRange(PlayerController.localInstance.totalTimeAlive, 0.1f, 20f);
         }
 
         [Theory]
@@ -66,7 +68,14 @@ namespace Game.Tests
             GameHost.Wait(2 + pregame);
             Assert.Equal(mode, GameModeManager.instance.gameMode);
             Assert.Equal(size, Controller.instances.Count);
-            if (mode == GameModeManager.GameMode.TEAM_5V5) Assert.Equal(size / 2, Controller.instances.Count(c => c.team == 0));
+            if (mode == GameModeManager.GameMode.TEAM_5V5)
+            {
+                Assert.Equal(size / 2, Controller.instances.Count(c => c.team == 0));
+                // The map's flag scores for the team holding it: the round ends with a winner.
+                GameHost.Wait(DefaultVariables.Instance.GetInt("GameTime5v5"));
+                Assert.True(PhotonGameController.instance.isGameEnded);
+                Assert.True(GamePreEndedPopup.instance.teamWinHierarchy.activeSelf || GamePreEndedPopup.instance.teamLoseHierarchy.activeSelf);
+            }
             NoExceptions();
         }
 
@@ -102,6 +111,7 @@ namespace Game.Tests
             Assert.True(GameHost.Tap(Buttons + "AttackButton"));
             GameHost.Wait(0.5f);
             Assert.True(bot.health < before, bot.health + " of " + before);
+            Assert.Contains(Hud + "damageText(Clone): \"" + Mathf.RoundToInt(before - bot.health), GameHost.Screen());
             GameHost.Wait(DefaultVariables.Instance.GetFloat(StaticStrings.VariablesKeys.BlockDuration));
             Assert.Equal(Player.BlockState.NotBlocking, me.blockState);
             NoExceptions();
@@ -163,6 +173,8 @@ namespace Game.Tests
             Assert.True(Me().health > 0);
             Assert.False(Shown(Hud + "DeathPopup"));
 
+            // Quitting while the player's spin (ability 2) runs.
+            Assert.True(GameHost.Tap(Buttons + "Ability2Button"));
             Assert.True(GameHost.Tap(Hud + "PauseButton"));
             Assert.True(Shown(Hud + "PauseWindow/QuitButton"));
             int deaths = PlayerController.localInstance.deaths;
@@ -207,6 +219,7 @@ namespace Game.Tests
             Assert.False(Shown(Hud + "PlayerControls"));
             for (int i = 0; i < 40 && Step() == "KillBotWithAttack"; i++) { GameHost.Tap(Buttons + "AttackButton"); GameHost.Wait(0.5f); }
             Assert.Equal("KillEnemy", Step());
+            Assert.Contains(Hud + "Medals/MedalUIParent/Medal(Clone)/Name: \"MEDAL_FirstBlood\"", GameHost.Screen());
             WalkTo(() => new Vector3(6f, 0f, 0f), 1f);
             Assert.Equal("HiddenBotWithDash", Step());
             // The dash button dragged toward the marker, up and right (the step takes 16° to 90°).

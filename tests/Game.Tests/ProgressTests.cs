@@ -10,7 +10,11 @@ namespace Game.Tests
     {
         const string Ended = Hud + "GameEndedPopup/";
 
-        static DateTime ForgeDone() { return Convert.ToDateTime(ForgeSaveGameData.ForgeCompleteTimeStamp); }
+        // The forge's saved end, within the seconds since it was set, lies the given minutes from now.
+        static void ForgeDoneIn(double minutes)
+        {
+            Assert.InRange((Convert.ToDateTime(ForgeSaveGameData.ForgeCompleteTimeStamp) - Global.LoginTime).TotalMinutes, minutes - 0.25, minutes);
+        }
 
         [Fact]
         public void J23_ForgeRunsDownShortenedByARoundAndAVideoThenGivesAnUnownedItemAndRestarts()
@@ -20,23 +24,26 @@ namespace Game.Tests
             Yodo1U3dUtils.OnlineConfig["ForgeVideoAdvertSwitch"] = "true";
             Yodo1U3dUtils.OnlineConfig["ForgeVideoSubtractTime"] = "1";
             LaunchToMenu();
-            Assert.Equal(Global.LoginTime.AddMinutes(91).ToString(), ForgeSaveGameData.ForgeCompleteTimeStamp);
+            ForgeDoneIn(91);
 
             // The end of a round (GameEndedPopup.Populate's hook) takes off FinishEloModeSubtractTime minutes.
             ForgeManager.Instance.GameEndSubtractTime();
-            Assert.Equal(Global.LoginTime.AddMinutes(61).ToString(), ForgeSaveGameData.ForgeCompleteTimeStamp);
+            ForgeDoneIn(61);
 
             Assert.True(GameHost.Tap(Main + "MainMenu/ForgeButton"));
-            Assert.Matches("Forge/Incomplete/CountDown/Time: \"Forge_Time01:00:5[0-9]\"", GameHost.Screen());
+            Assert.Matches("Forge/Incomplete/CountDown/Time: \"Forge_Time01:00:[0-5][0-9]\"", GameHost.Screen());
             Assert.Contains(Main + "Forge/Incomplete/StateButton [button] \"Forge_Button2\"", GameHost.Screen());
             Assert.True(GameHost.Tap(Main + "Forge/Incomplete/StateButton"));
-            Assert.Equal(Global.LoginTime.AddMinutes(1).ToString(), ForgeSaveGameData.ForgeCompleteTimeStamp);
+            ForgeDoneIn(1);
             Assert.Equal(0, ForgeSaveGameData.ForgeShowVideoButtonRound);
             Assert.Contains("StateButton [button] \"Forge_Incompleted\"", GameHost.Screen());
 
             GameHost.Wait(30);
             Assert.Contains(Main + "Forge/Incomplete/CountDown/Time: \"Forge_Time00:00:", GameHost.Screen());
+            // The forge ends while its screen is closed: reopened, it is ready to collect.
+            Assert.True(GameHost.Tap(Main + "Forge/BackButton"));
             GameHost.Wait(31);
+            Assert.True(GameHost.Tap(Main + "MainMenu/ForgeButton"));
             Assert.Contains(Main + "Forge/Incomplete/StateButton [button] \"Forge_Receive\"", GameHost.Screen());
 
             var unowned = ForgeManager.Instance.m_lockList.FindAll(d => SaveGameInventory.Instance.GetItem(d.m_itemID) == null).ConvertAll(d => d.m_itemID);
@@ -44,7 +51,7 @@ namespace Game.Tests
             var item = Regex.Match(GameHost.Screen(), "Forge/Obtained/Item1/Name: \"(.+)_DISPLAYNAME\"").Groups[1].Value;
             Assert.Contains(item, unowned);
             Assert.NotNull(SaveGameInventory.Instance.GetItem(item));
-            Assert.Equal(Global.LoginTime.AddMinutes(91).ToString(), ForgeSaveGameData.ForgeCompleteTimeStamp);
+            ForgeDoneIn(91);
 
             Assert.True(GameHost.Tap(Main + "Forge/Obtained/OkButton"));
             Assert.DoesNotContain("Forge/Obtained", GameHost.Screen());
@@ -144,9 +151,10 @@ namespace Game.Tests
             Assert.False(GameHost.Tap(Main + "ActivityTask/ReceiveButton"));
             Assert.True(GameHost.Tap(Main + "ActivityTask/CloseButton"));
 
-            // Nothing in the game calls OnComplete, the event's only progress step: the test takes its five steps.
-            for (int i = 0; i < 5; i++) ActivityTaskManager.Instance.OnComplete(ActivityTaskManager.AcitivityType.LonelyDog_1);
+            // The first task counts the player's kills in its mode, free for all: a round with five completes it.
+            PlayRound(5);
             Assert.Equal(AchievementManager.AchievementState.COMPLETE, ActivityTaskManager.GetActivityTaskState(ActivityTaskManager.AcitivityType.LonelyDog_1));
+            Assert.Equal(0, ActivityTaskManager.GetAchievementProgress(ActivityTaskManager.AcitivityType.LonelyDog_2));
             Assert.Null(SaveGameInventory.Instance.GetItem("Pack_Hero"));
             Assert.True(GameHost.Tap(Main + "MainMenu/ActivityTaskButton"));
             Assert.True(GameHost.Tap(Main + "ActivityTask/ReceiveButton"));

@@ -170,9 +170,10 @@ namespace Game.Tests
             Assert.True(GameHost.Tap(Main + "TimeReward/CollectButton"));
             Assert.Equal(9, Currency(CurrencyTypes.Gems));
 
-            // Half a minute passes while the game is closed: the saved end time moves back.
+            // Half a minute passes while the game is closed: the saved end time moves back, and by the time the
+            // host's waits ran the game's clock ahead of the wall clock that the next start reads.
             long end = long.Parse(PlayfabPrefs.GetString(TimeRewardDataManager.StartTimeRewardTimeKey));
-            PlayfabPrefs.SetString(TimeRewardDataManager.StartTimeRewardTimeKey, (end - TimeSpan.FromSeconds(30).Ticks).ToString());
+            PlayfabPrefs.SetString(TimeRewardDataManager.StartTimeRewardTimeKey, (end - TimeSpan.FromSeconds(30).Ticks - (Global.LoginTime - DateTime.Now).Ticks).ToString());
             GameHost.Quit();
             Restart();
             Yodo1U3dUtils.OnlineConfig["TimeRewardMaxTime"] = "60";

@@ -114,6 +114,28 @@ namespace Game.Tests
         }
     
         [Fact]
+        public void J32_InInfinitiTheVideoBlocksForTheOnlineInvincibleTimeFromTheVideo()
+        {
+            Yodo1U3dUtils.OnlineConfig["InvincibleTime"] = "4";
+            Yodo1U3dUtils.OnlineConfig["MoreModeUnlockLevel"] = "1";
+            Yodo1U3dUtils.OnlineConfig["PlayersperRoomInfiniti"] = "1";
+            LaunchToMenu();
+            Assert.True(GameHost.Tap(Main + "MainMenu/MoreModeButton"));
+            Assert.True(GameHost.Tap(Main + "MoreModes/ModeList/Infiniti/SelectButton"));
+            GameHost.Wait(1);
+            Assert.True(GameHost.Tap(Main + "MainMenu/PlayButton"));
+            GameHost.Wait(2);
+            Assert.True(GameHost.Tap(Hud + "GameplayButtons/BuffButton"));
+            var me = Player.instances.Find(p => p.controller == PlayerController.localInstance);
+            // Past the Play button's four seconds the block holds; four seconds from the video it ends.
+            GameHost.Wait(3);
+            Assert.Equal(Player.BlockState.Blocking, me.blockState);
+            GameHost.Wait(1.5f);
+            Assert.Equal(Player.BlockState.NotBlocking, me.blockState);
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
+
+        [Fact]
         public void J7_MoreModesLocksByLevelChangesTheSavedModeAndShowsHelp()
         {
             const string modes = Main + "MoreModes/ModeList/";
@@ -153,11 +175,11 @@ namespace Game.Tests
             // A bomb that kills two players calls this on its thrower.
             PlayerController.localInstance.RpcCheckForBombKillMedal(2);
             GameHost.Wait(0.2f);
-            Assert.Contains(Hud + "Medals/MedalUIParent/Medal(Clone)/Name: \"MEDAL_MEDAL_DoubleBomb\"", GameHost.Screen());
+            Assert.Contains(Hud + "Medals/MedalUIParent/Medal(Clone)/Name: \"MEDAL_DoubleBomb\"", GameHost.Screen());
             WaitFor(Hud + "GamePreEnded/FfaHierarchy/Text", 20);
             WaitFor(Ended + "StartPanel/ContinueButton", 10);
             int total = TotalXP();
-            Assert.Equal(RoundXP() + dalratra.Singleton<MedalTypesStats>.Instance.statsById["MEDAL_DoubleBomb"].XPReward, total);
+            Assert.Equal(RoundXP() + dalratra.Singleton<MedalTypesStats>.Instance.statsById["DoubleBomb"].XPReward, total);
 
             Assert.True(GameHost.Tap(Ended + "StartPanel/ContinueButton"));
             for (float t = 0; t < 15 && !Shown(Ended + "SecondPanel/ExitButton"); t += 0.5f)

@@ -156,7 +156,7 @@ namespace Game.Tests
             Assert.Contains(Chest + "PostOpenButtons/OkayButton [button]", GameHost.Screen());
             Assert.True(Count(CurrencyTypes.Gems) > gems);
             Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.TimeRewardCount));
-            Assert.Equal(Global.LoginTime.AddSeconds(240).ToString(), PlayerProfile.GetStatString(PlayerProfileStats.TimeRewardExpireTime));
+            Assert.InRange((System.DateTime.Parse(PlayerProfile.GetStatString(PlayerProfileStats.TimeRewardExpireTime)) - Global.LoginTime).TotalSeconds, 234, 240);
             Assert.Matches("OuhuangChestButton \\[button\\] \"0[34]:", GameHost.Screen());
             Tap(Chest + "PostOpenButtons/OkayButton");
             gems = Count(CurrencyTypes.Gems);

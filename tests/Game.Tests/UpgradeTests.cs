@@ -16,6 +16,17 @@ namespace Game.Tests
             GameHost.Frames(3);
         }
 
+        const string Debug = Main + "Settings/DebugPanel/";
+
+        // Ten taps on the settings' music button open the debug panel (the remote ShowDebug set before the start).
+        static void OpenDebugPanel()
+        {
+            Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
+            for (int i = 0; i < 9; i++) Assert.True(GameHost.Tap(Main + "Settings/MusicButton"));
+            Assert.False(Shown(Debug));
+            Assert.True(GameHost.Tap(Main + "Settings/MusicButton"));
+        }
+
         static object Field(object target, string name)
         {
             return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.FlattenHierarchy).GetValue(target);
@@ -117,11 +128,15 @@ namespace Game.Tests
         [Fact]
         public void J33_ProfileSeasonPodiumAndLeaderboardShowTheLocalData()
         {
+            Yodo1U3dUtils.OnlineConfig["ShowDebug"] = "true";
             LaunchAndSkipTutorial();
-            PlayerProfile.SetStat(PlayerProfileStats.Level, 4);
+            // The debug panel's rank and level steps: 1000 to 1100 (silver) to 1300 (gold), level 1 to 4.
+            OpenDebugPanel();
+            for (int i = 0; i < 2; i++) Assert.True(GameHost.Tap(Debug + "AddEloButton"));
+            for (int i = 0; i < 3; i++) Assert.True(GameHost.Tap(Debug + "AddLevelButton"));
+            // Nothing in this version counts kills of earlier games, ranked games or seasons: they stand for the server's.
             PlayerProfile.SetStat(PlayerProfileStats.TotalKills, 12);
             PlayerProfile.SetStat(PlayerProfileStats.GamesRankedCompleted, 5);
-            PlayerProfile.SetStat(PlayerProfileStats.RankedElo, 1300);
             PlayerProfile.SetStat(PlayerProfileStats.SeasonEndToShow, 1);
             PlayerProfile.SetStat(PlayerProfileStats.PreResetGamesRankedCompleted, 5);
             PlayerProfile.SetStat(PlayerProfileStats.PreResetRankedElo, 1100);
@@ -186,21 +201,28 @@ namespace Game.Tests
         [Fact]
         public void J42_TenMusicTapsOpenTheDebugPanelWhenSwitchedOnAndItsCommandsAct()
         {
-            const string Settings = Main + "Settings/";
             Yodo1U3dUtils.OnlineConfig["ShowDebug"] = "true";
-            LaunchAndSkipTutorial();
-            Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
-            for (int i = 0; i < 9; i++) Assert.True(GameHost.Tap(Settings + "MusicButton"));
-            Assert.False(Shown(Settings + "DebugPanel"));
-            Assert.True(GameHost.Tap(Settings + "MusicButton"));
-            Assert.True(Shown(Settings + "DebugPanel/AddGemsButton"));
+            LaunchToMenu();
+            OpenDebugPanel();
+            Assert.True(Shown(Debug + "AddGemsButton"));
 
             int level = PlayerProfile.GetStatInt(PlayerProfileStats.Level);
-            Assert.True(GameHost.Tap(Settings + "DebugPanel/AddGemsButton"));
-            Assert.True(GameHost.Tap(Settings + "DebugPanel/AddLevelButton"));
+            Assert.True(GameHost.Tap(Debug + "AddGemsButton"));
+            Assert.True(GameHost.Tap(Debug + "AddLevelButton"));
             Assert.Equal(1000, SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.Gems));
             Assert.Contains(Main + "CurrencyBar/Currency/Gems: \"01000\"", GameHost.Screen());
             Assert.Equal(level + 1, PlayerProfile.GetStatInt(PlayerProfileStats.Level));
+
+            // The round's end announces the next rank, and the menu shows the same rank.
+            Assert.True(GameHost.Tap(Debug + "AddEloButton"));
+            Assert.True(GameHost.Tap(Main + "Settings/CloseButton"));
+            Assert.True(GameHost.Tap(Main + "MainMenu/PlayButton"));
+            for (float t = 0; t < 20 && !Shown(Hud + "GameEndedPopup/StartPanel/ContinueButton"); t += 0.5f) GameHost.Wait(0.5f);
+            Assert.Contains(Hud + "GameEndedPopup/StartPanel/GameEndLevel/Text: \"RANK_UP\"", GameHost.Screen());
+            GameHost.Quit();
+            Restart();
+            Launch();
+            Assert.Contains(Main + "MainMenu/Profile/LevelIcon/LevelIcon(Clone)/RankName: \"PROFILE_GRADE_SILVER\"", GameHost.Screen());
             NoExceptions();
         }
 
