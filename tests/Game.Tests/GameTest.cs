@@ -45,6 +45,7 @@ namespace Game.Tests
                         if (!f.IsLiteral && !f.IsInitOnly && (typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(GameObject))) f.SetValue(null, null);
                         if (!f.IsLiteral && f.GetValue(null) is ICollection list && list.GetType().GetMethod("Clear", Type.EmptyTypes) is MethodInfo clear) clear.Invoke(list, null);
                     }
+            MedalsManager.instance = new MedalsManager();
             TTSDK.jumpID = PanelID.EOR;
             TTSDK.isGameTotalTime_ABTest = false;
             Yodo1U3dPayment.TestAnswerPaid = false;
