@@ -243,9 +243,7 @@ public static partial class Scenes
         return button.gameObject;
     }
 
-    // The novice tutorial's steps, in the order they run, with the tips box and the skip button. The fireball steps are left out:
-    // BotWithFireball ends when the bot's fireball touches the player (a trigger contact), PlayerUseFireBall on a fireball hit
-    // (Physics.SphereCastAll); the stand-in simulates no physics.
+    // The novice tutorial's steps, in the order they run, with the tips box and the skip button.
     static void BuildTutorial(Transform hud)
     {
         var tutorial = Make.Ui<TutorialManager>("Tutorial", hud);
@@ -260,8 +258,10 @@ public static partial class Scenes
         Step<TutorialStep_KillBotWithAttack>("KillBotWithAttack", tutorial.transform, TutorialStep.HUDElementsToEnable.AttackButton).Set("botName", "Dummy");
         Step<TutorialStep_MoveToPoint>("KillEnemy", tutorial.transform, TutorialStep.HUDElementsToEnable.KillEnemy)
             .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(6f, 0f, 0f)).Set("pointRadius", 1.5f).Set("artScaleMultiplier", 1f);
+        Step<TutorialStep_BotWithFireball>("BotWithFireball", tutorial.transform, TutorialStep.HUDElementsToEnable.BotWithFireball);
         Step<TutorialStep_HiddenBotWithDash>("HiddenBotWithDash", tutorial.transform, TutorialStep.HUDElementsToEnable.HiddenBotWithDash)
             .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(8f, 0f, 4f)).Set("pointRadius", 2f).Set("artScaleMultiplier", 1f);
+        Step<TutorialStep_PlayerUseFireBall>("PlayerUseFireBall", tutorial.transform, TutorialStep.HUDElementsToEnable.PlayerUseFireBall);
         Step<TutorialStep_FinishTutorial>("FinishTutorial", tutorial.transform, TutorialStep.HUDElementsToEnable.FinishTutorial)
             .Set("pointArtPrefab", point).Set("pointPosition", new Vector3(0f, 0f, 0f)).Set("pointRadius", 1.5f).Set("artScaleMultiplier", 1f);
         Step<TutorialStep_Gameplay>("Gameplay", tutorial.transform, TutorialStep.HUDElementsToEnable.Gameplay);

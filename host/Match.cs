@@ -79,12 +79,19 @@ public static partial class Prefabs
         }
     }
 
-    // A map: blank ground with one pickup station in the middle.
+    // A map: blank ground with one pickup station in the middle, walled round on the walls' layer 9 (fireballs stop there, bots can't see through).
     static GameObject Map(string name, GameObject spawner)
     {
         using (EngineHost.Assets())
         {
             var map = new GameObject(name);
+            foreach (var (x, z) in new[] { (0f, 25f), (0f, -25f), (25f, 0f), (-25f, 0f) })
+            {
+                var wall = new GameObject("Wall") { layer = 9 }.AddComponent<BoxCollider>();
+                wall.transform.SetParent(map.transform, false);
+                wall.transform.localPosition = new Vector3(x, 0f, z);
+                wall.size = new Vector3(x == 0f ? 52f : 2f, 4f, z == 0f ? 52f : 2f);
+            }
             var locator = new GameObject("PickupLocator", typeof(PickupLocator));
             locator.transform.SetParent(map.transform, false);
             locator.GetComponent<PickupLocator>().Set("prefabToSpawn", spawner);
@@ -156,7 +163,7 @@ public static partial class Prefabs
             var hook = Prefab<Hook>("Hook");
             abilities.Set("hookPrefab", hook.Set("hook", new[] { hook.transform }));
             var slam = Prefab<Slam>("Slam");
-            slam.gameObject.AddComponent<SphereCollider>();
+            slam.GetComponent<SphereCollider>().isTrigger = true;
             abilities.Set("slamPrefab", slam);
             abilities.Set("abilityPrefabs", new Warrior.Ability.Ability[] { Prefab<SpinAttack>("SpinAttack") });
             c.levelUpPFX = Pfx("LevelUpPFX"); c.stunPFX = Pfx("StunPFX"); c.healPFX = Pfx("HealPFX"); c.healPickupPFX = Pfx("HealPickupPFX");
@@ -182,7 +189,9 @@ public static partial class Prefabs
     {
         using (EngineHost.Assets())
         {
-            var go = new GameObject(name);
+            // On the players' layer 8 that fireballs, hooks and slams look for (GrassHideable moves a hidden body to 11).
+            var go = new GameObject(name) { layer = 8 };
+            go.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
             var player = go.AddComponent<Player>();
             go.AddComponent<GrassHideable>();
             if (bot) go.AddComponent<NavMeshAgent>();

@@ -209,6 +209,18 @@ public class Player : Killable
         agent = GetComponent<NavMeshAgent>();
     }
 
+    /// <summary>
+    /// In the tutorial's fireball step the bot's fireball carries a trigger sphere: its touching the
+    /// local body holds the fireball there and ends the step.
+    /// </summary>
+    void OnTriggerEnter(Collider other)
+    {
+        if (controller && controller.isMe && other.GetComponent<Fireball>() != null)
+        {
+            TutorialManager.instance.touchTutorialFire = true;
+        }
+    }
+
     void OnDestroy()
     {
         instances.Remove(this);

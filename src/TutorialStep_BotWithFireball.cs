@@ -37,7 +37,7 @@ public class TutorialStep_BotWithFireball : TutorialStep
 	{
 		base.Show();
 		// The bot is spawned through the network wrapper with locked movement and the
-		// inspector-set looks, and can use two abilities.
+		// inspector-set looks; its abilities are set a frame later.
 		GameObject gameObject = PhotonWrapper.Instantiate(BotManager.instance.botController.name, Vector3.zero, Quaternion.identity, false);
 		spawnedBot = gameObject.GetComponent<BotController>();
 		spawnedBot.SetMovementLocked(true);
@@ -46,7 +46,6 @@ public class TutorialStep_BotWithFireball : TutorialStep
 		spawnedBot.forcedHat = botHatIndex;
 		spawnedBot.forcedFace = botFaceIndex;
 		spawnedBot.forcedTail = botTailIndex;
-		spawnedBot.SetAbilities(2, 0);
 		PlayerController.localInstance.controlledPlayer.moveDirection = Helpers.Vec3Zero;
 		TutorialManager.instance.tips.RectPos(TutorialTips.Edge.BottomLeft);
 		StartCoroutine(DelayedSetBotName());
@@ -59,6 +58,8 @@ public class TutorialStep_BotWithFireball : TutorialStep
 	private IEnumerator DelayedSetBotName()
 	{
 		yield return null;
+		// Set once the bot's Start has given it its own random abilities.
+		spawnedBot.SetAbilities(2, 0);
 		spawnedBot.controlledPlayer.transform.position = new Vector3(-2.83f, 0f, 7.22f);
 		spawnedBot.controlledPlayer.statsBar.playerName.text = GUIUtils.GetTermTranslation("NoviceTutrialTips_BotName");
 		spawnedBot.controlledPlayer.transform.LookAt(PlayerController.localInstance.controlledPlayer.transform);

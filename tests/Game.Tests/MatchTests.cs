@@ -107,6 +107,70 @@ namespace Game.Tests
             NoExceptions();
         }
 
+        // Drags the ability button toward the point and lets go: the ability goes that way.
+        static void Aim(string button, Vector3 at)
+        {
+            Vector3 to = at - Me().position;
+            Assert.True(GameHost.Drag(Buttons + button, new Vector2(to.x, to.z)));
+            Assert.True(GameHost.Release(Buttons + button));
+        }
+
+        static void PlayWithAbility(Warrior.Ability.EAbilityType ability)
+        {
+            Play(2, () => SelectionMenuAbility.SetCurrentAbility(1, (int)ability - 1));
+        }
+
+        // A fireball released at the wall round the arena goes out there; the next one, released at the bot, hurts it and goes out.
+        [Fact]
+        public void J9_AFireballStopsOnAWallAndOnTheBotInItsPath()
+        {
+            PlayWithAbility(Warrior.Ability.EAbilityType.Fireball);
+            float side = Mathf.Sign(Me().position.z);
+            Aim("Ability1Button", Me().position + new Vector3(0f, 0f, side));
+            GameHost.Wait(0.3f);
+            var fireball = Fireball.instances.Single(f => f.gameObject.activeSelf);
+            GameHost.Wait((25f - Mathf.Abs(Me().position.z)) / FireballAbilityStats.Instance.GetSpeed(1) + 0.3f);
+            Assert.False(fireball.gameObject.activeSelf);
+            Assert.True(Mathf.Abs(fireball.transform.position.z) < 25f, fireball.transform.position.ToString());
+
+            GameHost.Wait(FireballAbilityStats.Instance.GetCooldown(1));
+            var bot = Bots().Single();
+            WalkTo(() => bot.position, 5f);
+            float before = bot.health;
+            Aim("Ability1Button", bot.position);
+            GameHost.Wait(1f);
+            Assert.True(bot.health < before, bot.health + " of " + before);
+            Assert.DoesNotContain(Fireball.instances, f => f.gameObject.activeSelf);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J9_AHookPullsTheBotToThePlayer()
+        {
+            PlayWithAbility(Warrior.Ability.EAbilityType.Hook);
+            var bot = Bots().Single();
+            WalkTo(() => bot.position, 5f);
+            float before = bot.health, distance = (bot.position - Me().position).magnitude;
+            Aim("Ability1Button", bot.position);
+            GameHost.Wait(1.5f);
+            Assert.True(bot.health < before, bot.health + " of " + before);
+            Assert.True((bot.position - Me().position).magnitude < distance - 1f, (bot.position - Me().position).magnitude + " from " + distance);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J9_ASlamStunsTheBotInItsRadius()
+        {
+            PlayWithAbility(Warrior.Ability.EAbilityType.Slam);
+            var bot = Bots().Single();
+            WalkTo(() => bot.position, 1.5f);
+            Assert.True(GameHost.Tap(Buttons + "Ability1Button"));
+            bool stunned = false;
+            for (int i = 0; i < 20 && !stunned; i++, GameHost.Wait(0.05f)) stunned = bot.stunPFXPlaying;
+            Assert.True(stunned);
+            NoExceptions();
+        }
+
         [Fact]
         public void J9_APickupInReachIsCollected()
         {
@@ -182,8 +246,8 @@ namespace Game.Tests
             return step ? step.name : "";
         }
 
-        // A first start runs move, pips, move, attack, move, dash and move to the end and records the tutorial as played:
-        // the menu then asks for a name, and the next start goes to the menu. (The fireball steps need physics contacts.)
+        // A first start runs move, pips, move, attack, move, the bot's fireball, dash, the player's fireball and move to the end and
+        // records the tutorial as played: the menu then asks for a name, and the next start goes to the menu.
         [Fact]
         public void J14_TheNoviceTutorialRunsItsStepsInOrderToTheEnd()
         {
@@ -208,13 +272,23 @@ namespace Game.Tests
             for (int i = 0; i < 40 && Step() == "KillBotWithAttack"; i++) { GameHost.Tap(Buttons + "AttackButton"); GameHost.Wait(0.5f); }
             Assert.Equal("KillEnemy", Step());
             WalkTo(() => new Vector3(6f, 0f, 0f), 1f);
+            // The bot's fireball flies at the player and stops on touching it.
+            Assert.Equal("BotWithFireball", Step());
+            for (int i = 0; i < 50 && Step() == "BotWithFireball"; i++) GameHost.Wait(0.1f);
             Assert.Equal("HiddenBotWithDash", Step());
+            Assert.True(TutorialManager.instance.touchTutorialFire);
             // The dash button dragged toward the marker, up and right (the step takes 16° to 90°).
-            Vector3 to = new Vector3(8f, 0f, 4f) - Me().position;
-            Assert.True(GameHost.Drag(Buttons + "Ability1Button", new Vector2(to.x, to.z)));
-            Assert.True(GameHost.Release(Buttons + "Ability1Button"));
+            Aim("Ability1Button", new Vector3(8f, 0f, 4f));
             Assert.True(Me().isDashing);
             GameHost.Wait(1);
+            // The player's own fireball, aimed at the bot, kills it.
+            Assert.Equal("PlayerUseFireBall", Step());
+            var bot = Bots().Single();
+            for (int i = 0; i < 5 && Step() == "PlayerUseFireBall"; i++)
+            {
+                Aim("Ability2Button", bot.position);
+                GameHost.Wait(FireballAbilityStats.Instance.GetCooldown(1));
+            }
             Assert.Equal("FinishTutorial", Step());
             WalkTo(() => Vector3.zero, 1f);
             Assert.Equal("Gameplay", Step());

@@ -97,6 +97,7 @@ namespace UnityEngine
             }
             Time.deltaTime = frameDelta;
             ForEachLive(c => { if (!c.m_Started) { c.m_Started = true; Send(c, "Start"); } });
+            Physics.SendTriggers();
             ForEachLive(c =>
             {
                 if (c.m_Started) Send(c, "Update");
@@ -133,6 +134,7 @@ namespace UnityEngine
             Input.s_TapFrame = -1;
             Time.timeScale = 1f;
             UnityEngine.Random.InitState(0);
+            Physics.Reset();
             Resources.Clear();
             PlayerPrefs.Forget();
             Application.Reset();
