@@ -85,12 +85,12 @@ public static partial class Prefabs
         using (EngineHost.Assets())
         {
             var map = new GameObject(name);
-            foreach (var (x, z) in new[] { (0f, 25f), (0f, -25f), (25f, 0f), (-25f, 0f) })
+            foreach (var (x, z) in new[] { (0f, 45f), (0f, -45f), (45f, 0f), (-45f, 0f) })
             {
                 var wall = new GameObject("Wall") { layer = 9 }.AddComponent<BoxCollider>();
                 wall.transform.SetParent(map.transform, false);
                 wall.transform.localPosition = new Vector3(x, 0f, z);
-                wall.size = new Vector3(x == 0f ? 52f : 2f, 4f, z == 0f ? 52f : 2f);
+                wall.size = new Vector3(x == 0f ? 92f : 2f, 4f, z == 0f ? 92f : 2f);
             }
             var locator = new GameObject("PickupLocator", typeof(PickupLocator));
             locator.transform.SetParent(map.transform, false);

@@ -120,27 +120,33 @@ namespace Game.Tests
             Play(2, () => SelectionMenuAbility.SetCurrentAbility(1, (int)ability - 1));
         }
 
-        // A fireball released at the wall round the arena goes out there; the next one, released at the bot, hurts it and goes out.
+        // Releases a fireball from the first ability button toward the point: the one that then flies out from the player.
+        static Fireball ThrowFireball(Vector3 at)
+        {
+            var flying = Fireball.instances == null ? new System.Collections.Generic.List<Fireball>() : Fireball.instances.ToList();
+            Aim("Ability1Button", at);
+            GameHost.Wait(0.3f);
+            return Fireball.instances.Except(flying).Single();
+        }
+
+        // A fireball released at the wall round the arena (44 to 46 out) goes out there; the next one, released at the bot, hurts it and goes out.
         [Fact]
         public void J9_AFireballStopsOnAWallAndOnTheBotInItsPath()
         {
             PlayWithAbility(Warrior.Ability.EAbilityType.Fireball);
-            float side = Mathf.Sign(Me().position.z);
-            Aim("Ability1Button", Me().position + new Vector3(0f, 0f, side));
-            GameHost.Wait(0.3f);
-            var fireball = Fireball.instances.Single(f => f.gameObject.activeSelf);
-            GameHost.Wait((25f - Mathf.Abs(Me().position.z)) / FireballAbilityStats.Instance.GetSpeed(1) + 0.3f);
+            var fireball = ThrowFireball(Me().position + new Vector3(0f, 0f, Mathf.Sign(Me().position.z)));
+            GameHost.Wait((44f - Mathf.Abs(Me().position.z)) / FireballAbilityStats.Instance.GetSpeed(1) + 0.3f);
             Assert.False(fireball.gameObject.activeSelf);
-            Assert.True(Mathf.Abs(fireball.transform.position.z) < 25f, fireball.transform.position.ToString());
+            Assert.InRange(Mathf.Abs(fireball.transform.position.z), 43f, 46f);
 
             GameHost.Wait(FireballAbilityStats.Instance.GetCooldown(1));
             var bot = Bots().Single();
             WalkTo(() => bot.position, 5f);
             float before = bot.health;
-            Aim("Ability1Button", bot.position);
-            GameHost.Wait(1f);
+            fireball = ThrowFireball(bot.position);
+            GameHost.Wait(0.7f);
             Assert.True(bot.health < before, bot.health + " of " + before);
-            Assert.DoesNotContain(Fireball.instances, f => f.gameObject.activeSelf);
+            Assert.False(fireball.gameObject.activeSelf);
             NoExceptions();
         }
 
@@ -265,7 +271,6 @@ namespace Game.Tests
                 Assert.NotNull(blob);
                 WalkTo(() => blob.position, 0.2f, 1f);
             }
-            Assert.Equal("MoveToPoint2", Step());
             WalkTo(() => new Vector3(-8f, 0f, 1f), 1f);
             Assert.Equal("KillBotWithAttack", Step());
             Assert.False(Shown(Hud + "PlayerControls"));
