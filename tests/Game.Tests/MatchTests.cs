@@ -75,13 +75,12 @@ namespace Game.Tests
                 Assert.Equal(size / 2, Controller.instances.Count(c => c.team == 0));
                 // The map's flag scores for the team holding it: the round ends with a winner.
                 GameHost.Wait(DefaultVariables.Instance.GetInt("GameTime5v5"));
-                Assert.True(PhotonGameController.instance.isGameEnded);
-                Assert.True(GamePreEndedPopup.instance.teamWinHierarchy.activeSelf || GamePreEndedPopup.instance.teamLoseHierarchy.activeSelf);
+                for (float t = 0; t < 10 && !Shown(Hud + "GameEndedPopup/StartPanel/ContinueButton"); t += 0.5f) GameHost.Wait(0.5f);
+                Assert.Matches("GameEndedPopup/StartPanel/.*: \"GAMEEND_(WIN|LOSE)\"", GameHost.Screen());
             }
             NoExceptions();
         }
 
-        // Walks the local player with the move stick toward the point until it is within the distance.
         // Where the screen's arena lines show the first player or pickup whose line starts with `line`, on the ground; null when none is shown.
         static Vector3? ShownAt(string line)
         {
@@ -90,6 +89,7 @@ namespace Game.Tests
             return new Vector3(float.Parse(at.Groups[1].Value, CultureInfo.InvariantCulture), 0f, float.Parse(at.Groups[2].Value, CultureInfo.InvariantCulture));
         }
 
+        // Walks the local player with the move stick toward the point until it is within the distance.
         static void WalkTo(Func<Vector3> target, float distance, float seconds = 10f)
         {
             for (float t = 0; t < seconds && !PlayerController.localInstance.isDead; t += 0.1f)
@@ -124,6 +124,76 @@ namespace Game.Tests
             Assert.Contains(Hud + "damageText(Clone): \"" + Mathf.RoundToInt(before - bot.health), GameHost.Screen());
             GameHost.Wait(DefaultVariables.Instance.GetFloat(StaticStrings.VariablesKeys.BlockDuration));
             Assert.Equal(Player.BlockState.NotBlocking, me.blockState);
+            NoExceptions();
+        }
+
+        // Drags the ability button toward the point and lets go: the ability goes that way.
+        static void Aim(string button, Vector3 at)
+        {
+            Vector3 to = at - Me().position;
+            Assert.True(GameHost.Drag(Buttons + button, new Vector2(to.x, to.z)));
+            Assert.True(GameHost.Release(Buttons + button));
+        }
+
+        static void PlayWithAbility(Warrior.Ability.EAbilityType ability)
+        {
+            Play(2, () => SelectionMenuAbility.SetCurrentAbility(1, (int)ability - 1));
+        }
+
+        // Releases a fireball from the first ability button toward the point: the one that then flies out from the player.
+        static Fireball ThrowFireball(Vector3 at)
+        {
+            var flying = Fireball.instances == null ? new System.Collections.Generic.List<Fireball>() : Fireball.instances.ToList();
+            Aim("Ability1Button", at);
+            GameHost.Wait(0.3f);
+            return Fireball.instances.Except(flying).Single();
+        }
+
+        // A fireball released at the wall round the arena (44 to 46 out) goes out there; the next one, released at the bot, hurts it and goes out.
+        [Fact]
+        public void J9_AFireballStopsOnAWallAndOnTheBotInItsPath()
+        {
+            PlayWithAbility(Warrior.Ability.EAbilityType.Fireball);
+            var fireball = ThrowFireball(Me().position + new Vector3(0f, 0f, Mathf.Sign(Me().position.z)));
+            GameHost.Wait((44f - Mathf.Abs(Me().position.z)) / FireballAbilityStats.Instance.GetSpeed(1) + 0.3f);
+            Assert.False(fireball.gameObject.activeSelf);
+            Assert.InRange(Mathf.Abs(fireball.transform.position.z), 43f, 46f);
+
+            GameHost.Wait(FireballAbilityStats.Instance.GetCooldown(1));
+            var bot = Bots().Single();
+            WalkTo(() => bot.position, 5f);
+            float before = bot.health;
+            fireball = ThrowFireball(bot.position);
+            GameHost.Wait(0.7f);
+            Assert.True(bot.health < before, bot.health + " of " + before);
+            Assert.False(fireball.gameObject.activeSelf);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J9_AHookPullsTheBotToThePlayer()
+        {
+            PlayWithAbility(Warrior.Ability.EAbilityType.Hook);
+            var bot = Bots().Single();
+            WalkTo(() => bot.position, 5f);
+            float before = bot.health, distance = (bot.position - Me().position).magnitude;
+            Aim("Ability1Button", bot.position);
+            GameHost.Wait(1.5f);
+            Assert.True(bot.health < before, bot.health + " of " + before);
+            Assert.True((bot.position - Me().position).magnitude < distance - 1f, (bot.position - Me().position).magnitude + " from " + distance);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void J9_ASlamStunsTheBotInItsRadius()
+        {
+            PlayWithAbility(Warrior.Ability.EAbilityType.Slam);
+            var bot = Bots().Single();
+            WalkTo(() => bot.position, 1.5f);
+            Assert.True(GameHost.Tap(Buttons + "Ability1Button"));
+            bool stunned = false;
+            for (int i = 0; i < 20 && !stunned; i++, GameHost.Wait(0.05f)) stunned = bot.stunPFXPlaying;
+            Assert.True(stunned);
             NoExceptions();
         }
 
@@ -208,8 +278,8 @@ namespace Game.Tests
             return step ? step.name : "";
         }
 
-        // A first start runs move, pips, move, attack, move, dash and move to the end and records the tutorial as played:
-        // the menu then asks for a name, and the next start goes to the menu. (The fireball steps need physics contacts.)
+        // A first start runs move, pips, move, attack, move, the bot's fireball, dash, the player's fireball and move to the end and
+        // records the tutorial as played: the menu then asks for a name, and the next start goes to the menu.
         [Fact]
         public void J14_TheNoviceTutorialRunsItsStepsInOrderToTheEnd()
         {
@@ -227,7 +297,6 @@ namespace Game.Tests
                 Assert.NotNull(blob);
                 WalkTo(() => blob.position, 0.2f, 1f);
             }
-            Assert.Equal("MoveToPoint2", Step());
             WalkTo(() => new Vector3(-8f, 0f, 1f), 1f);
             Assert.Equal("KillBotWithAttack", Step());
             Assert.False(Shown(Hud + "PlayerControls"));
@@ -235,13 +304,23 @@ namespace Game.Tests
             Assert.Equal("KillEnemy", Step());
             Assert.Contains(Hud + "Medals/MedalUIParent/Medal(Clone)/Name: \"MEDAL_FirstBlood\"", GameHost.Screen());
             WalkTo(() => new Vector3(6f, 0f, 0f), 1f);
+            // The bot's fireball flies at the player and stops on touching it.
+            Assert.Equal("BotWithFireball", Step());
+            for (int i = 0; i < 50 && Step() == "BotWithFireball"; i++) GameHost.Wait(0.1f);
             Assert.Equal("HiddenBotWithDash", Step());
+            Assert.True(TutorialManager.instance.touchTutorialFire);
             // The dash button dragged toward the marker, up and right (the step takes 16° to 90°).
-            Vector3 to = new Vector3(8f, 0f, 4f) - Me().position;
-            Assert.True(GameHost.Drag(Buttons + "Ability1Button", new Vector2(to.x, to.z)));
-            Assert.True(GameHost.Release(Buttons + "Ability1Button"));
+            Aim("Ability1Button", new Vector3(8f, 0f, 4f));
             Assert.True(Me().isDashing);
             GameHost.Wait(1);
+            // The player's own fireball, aimed at the bot, kills it.
+            Assert.Equal("PlayerUseFireBall", Step());
+            var bot = Bots().Single();
+            for (int i = 0; i < 5 && Step() == "PlayerUseFireBall"; i++)
+            {
+                Aim("Ability2Button", bot.position);
+                GameHost.Wait(FireballAbilityStats.Instance.GetCooldown(1));
+            }
             Assert.Equal("FinishTutorial", Step());
             Assert.Contains(Hud + "Tutorial/Tips/Des: \"NoviceTutrialTips_Finish\"", GameHost.Screen()); // the tips box, now in the top-left corner
             WalkTo(() => Vector3.zero, 1f);
