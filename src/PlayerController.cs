@@ -19,7 +19,10 @@ public class PlayerController : Controller
     public float totalTimeAlive { get { return previousLivesTimeAlive + (isDead ? 0f : timeAlive); } }
 
     /// <summary>
-    /// The level grid is built here, before this player or anything else registers in it.
+    /// The level grid is built here, before this player or anything else registers in it. Then the
+    /// saved name, abilities, runes and outfit are loaded. The unique id is already set, so this
+    /// completes the last initialisation stages and the body spawns at once, before the game
+    /// controller that a loaded match scene starts next reads it.
     /// </summary>
     protected override void Awake()
     {
@@ -27,15 +30,6 @@ public class PlayerController : Controller
         LevelManager.Init();
         base.Awake();
         eloRating = PlayerProfile.GetElo();
-    }
-
-    /// <summary>
-    /// Loads the saved name, abilities, runes and outfit. The unique id is already set, so this
-    /// completes the last initialisation stages and the body spawns at once.
-    /// </summary>
-    protected override void Start()
-    {
-        base.Start();
         playerNameString = SaveGameAccountInfo.Instance.DisplayName;
         if (GameModeManager.instance.teamsEnabled)
         {
