@@ -108,6 +108,20 @@ namespace Game.Tests
             Assert.True(Shown(Main + "MainMenu/PlayButton"));
         }
 
+        // The ability list's entries are copies of one prefab, told apart as the screen shows them: the first by its name, the third as `Name#3`.
+        protected const string Abilities = Main + "AbilitySelect/ListHierarchy/AbilityListItem(Clone)";
+
+        protected const string Debug = Main + "Settings/DebugPanel/";
+
+        // Ten taps on the settings' music button open the debug panel (the remote ShowDebug set before the start).
+        protected static void OpenDebugPanel()
+        {
+            Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
+            for (int i = 0; i < 9; i++) Assert.True(GameHost.Tap(Main + "Settings/MusicButton"));
+            Assert.False(Shown(Debug));
+            Assert.True(GameHost.Tap(Main + "Settings/MusicButton"));
+        }
+
         protected static bool Shown(string path) { return GameHost.Screen().Contains(path); }
 
         protected static void NoExceptions() { Assert.Empty(EngineHost.LoggedExceptions); }

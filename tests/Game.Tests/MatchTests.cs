@@ -135,9 +135,24 @@ namespace Game.Tests
             Assert.True(GameHost.Release(Buttons + button));
         }
 
-        static void PlayWithAbility(Warrior.Ability.EAbilityType ability)
+        // Plays against one bot with the ability of the list entry in the first slot, chosen on the ability screen after the
+        // debug panel's level-ups that unlock it.
+        static void PlayWithAbility(string entry, int levelUps)
         {
-            Play(2, () => SelectionMenuAbility.SetCurrentAbility(1, (int)ability - 1));
+            Yodo1U3dUtils.OnlineConfig["ShowDebug"] = "true";
+            Play(2, () =>
+            {
+                OpenDebugPanel();
+                for (int i = 0; i < levelUps; i++) Assert.True(GameHost.Tap(Debug + "AddLevelButton"));
+                Assert.True(GameHost.Tap(Main + "Settings/CloseButton"));
+                Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
+                Assert.True(GameHost.Tap(Main + "Upgrades/Abilities/Slot1Button"));
+                Assert.True(GameHost.Tap(Main + "Upgrades/Abilities/ChangeButton"));
+                Assert.True(GameHost.Tap(Abilities + entry));
+                Assert.True(GameHost.Tap(Main + "AbilitySelect/Info/EquipButton"));
+                Assert.True(GameHost.Tap(Main + "Nav/MainMenuButton"));
+                GameHost.Wait(1);
+            });
         }
 
         // Releases a fireball from the first ability button toward the point: the one that then flies out from the player.
@@ -153,7 +168,7 @@ namespace Game.Tests
         [Fact]
         public void J9_AFireballStopsOnAWallAndOnTheBotInItsPath()
         {
-            PlayWithAbility(Warrior.Ability.EAbilityType.Fireball);
+            PlayWithAbility("#2", 0);
             var fireball = ThrowFireball(Me().position + new Vector3(0f, 0f, Mathf.Sign(Me().position.z)));
             GameHost.Wait((44f - Mathf.Abs(Me().position.z)) / FireballAbilityStats.Instance.GetSpeed(1) + 0.3f);
             Assert.False(fireball.gameObject.activeSelf);
@@ -173,7 +188,7 @@ namespace Game.Tests
         [Fact]
         public void J9_AHookPullsTheBotToThePlayer()
         {
-            PlayWithAbility(Warrior.Ability.EAbilityType.Hook);
+            PlayWithAbility("#3", 2);
             var bot = Bots().Single();
             WalkTo(() => bot.position, 5f);
             float before = bot.health, distance = (bot.position - Me().position).magnitude;
@@ -187,7 +202,7 @@ namespace Game.Tests
         [Fact]
         public void J9_ASlamStunsTheBotInItsRadius()
         {
-            PlayWithAbility(Warrior.Ability.EAbilityType.Slam);
+            PlayWithAbility("#4", 4);
             var bot = Bots().Single();
             WalkTo(() => bot.position, 1.5f);
             Assert.True(GameHost.Tap(Buttons + "Ability1Button"));

@@ -7,20 +7,6 @@ namespace Game.Tests
     // J29 abilities, J31 runes, J33 profile/season/leaderboard, J34 settings, J42 debug tools: driven through the host as the player does.
     public class UpgradeTests : GameTest
     {
-        // The ability list's entries are copies of one prefab, told apart as the screen shows them: the first by its name, the third as `Name#3`.
-        const string Abilities = Main + "AbilitySelect/ListHierarchy/AbilityListItem(Clone)";
-
-        const string Debug = Main + "Settings/DebugPanel/";
-
-        // Ten taps on the settings' music button open the debug panel (the remote ShowDebug set before the start).
-        static void OpenDebugPanel()
-        {
-            Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
-            for (int i = 0; i < 9; i++) Assert.True(GameHost.Tap(Main + "Settings/MusicButton"));
-            Assert.False(Shown(Debug));
-            Assert.True(GameHost.Tap(Main + "Settings/MusicButton"));
-        }
-
         static object Field(object target, string name)
         {
             return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.FlattenHierarchy).GetValue(target);
