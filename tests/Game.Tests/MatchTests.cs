@@ -106,7 +106,7 @@ namespace Game.Tests
         [Fact]
         public void J9_DashBlockAndAttackHitABotInReach()
         {
-            Play(2, () => SelectionMenuAbility.SetCurrentAbility(1, (int)Warrior.Ability.EAbilityType.Dash - 1));
+            PlayWithAbility("", 0);
             var me = Me();
             var bot = Bots().Single();
             Assert.True(GameHost.Tap(Buttons + "Ability1Button"));
