@@ -157,7 +157,7 @@ public static class GameHost
     // A push notification's payload, handed to the TT SDK's receiver as the phone does (by object name); false when there is none.
     public static bool Push(string payload)
     {
-        var receiver = EngineHost.FindPath("TTSDK");
+        var receiver = Find("TTSDK");
         if (receiver == null) return false;
         Send(() => receiver.GetComponent<TTSDK>().HandlePushCallBackResult(payload));
         Frames(FramesAfterInput);

@@ -139,12 +139,15 @@ namespace Game.Tests
         // debug panel's level-ups that unlock it.
         static void PlayWithAbility(string entry, int levelUps)
         {
-            Yodo1U3dUtils.OnlineConfig["ShowDebug"] = "true";
+            if (levelUps > 0) Yodo1U3dUtils.OnlineConfig["ShowDebug"] = "true";
             Play(2, () =>
             {
-                OpenDebugPanel();
-                for (int i = 0; i < levelUps; i++) Assert.True(GameHost.Tap(Debug + "AddLevelButton"));
-                Assert.True(GameHost.Tap(Main + "Settings/CloseButton"));
+                if (levelUps > 0)
+                {
+                    OpenDebugPanel();
+                    for (int i = 0; i < levelUps; i++) Assert.True(GameHost.Tap(Debug + "AddLevelButton"));
+                    Assert.True(GameHost.Tap(Main + "Settings/CloseButton"));
+                }
                 Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
                 Assert.True(GameHost.Tap(Main + "Upgrades/Abilities/Slot1Button"));
                 Assert.True(GameHost.Tap(Main + "Upgrades/Abilities/ChangeButton"));
