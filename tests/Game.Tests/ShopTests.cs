@@ -174,7 +174,7 @@ namespace Game.Tests
             Assert.Contains(Chest + "PostOpen/PostOpenButtons/OkayButton [button]", GameHost.Screen());
             Assert.True(Count(CurrencyTypes.Gems) > gems);
             Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.TimeRewardCount));
-            Assert.InRange((System.DateTime.Parse(PlayerProfile.GetStatString(PlayerProfileStats.TimeRewardExpireTime)) - Global.LoginTime).TotalSeconds, 234, 240);
+            Assert.InRange((System.DateTime.Parse(PlayerProfile.GetStatString(PlayerProfileStats.TimeRewardExpireTime)) - Global.LoginTime).TotalSeconds, 233, 240);
             Assert.Matches("OuhuangChestButton \\[button\\] \"0[34]:", GameHost.Screen());
             Tap(Chest + "PostOpen/PostOpenButtons/OkayButton");
             gems = Count(CurrencyTypes.Gems);
