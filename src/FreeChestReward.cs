@@ -257,6 +257,7 @@ public class FreeChestReward : MonoBehaviour
 		// Starting at a random slot and wrapping means the first item can land on any of the three
 		// cards.
 		int rewardIndex = UnityEngine.Random.Range(0, NUM_REWARDS_FROM_CHEST);
+		System.Array.Clear(rewards, 0, rewards.Length);
 		PlayfabManager.instance.nextFreeChestTime = ConvertTime (freetime);
 		for (int i = 0; i < a_obtainedItemsID.Count; i++)
 		{

@@ -12,11 +12,12 @@ public class PlayerController : Controller
     internal int profileXPGained;
 
     float previousLivesTimeAlive;
+    float? timeAliveAtRoundEnd;
 
     /// <summary>
-    /// Time alive over every life of the round, from the round's start.
+    /// Time alive over every life of the round, from the round's start to its end.
     /// </summary>
-    public float totalTimeAlive { get { return previousLivesTimeAlive + (isDead ? 0f : timeAlive); } }
+    public float totalTimeAlive { get { return timeAliveAtRoundEnd ?? previousLivesTimeAlive + (isDead ? 0f : timeAlive); } }
 
     /// <summary>
     /// The level grid is built here, before this player or anything else registers in it. Then the
@@ -54,6 +55,10 @@ public class PlayerController : Controller
 
     protected override void Update()
     {
+        if (timeAliveAtRoundEnd == null && PhotonGameController.instance && PhotonGameController.instance.isGameEnded)
+        {
+            timeAliveAtRoundEnd = totalTimeAlive;
+        }
         base.Update();
         if (controlledPlayer && VirtualStick.controlInstance)
         {

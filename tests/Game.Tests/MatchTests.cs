@@ -40,9 +40,9 @@ namespace Game.Tests
         public void J8_FreeForAllFillsTheRoomWithBotsAndEndsWhenTheTimerRunsOut()
         {
             Yodo1U3dUtils.OnlineConfig["GameTotalTime"] = "20";
-            Play(6, () => GameHost.Wait(20));
-            Assert.Equal(6, Controller.instances.Count);
-            Assert.Equal(5, Controller.instances.Count(c => c.isBot));
+            Play(2, () => GameHost.Wait(20));
+            Assert.Equal(2, Controller.instances.Count);
+            Assert.Equal(1, Controller.instances.Count(c => c.isBot));
             Assert.Matches("GameTimer/TimerText: \"00:1[0-9]\"", GameHost.Screen());
             Assert.False(PhotonGameController.instance.isGameEnded);
 
@@ -54,8 +54,12 @@ namespace Game.Tests
             // After the banner's delay the HUD's controls go and the end-of-round screen is filled.
             GameHost.Wait(DefaultVariables.Instance.GetFloat("DelayBeforeShowingEORScreen") + 0.5f);
             Assert.False(HUDManager.instance.playerControlsHierarchy.activeSelf);
-            // The time alive is the round's, not the 20 seconds the player stood in the menu before it.
-            Assert.InRange(PlayerController.localInstance.totalTimeAlive, 0.1f, 20f);
+            // The round survived is the time alive: not the 20 seconds the player stood in the menu before it nor the banner after it,
+            // on the end screen as in the profile.
+            Assert.False(PlayerController.localInstance.isDead);
+            int alive = PlayerProfile.GetStatInt(PlayerProfileStats.TimePlayedInSeconds);
+            Assert.InRange(alive, 19, 20);
+            Assert.Contains(Hud + "GameEndedPopup/StartPanel/TimeAliveAmountText: \"00:" + alive + "\"", GameHost.Screen());
         }
 
         [Theory]
@@ -273,6 +277,9 @@ namespace Game.Tests
             Assert.True(GameHost.Tap(Hud + "DeathPopup/RespawnButton"));
             Assert.False(PlayerController.localInstance.isDead);
             Assert.True(Me().health > 0);
+            // The bots that took the dead player's pips are only a little tougher: each pip adds a small share of the level's health.
+            Assert.Contains(Bots(), b => b.maxHealth > b.currentStats.health);
+            Assert.All(Bots(), b => Assert.InRange(b.maxHealth, b.currentStats.health, b.currentStats.health * 1.5f));
             Assert.False(Shown(Hud + "DeathPopup"));
 
             // Quitting while the player's spin (ability 2) runs.

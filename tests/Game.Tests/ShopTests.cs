@@ -167,6 +167,17 @@ namespace Game.Tests
             Assert.True(PlayfabManager.instance.nextFreeChestTime <= System.DateTime.UtcNow);
             Tap(Main + "FreeChestScreen/OKButton");
             Assert.False(Shown(Main + "FreeChestScreen/OKButton"));
+            // The next free chests each show only the card they pay, whichever card they deal it to.
+            for (int i = 0; i < 2; i++)
+            {
+                gems = Count(CurrencyTypes.Gems);
+                Tap(Main + "Chest/FreeChestButton");
+                GameHost.Wait(1);
+                Tap(Main + "Chest/Title");
+                GameHost.Wait(5);
+                Assert.Equal(new[] { "GEMS", (Count(CurrencyTypes.Gems) - gems).ToString() }, Cards(Main + "FreeChestScreen"));
+                Tap(Main + "FreeChestScreen/OKButton");
+            }
 
             gems = Count(CurrencyTypes.Gems);
             Tap(Main + "Chest/OuhuangChestButton");
@@ -185,7 +196,7 @@ namespace Game.Tests
 
             Reload();
             Assert.Equal(gems, Count(CurrencyTypes.Gems));
-            Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.FreeChestOpen));
+            Assert.Equal(3, PlayerProfile.GetStatInt(PlayerProfileStats.FreeChestOpen));
             Assert.Equal(1, PlayerProfile.GetStatInt(PlayerProfileStats.TimeRewardCount));
             Assert.False(SaveGameManager.firstOpenOuhuangChest);
         }
