@@ -1479,6 +1479,7 @@ public class Controller : MonoBehaviour
         {
             case GameModeManager.GameMode.INFINITI:
                 SetLevel(dalratra.Singleton<InfinitiModeStats>.Instance.GetDataForKey(InfinitiModeStats.Row.Player).lockLevel, true);
+                controlledPlayer.ReSetHealth();
                 break;
             case GameModeManager.GameMode.FREE_FOR_ALL:
                 SetLevel(1, true);

@@ -52,7 +52,7 @@ public class PanelManager : MonoBehaviour
 	public bool IsScreenEnabled(PanelID _id)
 	{
 		Panel panel = panels[(int)_id];
-		return panel != null && panel.gameObject.activeSelf;
+		return panel != null && panel.gameObject.activeInHierarchy;
 	}
 
 	public void SwitchToScreen(PanelID _from, PanelID _to)

@@ -166,6 +166,9 @@ namespace Game.Tests
             GameHost.Wait(1);
             Assert.Equal(GameModeManager.GameMode.INFINITI, GameModeManager.instance.gameMode);
             Assert.Equal((int)GameModeManager.GameMode.INFINITI, PlayfabPrefs.GetInt("SaveGameModeKey"));
+            // The player takes the mode's locked health, full.
+            var me = Player.instances.Find(p => p.controller == PlayerController.localInstance);
+            Assert.Equal(me.maxHealth, me.health);
             Assert.False(Shown(Main + "MoreModes"));
             Assert.True(EngineHost.FindPath(modes + "Infiniti/Current").activeSelf);
             Assert.False(EngineHost.FindPath(modes + "FreeForAll/Current").activeSelf);

@@ -84,6 +84,16 @@ namespace Game.Tests
             Assert.True(GameHost.Push("{\"title\":\"Gift\",\"extra_str\":{\"push_timereward_page\":\"1\"}}"));
             Assert.True(Shown(Main + "TimeReward/CollectButton"));
             Assert.Equal(PanelID.EOR, TTSDK.jumpID);
+            // In a match the page waits for the menu's return.
+            Assert.True(GameHost.Tap(Main + "MainMenu/PlayButton"));
+            GameHost.Wait(2);
+            Assert.True(GameHost.Push("{\"extra_str\":{\"push_mysterious_page\":\"1\"}}"));
+            Assert.Equal(PanelID.MysteriousGiftPanel, TTSDK.jumpID);
+            for (float t = 0; t < 30 && !GameHost.Tap(Hud + "GameEndedPopup/StartPanel/ContinueButton"); t += 0.5f) GameHost.Wait(0.5f);
+            for (float t = 0; t < 15 && !GameHost.Tap(Hud + "GameEndedPopup/SecondPanel/ExitButton"); t += 0.5f) GameHost.Wait(0.5f);
+            GameHost.Wait(3);
+            Assert.True(Shown(Main + "MysteriousGift/OpenButton"));
+            Assert.Equal(PanelID.EOR, TTSDK.jumpID);
             GameHost.Quit();
 
             Restart();
