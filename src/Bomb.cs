@@ -123,9 +123,9 @@ public class Bomb : MonoBehaviour
         {
             Instantiate(castPFX, transform.position, transform.rotation);
         }
-		// The indicator is placed at the landing point using the local player's facing, then
+		// The indicator is placed at the landing point along the bomb's own facing, then
 		// reparented so it stays put while the bomb moves.
-		scalingIndicatorHierarchy.localPosition = PlayerController.localInstance.transform.forward * throwDistance;
+		scalingIndicatorHierarchy.position = transform.position + transform.forward * throwDistance;
 		bombMarker.localPosition = scalingIndicatorHierarchy.localPosition;
 		scalingIndicatorHierarchy.transform.parent = transform.parent;
 		bombMarker.transform.parent = transform.parent;
