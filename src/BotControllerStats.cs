@@ -222,6 +222,7 @@ public class BotControllerStats : Singleton<BotControllerStats>
 
 	private void ReadBotControllerStats()
 	{
+		botStats.Clear();
 		int colCount = m_config.ColumnCount;
 		// Column 0 holds the property names, so bots start at column 1.
 		for (int col = 1; col < colCount; ++col)
