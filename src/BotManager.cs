@@ -74,6 +74,16 @@ public class BotManager : MonoBehaviour
         for (int i = 0; i < noOfBotsToSpawn; i++)
         {
             Instantiate(t_botObj, Vector3.zero, Quaternion.identity);
+            if (GameModeManager.instance.inTutorial)
+            {
+                for (int j = 0; j < Controller.instances.Count; j++)
+                {
+                    if (Controller.instances[j] && Controller.instances[j].isBot == true)
+                    {
+                        Controller.instances[j].disableInitialSpawn = true;
+                    }
+                }
+            }
             yield return null;
         }
     }
@@ -142,7 +152,11 @@ public class BotManager : MonoBehaviour
 
             if (bots.Count > 0)
             {
-                Destroy(bots[0].controlledPlayer.gameObject);
+                if (bots[0].controlledPlayer != null)
+                {
+                    Destroy(bots[0].controlledPlayer.gameObject);
+                }
+                Destroy(bots[0].gameObject);
             }
           
         }
