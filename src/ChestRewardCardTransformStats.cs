@@ -54,6 +54,7 @@ public class ChestRewardCardTransformStats : Singleton<ChestRewardCardTransformS
 	private void InitValues()
 	{
 		int rowCount = m_config.RowCount;
+		cardTransforms.Clear();
 		for (int row = 1; row < rowCount; ++row) {
 			
 			float posX = m_config.GetFloat(row, Column.PosX);
