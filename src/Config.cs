@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using dalratra;
 
 public struct Config
@@ -35,7 +36,7 @@ public struct Config
     public float GetFloat(object row, object column, float defaultValue = 0f)
     {
         float result;
-        bool flag = float.TryParse(csvData[(int) row, (int) column], out result);
+        bool flag = float.TryParse(csvData[(int) row, (int) column], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
         if (!flag)
         {
             return defaultValue;

@@ -14,8 +14,12 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", streaming);
             File.WriteAllText(Path.Combine(streaming, "DefaultVariables"), "[[\"matchTime\",\"120.5\"],[\"roomSize\",\"8.9\"]]");
 
+            // The sheets write decimals with a dot, also on a device whose language writes them with a comma.
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
             dalratra.Singleton<DefaultVariables>.Instance.Load(false);
             Assert.Equal(120.5f, DefaultVariables.Instance.GetFloat("matchTime"));
+            System.Globalization.CultureInfo.CurrentCulture = culture;
             Assert.Equal(8, DefaultVariables.Instance.GetInt("roomSize"));
 
             File.WriteAllText(Path.Combine(persistentPath, "DefaultVariables"), "[[\"matchTime\",\"60\"]]");
