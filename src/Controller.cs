@@ -231,10 +231,14 @@ public class Controller : MonoBehaviour
         }
 
         instances.Add(this);
-        // The id is the list size after adding, so it is 1-based. When instances are removed on
-        // destroy, later joiners can receive an id that is already in use, and
-        // GetControllerFromIndex returns the first match.
-        PlayerId = instances.Count;
+        // The id is the lowest 1-based value not held by another instance, so ids stay unique
+        // when instances are removed on destroy and others join later.
+        int newPlayerId = 1;
+        while (GetControllerFromIndex(newPlayerId) != null)
+        {
+            newPlayerId++;
+        }
+        PlayerId = newPlayerId;
 
         if (GameModeManager.instance.teamsEnabled)
         {
