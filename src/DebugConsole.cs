@@ -207,11 +207,11 @@ public class DebugConsole : MonoBehaviour
             if (m_entries.Count == 0)
                 return;
             
-            // Measured once, from the first entry, with the default label style rather than the
-            // 50-point style. For example, a screen 1080 high with a line height of 50 gives (1080
+            // Measured once, from the first entry, with the same 50-point style used to draw the
+            // lines. For example, a screen 1080 high with a line height of 50 gives (1080
             // - 20) / 50 = 21 lines.
             if (m_lineHeight == 0f) //only calculate this once
-                m_lineHeight = GUI.skin.label.CalcHeight(new GUIContent(m_entries[0].message), m_rect.width);
+                m_lineHeight = m_fpsLabelStyle.CalcHeight(new GUIContent(m_entries[0].message), m_rect.width);
             if (m_maxCount == 0) //only calculate this once
                 m_maxCount = (int)((Screen.height - (2 * PaddingY)) / (m_lineHeight + SpacingY));
             
