@@ -28,6 +28,7 @@ public class DefaultVariables : Singleton<DefaultVariables>
     private void InitValues()
     {
         int rowCount = m_config.RowCount;
+        variables.Clear();
         // Starts at row 0, so the first sheet row is also added as a key.
         for (int i = 0; i < rowCount; i++)
         {
