@@ -28,7 +28,7 @@ public class DynamicBoneDynamicUpdateRate : MonoBehaviour
 		}
 		else
 		{
-			// sqrRadius is only set here and is not read.
+			// sqrRadius is set here and read by the update loop.
 			sqrRadius = maxGameRadius * maxGameRadius;
 			StartCoroutine(UpdateUpdateRate());
 		}
@@ -44,11 +44,13 @@ public class DynamicBoneDynamicUpdateRate : MonoBehaviour
 			{
 				if (PlayerController.localInstance.controlledPlayer)
 				{
+					Vector3 playerPosition = PlayerController.localInstance.controlledPlayer.transform.position;
 					for (int i = 0; i < bones.Length; ++i)
 					{
-						// Lerp's t is the frame's deltaTime and not the distance, so the rate sits
-						// close to 30; at 0.016 it is about 29.55.
-						bones[i].m_UpdateRate = Mathf.Lerp(maxGameUpdateRate, minGameUpdateRate, Time.deltaTime);
+						// Lerp's t is the squared distance to the player over the squared radius,
+						// so the rate falls from 30 near the player to 2 at the radius and beyond.
+						float t = (bones[i].transform.position - playerPosition).sqrMagnitude / sqrRadius;
+						bones[i].m_UpdateRate = Mathf.Lerp(maxGameUpdateRate, minGameUpdateRate, t);
 					}
 				}
 			}
