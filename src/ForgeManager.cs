@@ -94,6 +94,7 @@ public class ForgeManager : MonoBehaviour
             if (dalratra.Singleton<ShopItems>.Instance.GetShopItemInfo(Global.settings.weaponsSingleHanded[i].id) == null)
             {
                 Debug.LogError(Global.settings.weaponsSingleHanded[i].id);
+                continue;
             }
             t_data = new ForgeRewardData(Global.settings.weaponsSingleHanded[i].id, SelectionMenuEquipment.EquipmentTypes.WEAPON, dalratra.Singleton<ShopItems>.Instance.GetShopItemInfo(Global.settings.weaponsSingleHanded[i].id).itemClass.ToLower());
             AddItemData(t_data);
@@ -325,6 +326,12 @@ public class ForgeManager : MonoBehaviour
         CancelInvoke("CountDownInvoke");
 
         if (IsAllFinish())
+        {
+            MainNotificationDelegate?.Invoke(ForgeMainBtnCtrl.ForgeNotificationState.Null);
+            return;
+        }
+
+        if (string.IsNullOrEmpty(ForgeSaveGameData.ForgeCompleteTimeStamp))
         {
             MainNotificationDelegate?.Invoke(ForgeMainBtnCtrl.ForgeNotificationState.Null);
             return;
