@@ -186,8 +186,7 @@ public class FreeChestReward : MonoBehaviour
 		switch (state)
 		{
 			case States.CalculateRewards:
-				// Currency buttons stay disabled until Finished; the failure path does not
-				// re-enable them.
+				// Currency buttons stay disabled until Finished or until the open fails.
 				UICurrencyController.instance.SetButtonsEnabled (false);
 				// Success or failure arrives asynchronously; the state stays CalculateRewards
 				// until one of the callbacks runs.
@@ -343,6 +342,7 @@ public class FreeChestReward : MonoBehaviour
 			null
 		);
 		MenuManager.instance.popupController.PopupOrQueue (popupInfo, true);
+		UICurrencyController.instance.SetButtonsEnabled (true);
 		// Goes back to ChestAppear, not Idle, so the chest flow restarts from the beginning.
 		SetState(States.ChestAppear);
 		panelSwitchNotifier.Switch ();
@@ -367,7 +367,7 @@ public class FreeChestReward : MonoBehaviour
 			}
 			else
 			{
-				convertedTimeUnity = convertedTimeUnity.ToUniversalTime ();
+				convertedTimeUnity = DateTime.SpecifyKind (convertedTimeUnity, DateTimeKind.Utc);
 			}
 		}
 
