@@ -138,6 +138,7 @@ public class HUDScoreboardEntry : MonoBehaviour
 					base.gameObject.SetActive(false);
 					anchoredPos.y = GetScoreboardPosY(position);
 				}
+				moveProgess = 1f;
 				rectTransform.anchoredPosition = anchoredPos;
 			}
 		}
