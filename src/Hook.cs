@@ -88,7 +88,7 @@ public class Hook : MonoBehaviour {
 
     /// <summary>
     /// Polls once per frame until the controller appears; until then thrower is null, so Update
-    /// hides the hook.
+    /// waits.
     /// </summary>
     private IEnumerator DelayedSetController( int a_playerId ) {
         while( throwerController == null ) {
@@ -106,10 +106,10 @@ public class Hook : MonoBehaviour {
             Instantiate( castPFX, transform.position, transform.rotation );
         }
         
-        // Assumes throwerController was resolved by InitWithOwnerID before this first frame.
-        if(!throwerController.isBot) {
+        // throwerController may still be pending from InitWithOwnerID on this first frame.
+        if( throwerController != null && !throwerController.isBot ) {
             AudioController.Play( "Pickup_Chain_Throw", transform.position );
-        } else {
+        } else if( throwerController != null ) {
             AudioController.Play( "Pickup_Chain_Throw_NPC", thrower.transform.position );
         }
     }
@@ -123,6 +123,10 @@ public class Hook : MonoBehaviour {
     }
 
     private void Update() {
+        // Wait while the controller lookup is still pending (never found, rather than destroyed).
+        if( ReferenceEquals( throwerController, null ) ) {
+            return;
+        }
         // If the thrower is gone or dead, hand control and network sync back to any caught player
         // before the hook is destroyed.
         if( thrower == null || thrower.isDead ) {
