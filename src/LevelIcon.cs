@@ -126,6 +126,7 @@ public class LevelIcon : MonoBehaviour
 
         if (provisionalGameTickboxParent && provisionalGameTickboxPrefab)
         {
+            Helpers.RemoveAllChildren(provisionalGameTickboxParent);
             // One tick box per provisional game, ticked while matchesPlayed > i. For example, 10
             // games with 3 played ticks the first 3.
             for (int i = 0; i < provisionalGameNum; i++)
