@@ -59,6 +59,7 @@ public class LevelIconStats : Singleton<LevelIconStats>
     private void InitValues()
     {
     	int max = m_config.RowCount;
+    	levelIcons.Clear();
 
     	for(int index = 1; index < max; ++index)
     	{
