@@ -62,6 +62,7 @@ public class LoadingPanel : MonoBehaviour
     /// </summary>
     private void Init(Color _showColor)
     {
+        StopAllCoroutines();
         ResetImageColor(_showColor);
 
         loadingText.SetActive(false);

@@ -321,7 +321,7 @@ namespace UnityEngine
             return co;
         }
 
-        static void StopCoroutines(Predicate<Coroutine> which) { foreach (var co in s_Coroutines) if (which(co)) co.m_Stopped = true; }
+        internal static void StopCoroutines(Predicate<Coroutine> which) { foreach (var co in s_Coroutines) if (which(co)) co.m_Stopped = true; }
 
         static void Step(Coroutine co)
         {
