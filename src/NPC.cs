@@ -154,6 +154,9 @@ public sealed class NPC : Killable
 	public short m_mapArrayIndex;
 	private Vector3 m_offSetV3;
 	private short m_level;
+	private int m_baseXpGain;
+	private float m_baseHealthGain;
+	private byte m_baseScoreGain;
 
 	protected override void Awake()
 	{
@@ -176,6 +179,9 @@ public sealed class NPC : Killable
 		{
 			healthGain = PipHealthGain;
 		}
+		m_baseXpGain = xpGain;
+		m_baseHealthGain = healthGain;
+		m_baseScoreGain = scoreGain;
 	}
 
 	/// <summary>
@@ -233,9 +239,9 @@ public sealed class NPC : Killable
 		m_level = a_level;
         // Gains scale with level; level 2 doubles xp, health and score. scoreGain wraps past 255,
         // e.g. score 100 at level 3 gives 44.
-        xpGain *= m_level;
-		healthGain *= m_level;
-		scoreGain *= (byte)m_level;
+        xpGain = m_baseXpGain * m_level;
+		healthGain = m_baseHealthGain * m_level;
+		scoreGain = (byte)(m_baseScoreGain * (byte)m_level);
 
         gameObject.transform.localScale = Vector3.one * a_level;
 
