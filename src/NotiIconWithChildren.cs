@@ -15,12 +15,11 @@ public class NotiIconWithChildren : NotiIcon
     public static Action<NotiIconWithChildren> InitDelegate;
     void Start()
     {
-        // OnDisable sets the static delegate to null, which drops every subscriber, not just this
-        // one.
-        InitDelegate += Init;
     }
     void OnEnable()
     {
+        // Subscribed while enabled; OnDisable removes only this subscriber.
+        InitDelegate += Init;
         onRefrensh();
     }
     public void onRefrensh()
@@ -42,7 +41,7 @@ public class NotiIconWithChildren : NotiIcon
     }
     void OnDisable()
     {
-        InitDelegate =null;
+        InitDelegate -= Init;
     }
     public override bool ShouldBeVisible()
     {
