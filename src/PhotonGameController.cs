@@ -584,6 +584,7 @@ public class PhotonGameController : MonoBehaviour
         {
             yield return null;
         }
+        delayedSetupNewJoinerGameTime = null;
         // Passing true stops RpcSetGameEndTime from restarting this coroutine.
         RpcSetGameEndTime(a_endTime, true);
         RefreshGameTimeLeft();
@@ -605,8 +606,8 @@ public class PhotonGameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Once a joiner setup has started, its handle is never cleared. Every later end time then
-    /// restarts the coroutine and is applied only after its wait conditions hold.
+    /// While a joiner setup is still waiting, each new end time restarts the coroutine and is
+    /// applied only after its wait conditions hold.
     /// </summary>
     private void RpcSetGameEndTime(double a_endTime, bool a_comingFromCoroutine = false)
     {
