@@ -627,7 +627,7 @@ public class PlayfabManager : UnityEngine.MonoBehaviour
 			}
 			else
 			{
-				now = now.ToUniversalTime();
+				now = DateTime.SpecifyKind( now, DateTimeKind.Utc );
 			}
 		}
 		return now;
@@ -873,6 +873,7 @@ public class PlayfabManager : UnityEngine.MonoBehaviour
 		}
 
 		Debug.Log( "level up success" );
+		callback?.Invoke( true, "" );
 	}
 
 	public void EndGameReward( GameModeManager.GameMode gameMode, int placing, bool win, Action<bool, string> callback )
