@@ -21,9 +21,10 @@ public class PopupItemSelection : MonoBehaviour
 
     public virtual void RefreshList(int a_listLength, NotiIconWithChildren a_parentNotiIcon) {
         // if needed create the list items
-        if (listItems == null) {
-            listItems = new EquipListItem[a_listLength];
-            for(int i=0; i< a_listLength; i++) {
+        if (listItems == null || listItems.Length < a_listLength) {
+            int existingCount = listItems == null ? 0 : listItems.Length;
+            System.Array.Resize(ref listItems, a_listLength);
+            for(int i=existingCount; i< a_listLength; i++) {
                 EquipListItem equipListItemInstance = Instantiate(listItemPrefab, listHierarchy).GetComponent<EquipListItem>();
                 // Fail here when the prefab lacks EquipListItem, rather than later in Populate.
                 if (equipListItemInstance == null) {
