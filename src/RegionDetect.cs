@@ -73,7 +73,11 @@ public class RegionDetect : MonoBehaviour {
         // Set before detection so other objects reading the instance after this Awake see a
         // detected region.
         instance = this;
+#if UNITY_ANDROID && !UNITY_EDITOR
         GetAndroidRegion();
+#else
+        m_countryFromDevice = m_editorRegion == ERegion.Unknown ? "" : m_editorRegion.ToString();
+#endif
         DetermineRegion();
     }
 
