@@ -576,6 +576,7 @@ public class RewardTaskManager : MonoBehaviour
         {
             if (Initialized)
             {
+                Save();
                 Init();
             }
             if (RewardTaskPanel.Instance != null)
