@@ -261,6 +261,7 @@ public class RewardTaskPanel : MonoBehaviour {
                         // SelectRewardTaskType for the new current tier.
                         RewardTaskManager.Instance.Init();
                         SelectRewardTaskType(RewardTaskManager.Instance.m_currentLevel.m_currentTaskLevel);
+                        return;
                     }
                     else
                     {
