@@ -131,10 +131,10 @@ public class RotateChest : MonoBehaviour
 
     private bool IsPositionInTouchArea(Vector2 a_screenPos)
     {
-        // When this flag is set, no touch ever starts a drag.
-        if(hasSpecificTouchArea)
+        // Without this flag, any touch starts a drag.
+        if(!hasSpecificTouchArea)
         {
-            return false;
+            return true;
         }
 
         float x = a_screenPos.x / Screen.width;
