@@ -53,9 +53,8 @@ public class SaveGameInventory : SaveGameBase<SaveGameInventory>
         item.DisplayName = a_catalogItem.displayName;
         item.ItemClass = a_catalogItem.itemClass;
         item.ItemId = a_catalogItem.itemID;
-        // The instance id comes from the current UTC time, so its uniqueness depends on the clock
-        // advancing between additions.
-        item.ItemInstanceId = DateTime.UtcNow.ToBinary().ToString();
+        // The instance id is a new GUID, so each addition gets its own id.
+        item.ItemInstanceId = Guid.NewGuid().ToString();
         itemsList.Add(item);
 
         // Each granted item is passed to the forge data and reported to analytics with the new
@@ -167,7 +166,7 @@ public class SaveGameInventory : SaveGameBase<SaveGameInventory>
             case ChestTypes.Common:
                 if (SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.CommonChests) <= 0)
                 {
-                    a_onFailedUse();
+                    if (a_onFailedUse != null) a_onFailedUse();
                     // Without a chest of this type, the failure callback runs and nothing is
                     // rolled or spent.
                     return;
@@ -176,21 +175,21 @@ public class SaveGameInventory : SaveGameBase<SaveGameInventory>
             case ChestTypes.Epic:
                 if (SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.EpicChests) <= 0)
                 {
-                    a_onFailedUse();
+                    if (a_onFailedUse != null) a_onFailedUse();
                     return;
                 }
                 break;
             case ChestTypes.Legendary:
                 if (SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.LegendaryChests) <= 0)
                 {
-                    a_onFailedUse();
+                    if (a_onFailedUse != null) a_onFailedUse();
                     return;
                 }
                 break;
             case ChestTypes.Rare:
                 if (SaveGameInventory.Instance.GetCurrencyCount(CurrencyTypes.RareChests) <= 0)
                 {
-                    a_onFailedUse();
+                    if (a_onFailedUse != null) a_onFailedUse();
                     return;
                 }
                 // This counter rises only up to 6 and is never reset here. It is incremented
@@ -573,11 +572,11 @@ public class SaveGameInventory : SaveGameBase<SaveGameInventory>
         if (DeleteItem(a_itemInstanceId))
         {
             AddCurrency(a_currency, a_returnedCurrencyAmount);
-            a_onSuccessfulSell();
+            if (a_onSuccessfulSell != null) a_onSuccessfulSell();
         }
         else
         {
-            a_onFailedSell();
+            if (a_onFailedSell != null) a_onFailedSell();
         }
     }
 
@@ -962,20 +961,20 @@ public class Fireball : MonoBehaviour
 
     private void Start()
     {
-        // Start reads m_controller directly, so the owner must be resolvable by the first frame.
-        if (!m_controller.isBot)
+        // The fire sound plays only if the owner's controller is already resolved by the first frame.
+        if (m_controller != null && !m_controller.isBot)
         {
             AudioController.Play("Player_Ability_Fireball_Fire");
         }
-        else
+        else if (m_controller != null)
         {
             AudioController.Play("NPC_Ability_Fireball_Fire", transform.position);
         }
         m_isDead = false;
 
-        if ((!SaveGameManager.showTutorial) && TutorialManager.instance.step is TutorialStep_BotWithFireball)
+        if (!(SaveGameManager.showTutorial && TutorialManager.instance.step is TutorialStep_BotWithFireball))
         {
-            Destroy(this.gameObject, FireballAbilityStats.Instance.GetLifeTime(m_controller.abilityLevel));
+            Destroy(this.gameObject, FireballAbilityStats.Instance.GetLifeTime(level));
         }
 
     }
@@ -996,7 +995,7 @@ public class Fireball : MonoBehaviour
         {
             return;
         }
-        if (m_isDead)
+        if (m_isDead || m_controller == null)
         {
             return;
         }

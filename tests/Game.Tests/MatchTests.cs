@@ -171,13 +171,25 @@ namespace Game.Tests
             return Fireball.instances.Except(flying).Single();
         }
 
-        // A fireball released at the wall round the arena (44 to 46 out) goes out there; the next one, released at the bot, hurts it and goes out.
+        // A fireball released toward the wall round the arena (44 to 46 out) from farther than its range (speed × lifetime) is
+        // gone at the end of its lifetime; from within range it goes out on the wall; the next one, released at the bot, hurts it
+        // and goes out.
         [Fact]
         public void J9_AFireballStopsOnAWallAndOnTheBotInItsPath()
         {
             PlayWithAbility("#2", 0);
-            var fireball = ThrowFireball(Me().position + new Vector3(0f, 0f, Mathf.Sign(Me().position.z)));
-            GameHost.Wait((44f - Mathf.Abs(Me().position.z)) / FireballAbilityStats.Instance.GetSpeed(1) + 0.3f);
+            float side = Mathf.Sign(Me().position.z), lifetime = FireballAbilityStats.Instance.GetLifeTime(1), speed = FireballAbilityStats.Instance.GetSpeed(1);
+            Assert.True(44f - Mathf.Abs(Me().position.z) > speed * lifetime + 1f);
+            var fireball = ThrowFireball(Me().position + new Vector3(0f, 0f, side));
+            GameHost.Wait(lifetime - 0.5f);
+            Assert.True(fireball.gameObject.activeSelf);
+            GameHost.Wait(0.5f);
+            Assert.True(fireball == null);
+
+            WalkTo(() => new Vector3(Me().position.x, 0f, side * 36f), 1f);
+            GameHost.Wait(FireballAbilityStats.Instance.GetCooldown(1));
+            fireball = ThrowFireball(Me().position + new Vector3(0f, 0f, side));
+            GameHost.Wait((44f - Mathf.Abs(Me().position.z)) / speed);
             Assert.False(fireball.gameObject.activeSelf);
             Assert.InRange(Mathf.Abs(fireball.transform.position.z), 43f, 46f);
 
