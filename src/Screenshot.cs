@@ -133,9 +133,9 @@ public class Screenshot : MonoBehaviour
         int snapshotWidth = Mathf.FloorToInt(mRender.height * aspectRatio);
         int snapshotHeight = mRender.height;
 
-        mTexture = new Texture2D(1024, 728, TextureFormat.ARGB32, false);
+        mTexture = new Texture2D(snapshotWidth, snapshotHeight, TextureFormat.ARGB32, false);
 
-        mTexture.ReadPixels(new Rect(700, 150, 1027, 728), 0, 0);
+        mTexture.ReadPixels(new Rect((mRender.width - snapshotWidth) / 2, 0, snapshotWidth, snapshotHeight), 0, 0);
         mTexture.Apply();
 
         yield return new WaitForEndOfFrame();
