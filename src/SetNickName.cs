@@ -16,6 +16,11 @@ public class SetNickName : MonoBehaviour
     /// </summary>
     public void NameSubmitted()
     {
+        if (limitArray == null || limitArray.Length == 0)
+        {
+            StartCoroutine(SubmitWhenLoaded(new WWW(Path.Combine(Path.Combine(Application.streamingAssetsPath, "Config"), "Mod.txt"))));
+            return;
+        }
         string nickName ="";
         if (string.IsNullOrEmpty(PlayerNameTxt.text.Trim()))
         {
@@ -33,9 +38,10 @@ public class SetNickName : MonoBehaviour
             if (limitArray == null || limitArray.Length == 0)
             {
                 WWW modFile = new WWW(Path.Combine(Path.Combine(Application.streamingAssetsPath, "Config"), "Mod.txt"));
-                while (!modFile.isDone)
+                if (!modFile.isDone)
                 {
-
+                    StartCoroutine(SubmitWhenLoaded(modFile));
+                    return;
                 }
                 // Mod.txt holds the filtered words separated by the ideographic comma.
                 limitArray = Regex.Split(modFile.text, "、");
@@ -70,5 +76,13 @@ public class SetNickName : MonoBehaviour
             PanelManager.Instance.DisableScreen(PanelID.SetNickName);
         }
 
+    }
+
+    private System.Collections.IEnumerator SubmitWhenLoaded(WWW modFile)
+    {
+        yield return modFile;
+        // Mod.txt holds the filtered words separated by the ideographic comma.
+        limitArray = Regex.Split(modFile.text, "、");
+        NameSubmitted();
     }
 }
