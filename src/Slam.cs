@@ -33,6 +33,22 @@ public class Slam : SpawnedAbility {
         SetAbilityType( Warrior.Ability.EAbilityType.Slam );
         base.Start();
 
+        if( m_attachedController == null ) {
+            StartCoroutine( DelayedSetUpSlam() );
+            return;
+        }
+        SetUpSlam();
+    }
+
+    private IEnumerator DelayedSetUpSlam() {
+        while( m_attachedController == null ) {
+            yield return null;
+        }
+        SetUpSlam();
+    }
+
+    private void SetUpSlam() {
+
         float stunRadius = dalratra.Singleton<SlamAbilityStats>.Instance.GetRadius( level, m_attachedController );
         // The visual effect is scaled separately from the stun radius, using the art multiplier.
         float animRadius = stunRadius * dalratra.Singleton<SlamAbilityStats>.Instance.GetArtRadiusMultiplier( level );
