@@ -45,9 +45,9 @@ public class SmallBlob : MonoBehaviour
 
     public void createBlob(GameObject objBlob, bool a_showTip, short a_level, bool isChangeMap = true, Vector3 offsetV3 = new Vector3())
     {
-        // The upper bound of Random.Range with ints is exclusive, so the last map index is never
+        // The upper bound of Random.Range with ints is exclusive, so every map index can be
         // chosen.
-        if (isChangeMap) CurrentMap = Random.Range(0, PlayfabManager.instance.MapArrayList.Count - 1);
+        if (isChangeMap) CurrentMap = Random.Range(0, PlayfabManager.instance.MapArrayList.Count);
         // The map choice above is saved even when spawning is skipped below.
         if (PhotonGameController.instance.isInPreGame && !GameModeManager.instance.inBattleRoyale)
         {
