@@ -58,7 +58,7 @@ public class UpdateBackgroundPanel : MonoBehaviour
         {
             // The scale is computed in the parent's space. For example, a lossy scale of 2 under a
             // parent of 0.5 gives a local scale of 4.
-            var scaleFactor = transform.lossyScale.x/backgroundPanel.parent.localScale.x;
+            var scaleFactor = transform.lossyScale.x/backgroundPanel.parent.lossyScale.x;
             backgroundPanel.localScale = new Vector3(scaleFactor, scaleFactor, scaleFactor);  
         }
 
