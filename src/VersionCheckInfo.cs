@@ -13,13 +13,13 @@ public class VersionCheckInfo : MonoBehaviour
     /// </summary>
     public static void ReadFromString(string a_data)
     {
-        // A line ending with "\r\n" leaves "\r" on the end of each line's last token, and since
-        // that is the value here it is stored with the "\r" attached.
+        // A line ending with "\r\n" leaves "\r" on the end of each line's last token, so that
+        // "\r" is trimmed from each line before its value is stored.
         string[] lines = a_data.Split('\n');
 
         for (int i = 0; i < lines.Length; i++)
         {
-            string line = lines[i];
+            string line = lines[i].TrimEnd('\r');
             if (!string.IsNullOrEmpty(line.Trim()))
             {
                 // A line that has no tab gives only one token, so reading the value at index 1
