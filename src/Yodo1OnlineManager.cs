@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Static facade over remotely tuned settings. Every getter queries Yodo1SdkManager.Instance on
@@ -378,12 +379,11 @@ public class Yodo1OnlineManager {
 		{
 			// The third argument is "1" while the key default is "0" and the parse fallback is
 			// 0.0f, so this value can resolve to 1 or 0 depending on which fallback
-			// GetOnlineString applies. float.Parse follows the current culture, so a remote "0.5"
-			// may not parse where the decimal separator is a comma, and the result falls back to
-			// 0.
+			// GetOnlineString applies. float.Parse uses the invariant culture, so a remote "0.5"
+			// is read with a dot as the decimal separator on every device.
 			string tempStr = Yodo1SdkManager.Instance.GetOnlineString(Yodo1OnlineConfig.GameEndShowRewardProbability, Yodo1OnlineConfig.GameEndShowRewardProbabilityDefaultValue, "1");
 			try{
-				m_GameEndShowRewardProbability = float.Parse(tempStr);
+				m_GameEndShowRewardProbability = float.Parse(tempStr, CultureInfo.InvariantCulture);
 			}catch(Exception e){
 				m_GameEndShowRewardProbability =0.0f;
 			}
@@ -646,9 +646,9 @@ public class Yodo1OnlineManager {
 		{
 			string tempStr = Yodo1SdkManager.Instance.GetOnlineString(Yodo1OnlineConfig.delayExitButtonTime, Yodo1OnlineConfig.delayExitButtonTimeDefaultValue , Yodo1OnlineConfig.delayExitButtonTimeDefaultValue);
 			try{
-				// Parsed with float.Parse under the current culture; on failure the delay falls
+				// Parsed with float.Parse under the invariant culture; on failure the delay falls
 				// back to 1.5 seconds.
-				m_delayExitButtonTime = float.Parse(tempStr);
+				m_delayExitButtonTime = float.Parse(tempStr, CultureInfo.InvariantCulture);
 			}catch(Exception e){
 				m_delayExitButtonTime = 1.5f;
 			}
