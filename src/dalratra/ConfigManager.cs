@@ -41,7 +41,7 @@ namespace dalratra
             {
                 if (System.IO.File.Exists(Application.persistentDataPath + "/" + a_config.sheetName))
                 {
-                    filePath = Application.persistentDataPath + "/" + a_config.sheetName;
+                    filePath = "file://" + Application.persistentDataPath + "/" + a_config.sheetName;
                 }
                 else
                 {
