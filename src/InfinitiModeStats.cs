@@ -72,8 +72,8 @@ public class InfinitiModeStats : Singleton<InfinitiModeStats>
     /// </summary>
     private void InitValues()
     {
-        // Dictionary.Add throws if the key is already present, so the two rows are added once
-        // each.
+        // Cleared first, so a second load replaces the two rows instead of adding them again.
+        allData.Clear();
         allData.Add(InfinitiModeStats.Row.Player, new InfinitiModeData(
                     m_config.GetString(InfinitiModeStats.Row.Player, InfinitiModeStats.Column.Role),
                     m_config.GetFloat(InfinitiModeStats.Row.Player, InfinitiModeStats.Column.LockHealth, 0),
