@@ -221,12 +221,13 @@ public class PlayerStats : Singleton<PlayerStats>
 
 
 	/// <summary>
-	/// Bot indices must be added once each; calling this a second time on the same instance makes
-	/// Dictionary.Add throw on the repeated keys.
+	/// The bot dictionaries are cleared first, so a second load replaces each bot index.
 	/// </summary>
 	void InitValues()
 	{
 		playerStats = ReadLevelStat(ref m_config, out battleRoyalePlayerStats);
+		botStats.Clear();
+		battleRoyaleBotStats.Clear();
 
 		LevelStats brStats;
 		botStats.Add(0, ReadLevelStat(ref m_configBot0, out brStats));
