@@ -7,11 +7,11 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J1 launch, J6 main menu, J15 nickname: driven through the host as the player does (tap, type, wait, read the screen).
+    // The launch, the main menu and the nickname: driven through the host as the player does (tap, type, wait, read the screen).
     public class LaunchTests : GameTest
     {
         [Fact]
-        public void J1_ConsentThenTutorialThenMainMenu()
+        public void ConsentThenTutorialThenMainMenu()
         {
             GameHost.Start();
             Assert.Contains(Agree + " [button] \"Play\"", GameHost.Screen());
@@ -34,7 +34,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J1_SecondStartKeepsTheProgressOfTheFirst()
+        public void SecondStartKeepsTheProgressOfTheFirst()
         {
             LaunchAndSkipTutorial();
             SaveGameInventory.Instance.AddCurrency(CurrencyTypes.Coins, 250);
@@ -52,7 +52,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J1_WithoutNetworkTheSplashShowsItsPopupAndQuitsOnYes()
+        public void WithoutNetworkTheSplashShowsItsPopupAndQuitsOnYes()
         {
             Application.internetReachability = NetworkReachability.NotReachable;
             Launch();
@@ -64,7 +64,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J6_NavButtonsSwitchTheShownScreen()
+        public void NavButtonsSwitchTheShownScreen()
         {
             LaunchAndSkipTutorial();
             Assert.True(Shown(Main + "CurrencyBar/Currency\n") && Shown(Main + "OptionButtons\n"));
@@ -86,7 +86,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J6_ReleaseNotesOpenAndClose()
+        public void ReleaseNotesOpenAndClose()
         {
             LaunchAndSkipTutorial();
             Assert.False(Shown(Main + "ReleaseNotes"));
@@ -99,7 +99,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J6_AQueuedPopupShowsAfterTheOneBeforeItCloses()
+        public void AQueuedPopupShowsAfterTheOneBeforeItCloses()
         {
             LaunchAndSkipTutorial();
             var popups = MenuManager.instance.popupController;
@@ -118,7 +118,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J6_UpgradeBadgeShowsOnlyWhilePowerGelCoversAnUpgrade()
+        public void UpgradeBadgeShowsOnlyWhilePowerGelCoversAnUpgrade()
         {
             LaunchAndSkipTutorial();
             Assert.False(Shown(Main + "MainMenu/UpgradeBadge"));
@@ -137,7 +137,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J15_SetNickNameSavesTheCappedNameAndTheProfileShowsIt()
+        public void SetNickNameSavesTheCappedNameAndTheProfileShowsIt()
         {
             LaunchAndSkipTutorial();
             Assert.True(GameHost.Type(Main + "SetNickName/NameField", "  Alexander the Great "));
@@ -153,7 +153,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J15_ANameWithAListedWordIsMasked()
+        public void ANameWithAListedWordIsMasked()
         {
             LaunchAndSkipTutorial();
             Assert.True(GameHost.Type(Main + "SetNickName/NameField", "bullshit"));
@@ -163,7 +163,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J15_ABlankNameWithNoShownNameChangesNothing()
+        public void ABlankNameWithNoShownNameChangesNothing()
         {
             LaunchAndSkipTutorial();
             string before = SaveGameAccountInfo.Instance.DisplayName;

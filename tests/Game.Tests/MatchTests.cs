@@ -8,7 +8,7 @@ using Xunit.Abstractions;
 
 namespace Game.Tests
 {
-    // J8 match against bots, J9 fight, J10 emote, J11 die/respawn/pause/quit, J14 novice tutorial: driven through the host.
+    // The match against bots, the fight, emotes, death/respawn/pause/quit and the novice tutorial: driven through the host.
     public class MatchTests : GameTest
     {
         const string Buttons = Hud + "GameplayButtons/";
@@ -37,7 +37,7 @@ namespace Game.Tests
         static Player[] Bots() { return Player.instances.Where(p => p.controller.isBot).ToArray(); }
 
         [Fact]
-        public void J8_FreeForAllFillsTheRoomWithBotsAndEndsWhenTheTimerRunsOut()
+        public void FreeForAllFillsTheRoomWithBotsAndEndsWhenTheTimerRunsOut()
         {
             Yodo1U3dUtils.OnlineConfig["GameTotalTime"] = "20";
             Play(2, () => GameHost.Wait(20));
@@ -65,7 +65,7 @@ namespace Game.Tests
         [Theory]
         [InlineData(GameModeManager.GameMode.INFINITI, "PlayersperRoomInfiniti", 4, 0f)]
         [InlineData(GameModeManager.GameMode.TEAM_5V5, "PlayersperRoomTEAM5V5", 8, 10f)]
-        public void J8_InfinitiAnd5v5StartWithTheirOwnRoomSizes(GameModeManager.GameMode mode, string sizeKey, int size, float pregame)
+        public void InfinitiAnd5v5StartWithTheirOwnRoomSizes(GameModeManager.GameMode mode, string sizeKey, int size, float pregame)
         {
             Yodo1U3dUtils.OnlineConfig[sizeKey] = size.ToString();
             LaunchAndSkipTutorial();
@@ -108,7 +108,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J9_DashBlockAndAttackHitABotInReach()
+        public void DashBlockAndAttackHitABotInReach()
         {
             PlayWithAbility("", 0);
             var me = Me();
@@ -175,7 +175,7 @@ namespace Game.Tests
         // gone at the end of its lifetime; from within range it goes out on the wall; the next one, released at the bot, hurts it
         // and goes out.
         [Fact]
-        public void J9_AFireballStopsOnAWallAndOnTheBotInItsPath()
+        public void AFireballStopsOnAWallAndOnTheBotInItsPath()
         {
             PlayWithAbility("#2", 0);
             float side = Mathf.Sign(Me().position.z), lifetime = FireballAbilityStats.Instance.GetLifeTime(1), speed = FireballAbilityStats.Instance.GetSpeed(1);
@@ -205,7 +205,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J9_AHookPullsTheBotToThePlayer()
+        public void AHookPullsTheBotToThePlayer()
         {
             PlayWithAbility("#3", 2);
             var bot = Bots().Single();
@@ -219,7 +219,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J9_ASlamStunsTheBotInItsRadius()
+        public void ASlamStunsTheBotInItsRadius()
         {
             PlayWithAbility("#4", 4);
             var bot = Bots().Single();
@@ -232,7 +232,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J9_APickupInReachIsCollected()
+        public void APickupInReachIsCollected()
         {
             Play(1);
             Vector3? at = null;
@@ -249,7 +249,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J10_TheEmoteShowsOverThePlayerForItsTime()
+        public void TheEmoteShowsOverThePlayerForItsTime()
         {
             Play(1);
             Assert.True(GameHost.Tap(Hud + "EmoteMenuButton"));
@@ -266,7 +266,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J11_DeathScreenRespawnPauseAndQuitToTheMenu()
+        public void DeathScreenRespawnPauseAndQuitToTheMenu()
         {
             Play(4);
             // Walks into the bots until one of them kills the player.
@@ -318,7 +318,7 @@ namespace Game.Tests
         // A first start runs move, pips, move, attack, move, the bot's fireball, dash, the player's fireball and move to the end and
         // records the tutorial as played: the menu then asks for a name, and the next start goes to the menu.
         [Fact]
-        public void J14_TheNoviceTutorialRunsItsStepsInOrderToTheEnd()
+        public void TheNoviceTutorialRunsItsStepsInOrderToTheEnd()
         {
             GameHost.Start();
             GameHost.Tap(Consent);

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J23 forge, J24 reward tasks, J25 limited-time event, J26 achievements: from the host's start, through the menu's screens.
+    // The forge, reward tasks, the limited-time event and achievements: from the host's start, through the menu's screens.
     public class ProgressTests : GameTest
     {
         const string Ended = Hud + "GameEndedPopup/";
@@ -17,7 +17,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J23_ForgeRunsDownShortenedByARoundAndAVideoThenGivesAnUnownedItemAndRestarts()
+        public void ForgeRunsDownShortenedByARoundAndAVideoThenGivesAnUnownedItemAndRestarts()
         {
             Yodo1U3dUtils.OnlineConfig["ForgeTotalTime"] = "91";
             Yodo1U3dUtils.OnlineConfig["FinishEloModeSubtractTime"] = "30";
@@ -86,7 +86,7 @@ namespace Game.Tests
         static string Tasks(string path = "") { return Main + "RewardTasks/" + path; }
 
         [Fact]
-        public void J24_RoundsAdvanceTheTasksAndAClearedTierGivesItsRewardAndPerkOnce()
+        public void RoundsAdvanceTheTasksAndAClearedTierGivesItsRewardAndPerkOnce()
         {
             Yodo1U3dUtils.OnlineConfig["RewardTaskUnlockLevel"] = "1";
             Yodo1U3dUtils.OnlineConfig["MinPlayersperRoomConfig"] = "3";
@@ -141,7 +141,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J25_TheEventShowsInsideItsWindowAndItsFinishedTaskIsClaimedOnce()
+        public void TheEventShowsInsideItsWindowAndItsFinishedTaskIsClaimedOnce()
         {
             Yodo1U3dUtils.OnlineConfig["LonelyDog"] = Window(-1, 2);
             LaunchToMenu();
@@ -177,7 +177,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J26_RoundsCompleteAnAchievementAndItsRewardIsClaimedOnce()
+        public void RoundsCompleteAnAchievementAndItsRewardIsClaimedOnce()
         {
             LaunchToMenu();
             Assert.False(EngineHost.FindPath(Main + "Nav/AchievementNotification").activeSelf);

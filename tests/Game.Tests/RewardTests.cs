@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J21 daily store, J22 daily login reward, J27 time reward, J28 mysterious gift, J35 survey: driven through the host's menu.
+    // The daily store, the daily login reward, the time reward, the mysterious gift and the survey: driven through the host's menu.
     public class RewardTests : GameTest
     {
         static int Currency(CurrencyTypes type) { return SaveGameInventory.Instance.GetCurrencyCount(type); }
@@ -16,7 +16,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J21_DailyStoreTakesThePriceAndAddsTheItemsOnlyWhenTheOfferCanBeBought()
+        public void DailyStoreTakesThePriceAndAddsTheItemsOnlyWhenTheOfferCanBeBought()
         {
             LaunchAndSkipTutorial();
             Assert.Equal(0, Owned("WEAPON_Steel") + Owned("COLOR_Blue"));
@@ -66,7 +66,7 @@ namespace Game.Tests
 
         // The funds are checked again when the purchase runs: spent in between, nothing is added and nothing taken.
         [Fact]
-        public void J21_APurchaseConfirmedAfterTheGemsWereSpentAddsAndTakesNothing()
+        public void APurchaseConfirmedAfterTheGemsWereSpentAddsAndTakesNothing()
         {
             LaunchAndSkipTutorial();
             SaveGameInventory.Instance.AddCurrency(CurrencyTypes.Gems, 60);
@@ -94,7 +94,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J22_DailyLoginRewardGivesEachDayOnceAndAMissedDayForAVideo()
+        public void DailyLoginRewardGivesEachDayOnceAndAMissedDayForAVideo()
         {
             LaunchAndSkipTutorial();
             DailyReward.FirstDay = 1; // as the first game's Play sets it
@@ -149,7 +149,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J27_TimeRewardGemsAccumulateAndCollectingRestartsTheCount()
+        public void TimeRewardGemsAccumulateAndCollectingRestartsTheCount()
         {
             Yodo1U3dUtils.OnlineConfig["TimeRewardMaxTime"] = "60";
             Yodo1U3dUtils.OnlineConfig["TimeRewardReceiveIntervalTime"] = "10";
@@ -185,7 +185,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J28_MysteriousGiftGivesTheNextChestOfItsRotationForAVideoWhileTheDayHasCount()
+        public void MysteriousGiftGivesTheNextChestOfItsRotationForAVideoWhileTheDayHasCount()
         {
             Yodo1U3dUtils.OnlineConfig["MysteriousGiftFirstShowRound"] = "0";
             LaunchAndSkipTutorial();
@@ -220,7 +220,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J35_SurveyGivesItsRewardOnlyWhenEveryQuestionIsAnswered()
+        public void SurveyGivesItsRewardOnlyWhenEveryQuestionIsAnswered()
         {
             LaunchAndSkipTutorial();
             Assert.True(GameHost.Tap(Main + "MainMenu/SurveyButton"));

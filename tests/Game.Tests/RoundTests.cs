@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J7 game modes, J12 end of round, J13 level up, J32 video bonus: driven through the host from its start.
+    // Game modes, the end of a round, level-ups and the video bonus: driven through the host from its start.
     public class RoundTests : GameTest
     {
         const string Ended = Hud + "GameEndedPopup/";
@@ -28,7 +28,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J12_RoundEndShowsPlacingSavesRewardsTriplesCoinsAddsChestAndExits()
+        public void RoundEndShowsPlacingSavesRewardsTriplesCoinsAddsChestAndExits()
         {
             Yodo1U3dUtils.OnlineConfig["GameEndDoubleCoinShowByVideo"] = "true";
             Yodo1U3dUtils.OnlineConfig["GameEndShowRewardProbability"] = "1";
@@ -70,7 +70,7 @@ namespace Game.Tests
         }
     
         [Fact]
-        public void J13_EnoughXPRaisesTheLevelShowsItsRewardsAndAppliesTheBonuses()
+        public void EnoughXPRaisesTheLevelShowsItsRewardsAndAppliesTheBonuses()
         {
             LaunchToMenu();
             PlayerProfile.SetStat(PlayerProfileStats.SubLevelProgress, 99);
@@ -101,7 +101,7 @@ namespace Game.Tests
         }
     
         [Fact]
-        public void J32_TheVideoBonusSetsTheFFALevelOncePerMatch()
+        public void TheVideoBonusSetsTheFFALevelOncePerMatch()
         {
             LaunchToMenu();
             Assert.True(GameHost.Tap(Main + "MainMenu/PlayButton"));
@@ -120,7 +120,7 @@ namespace Game.Tests
         }
     
         [Fact]
-        public void J32_InInfinitiTheVideoBlocksForTheOnlineInvincibleTimeFromTheVideo()
+        public void InInfinitiTheVideoBlocksForTheOnlineInvincibleTimeFromTheVideo()
         {
             Yodo1U3dUtils.OnlineConfig["InvincibleTime"] = "4";
             Yodo1U3dUtils.OnlineConfig["MoreModeUnlockLevel"] = "1";
@@ -142,7 +142,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J7_MoreModesLocksByLevelChangesTheSavedModeAndShowsHelp()
+        public void MoreModesLocksByLevelChangesTheSavedModeAndShowsHelp()
         {
             const string modes = Main + "MoreModes/ModeList/";
             LaunchToMenu();
@@ -176,7 +176,7 @@ namespace Game.Tests
         }
     
         [Fact]
-        public void J12_AMedalOfTheRoundShowsInTheHudAndAtTheEndWithItsXPForThatRoundOnly()
+        public void AMedalOfTheRoundShowsInTheHudAndAtTheEndWithItsXPForThatRoundOnly()
         {
             LaunchToMenu();
             Assert.True(GameHost.Tap(Main + "MainMenu/PlayButton"));

@@ -55,10 +55,10 @@ namespace Game.Tests
             Assert.DoesNotContain("HAT_Crown", bytes);
         }
 
-        // J5: the account form adds the details to an anonymous login; the debug panel's reset wipes the save and starts over
+        // The account form adds the details to an anonymous login; the debug panel's reset wipes the save and starts over
         // from the splash, with the tutorial again.
         [Fact]
-        public void J5_AccountDetailsAreAddedAndResetStartsOverOnAnEmptySave()
+        public void AccountDetailsAreAddedAndResetStartsOverOnAnEmptySave()
         {
             const string Settings = Main + "Settings/";
             Yodo1U3dUtils.OnlineConfig["ShowDebug"] = "true";

@@ -6,7 +6,7 @@ using GameMode = GameModeManager.GameMode;
 
 namespace Game.Tests
 {
-    // J3, J37-J41: the game's own SDK classes driven against the SDK stand-ins.
+    // The game's own SDK classes driven against the SDK stand-ins.
     public class SdkTests : GameTest
     {
         static T Add<T>(string name, Transform parent = null) where T : Component
@@ -29,7 +29,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J3_OnlineConfigSetsRoomSizeAndMatchLengthElseDefaults()
+        public void OnlineConfigSetsRoomSizeAndMatchLengthElseDefaults()
         {
             Add<Yodo1SdkManager>("Yodo1SdkManager");
             Yodo1U3dUtils.OnlineConfig["MaxPlayersperRoomConfig"] = "6";
@@ -53,7 +53,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J3_UnreadableOnlineValueFallsBackToDefault()
+        public void UnreadableOnlineValueFallsBackToDefault()
         {
             Add<Yodo1SdkManager>("Yodo1SdkManager");
             Yodo1U3dUtils.OnlineConfig["GameTotalTime"] = "long";
@@ -65,7 +65,7 @@ namespace Game.Tests
 
         // The TT A/B answer of the game's start puts group b on the test round length (the online GameTotalTimeConfigABTest).
         [Fact]
-        public void J3_AbTestGroupBPlaysTheTestMatchLength()
+        public void AbTestGroupBPlaysTheTestMatchLength()
         {
             TTAnalytics.AbTestConfigs["battle-duration-key"] = "b";
             Yodo1U3dUtils.OnlineConfig["GameTotalTimeConfigABTest"] = "30";
@@ -78,7 +78,7 @@ namespace Game.Tests
 
         // A push opens its page when the menu shows: at once at the menu, or when the menu comes after the splash.
         [Fact]
-        public void J37_APushOpensItsPageWhenTheMenuShows()
+        public void APushOpensItsPageWhenTheMenuShows()
         {
             LaunchToMenu();
             Assert.True(GameHost.Push("{\"title\":\"Gift\",\"extra_str\":{\"push_timereward_page\":\"1\"}}"));
@@ -110,7 +110,7 @@ namespace Game.Tests
 
         // The community button shows behind its remote switch and opens the KTPlay overlay; KTPlay's rewards reach the save.
         [Fact]
-        public void J38_KTPlayOpensBehindItsSwitchAndItsRewardsAddCoinsAndGems()
+        public void KTPlayOpensBehindItsSwitchAndItsRewardsAddCoinsAndGems()
         {
             Yodo1U3dUtils.OnlineConfig["KTPlaySwitch"] = "true";
             LaunchToMenu();
@@ -127,7 +127,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J39_RewardedVideoRunsTheRewardAndAnalyticsAreRecorded()
+        public void RewardedVideoRunsTheRewardAndAnalyticsAreRecorded()
         {
             var sdk = Add<Yodo1SdkManager>("Yodo1SdkManager");
             Yodo1AdvertState? result = null;
@@ -143,7 +143,7 @@ namespace Game.Tests
 
         // A tall screen (the host's UNITY_SCREEN_SIZE) pads the menu's screens in from its edges.
         [Fact]
-        public void J40_ATallScreenPadsTheMenuScreens()
+        public void ATallScreenPadsTheMenuScreens()
         {
             System.Environment.SetEnvironmentVariable("UNITY_SCREEN_SIZE", "1080x2340");
             LaunchToMenu();
@@ -157,7 +157,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J41_ExitConfirmedInTheSdkDialogQuitsTheApplication()
+        public void ExitConfirmedInTheSdkDialogQuitsTheApplication()
         {
             var sdk = Add<Yodo1SdkManager>("Yodo1SdkManager");
 

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J16-J20, J30, J36: the equipment menu, the chest screen, the store, the trial offer and the share panel, driven through the host.
+    // The equipment menu, the chest screen, the store, the trial offer and the share panel, driven through the host.
     public class ShopTests : GameTest
     {
         const string Equip = Main + "Equipment/", Chest = Main + "Chest/ChestScreen/";
@@ -23,7 +23,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J16_SelectingAnOwnedItemEquipsItAndBuyingTakesThePriceOrIsRefused()
+        public void SelectingAnOwnedItemEquipsItAndBuyingTakesThePriceOrIsRefused()
         {
             LaunchAndSkipTutorial();
             SaveGameInventory.Instance.AddCurrency(CurrencyTypes.Gems, 100);
@@ -78,7 +78,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J17_OpeningAChestRunsTheScreenSpendsTheChestAndAddsTheShownReward()
+        public void OpeningAChestRunsTheScreenSpendsTheChestAndAddsTheShownReward()
         {
             LaunchAndSkipTutorial();
             Tap(Main + "Nav/ChestButton");
@@ -121,7 +121,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J19_BuyingAChestTakesItsPriceAndTooFewGemsRefuseIt()
+        public void BuyingAChestTakesItsPriceAndTooFewGemsRefuseIt()
         {
             LaunchAndSkipTutorial();
             SaveGameInventory.Instance.AddCurrency(CurrencyTypes.Gems, 600);
@@ -150,7 +150,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J18_TheFreeVideoChestAndTheTimedChestEachOpenAChestAfterTheVideo()
+        public void TheFreeVideoChestAndTheTimedChestEachOpenAChestAfterTheVideo()
         {
             LaunchAndSkipTutorial();
             int gems = Count(CurrencyTypes.Gems);
@@ -202,7 +202,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J20_TheStoreSellsCoinsAndPowerGelForGemsAndGemsForMoneyAtTheStoresPrice()
+        public void TheStoreSellsCoinsAndPowerGelForGemsAndGemsForMoneyAtTheStoresPrice()
         {
             const string Store = Main + "Chest/Store/";
             LaunchAndSkipTutorial();
@@ -242,7 +242,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J36_TheShareButtonTakesThePictureAndTheSharePanelShowsIt()
+        public void TheShareButtonTakesThePictureAndTheSharePanelShowsIt()
         {
             LaunchAndSkipTutorial();
             Tap(Main + "Nav/EquipmentButton");
@@ -261,7 +261,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J30_TheTrialOfferDressesThePlayerForThisMatchOnlyWithinTheDailyLimit()
+        public void TheTrialOfferDressesThePlayerForThisMatchOnlyWithinTheDailyLimit()
         {
             Yodo1U3dUtils.OnlineConfig["TrialCountInDay"] = "1";
             // The offer shows once the count of matches to wait (a static the game starts at 1) is down to zero.

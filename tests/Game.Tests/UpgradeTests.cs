@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J29 abilities, J31 runes, J33 profile/season/leaderboard, J34 settings, J42 debug tools: driven through the host as the player does.
+    // Abilities, runes, profile/season/leaderboard, settings and the debug tools: driven through the host as the player does.
     public class UpgradeTests : GameTest
     {
         static object Field(object target, string name)
@@ -13,7 +13,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J29_ChosenAbilityIsSavedAndTheControllerGetsItNextStart()
+        public void ChosenAbilityIsSavedAndTheControllerGetsItNextStart()
         {
             LaunchAndSkipTutorial();
             Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
@@ -35,7 +35,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J29_UpgradeTakesItsPriceInPowerGelAndTooLittleIsRefused()
+        public void UpgradeTakesItsPriceInPowerGelAndTooLittleIsRefused()
         {
             LaunchAndSkipTutorial();
             var jump = MetaAbilitiesStats.sortedStats[Warrior.Ability.EAbilityType.JumpAttack];
@@ -65,7 +65,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J29_TryingALockedAbilityStartsAMatchWithItAfterTheVideo()
+        public void TryingALockedAbilityStartsAMatchWithItAfterTheVideo()
         {
             LaunchAndSkipTutorial();
             Assert.True(GameHost.Tap(Main + "Nav/UpgradesButton"));
@@ -82,7 +82,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J31_ARuneFromAChestIsListedAtOnceEquippedUnequippedAndSoldForItsPriceOnce()
+        public void ARuneFromAChestIsListedAtOnceEquippedUnequippedAndSoldForItsPriceOnce()
         {
             const string Chest = Main + "Chest/ChestScreen/";
             LaunchAndSkipTutorial();
@@ -133,7 +133,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J33_ProfileSeasonPodiumAndLeaderboardShowTheLocalData()
+        public void ProfileSeasonPodiumAndLeaderboardShowTheLocalData()
         {
             Yodo1U3dUtils.OnlineConfig["ShowDebug"] = "true";
             LaunchAndSkipTutorial();
@@ -176,7 +176,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J34_SettingsAreKeptAndAppliedAtTheNextStart()
+        public void SettingsAreKeptAndAppliedAtTheNextStart()
         {
             const string Settings = Main + "Settings/";
             LaunchAndSkipTutorial();
@@ -207,7 +207,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J42_TenMusicTapsOpenTheDebugPanelWhenSwitchedOnAndItsCommandsAct()
+        public void TenMusicTapsOpenTheDebugPanelWhenSwitchedOnAndItsCommandsAct()
         {
             Yodo1U3dUtils.OnlineConfig["ShowDebug"] = "true";
             Yodo1U3dUtils.OnlineConfig["TEAM5V5ModelUnlockLevel"] = "1";
@@ -242,7 +242,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J33_TheRoundsEndAndTheMenuShowTheSameRank()
+        public void TheRoundsEndAndTheMenuShowTheSameRank()
         {
             Yodo1U3dUtils.OnlineConfig["ShowDebug"] = "true";
             LaunchToMenu();
@@ -261,7 +261,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J42_WithTheRemoteSwitchOffTheDebugPanelStaysHidden()
+        public void WithTheRemoteSwitchOffTheDebugPanelStaysHidden()
         {
             LaunchAndSkipTutorial();
             Assert.True(GameHost.Tap(Main + "OptionButtons/SettingsButton"));
