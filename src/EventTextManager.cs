@@ -118,7 +118,7 @@ public class EventTextManager : MonoBehaviour
                 if (!text[i].updateable || text[i].followTransform != a_followTransform)
                     continue;
 
-                if ((bool)ScoreText.instance && ScoreText.instance.Freeze())
+                if (ScoreText.instance && ScoreText.instance.Freeze())
                 {
                         text[i].value += a_value;
                     // Shows the running total, e.g. +10 then +5 reads "+ 15" followed by the

@@ -143,7 +143,7 @@ public class HUDScoreboard : MonoBehaviour
 		StartCoroutine(RefreshLoopFFA());
 		// In 5v5 the team panel is mirrored depending on which side the local player spawned. The
 		// own and other labels swap sides to match.
-		if (GameModeManager.instance.inTEAM_5V5 && (bool)SpawnPosManager.instance)
+		if (GameModeManager.instance.inTEAM_5V5 && SpawnPosManager.instance)
 		{
 			if (SpawnPosManager.instance.isPlayerInTop)
 			{
@@ -350,7 +350,7 @@ public class HUDScoreboard : MonoBehaviour
 		entries.Remove(playerId);
 		// A Unity object can already be destroyed while its reference is non-null. The bool check
 		// skips recycling in that case.
-		if (hUDScoreboardEntry != null && (bool)hUDScoreboardEntry.gameObject)
+		if (hUDScoreboardEntry != null && hUDScoreboardEntry.gameObject)
 		{
 			recyclePool.Recycle(hUDScoreboardEntry.gameObject);
 		}

@@ -144,7 +144,7 @@ public class HUDScoreboardEntry : MonoBehaviour
 		}
 		// The crown is created lazily once per player. It is shown only for rank 0 with at least
 		// minCrownScore points, here 50.
-		if (!GameModeManager.instance.inTEAM_5V5 && (bool)controller && (bool)controller.controlledPlayer && (bool)controller.controlledPlayer.artContainer)
+		if (!GameModeManager.instance.inTEAM_5V5 && controller && controller.controlledPlayer && controller.controlledPlayer.artContainer)
 		{
 			if (controller.controlledPlayer.m_crownObj == null)
 			{

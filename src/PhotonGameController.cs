@@ -197,7 +197,7 @@ public class PhotonGameController : MonoBehaviour
         waitForCoroutine = true;
         RewardTaskSaveGameData.IsStartSpecialPower = false;
         gameState = GameStates.GameFight;
-        if ((bool)PlayerController.localInstance)
+        if (PlayerController.localInstance)
         {
             PlayerController.localInstance.controlledPlayer.artContainer.SetAnimTrigger("Idle");
             if (!GameModeManager.instance.inSkillTryPlay)
@@ -314,7 +314,7 @@ public class PhotonGameController : MonoBehaviour
         // The end time is the full round length including pregame, so the states step down through
         // the thresholds as time passes.
         RpcSetGameEndTime(Time.realtimeSinceStartup + m_gameDurationWithPreGame);
-        if ((bool)PregameDisplayUI.instance)
+        if (PregameDisplayUI.instance)
         {
             PregameDisplayUI.instance.SetShown(false);
         }
@@ -665,7 +665,7 @@ public class PhotonGameController : MonoBehaviour
         }
         // Late joiners skip the controller reset. Bots get the owning-player reset as well as the
         // shared one.
-        if (!a_lateJoinerSkippedPregame && (bool)PlayerController.localInstance && Controller.instances != null)
+        if (!a_lateJoinerSkippedPregame && PlayerController.localInstance && Controller.instances != null)
         {
             for (int j = 0; j < Controller.instances.Count; j++)
             {
@@ -733,7 +733,7 @@ public class PhotonGameController : MonoBehaviour
         {
             PickupSpawner.instances[i].OnCountdownEnded();
         }
-        if ((bool)GameModeManager.instance && GameModeManager.instance.gameMode == GameModeManager.GameMode.BATTLE_ROYALE)
+        if (GameModeManager.instance && GameModeManager.instance.gameMode == GameModeManager.GameMode.BATTLE_ROYALE)
         {
             // Death walls receive realtimeSinceStartup, the same clock that gameEndTime uses.
             StartBattleRoyaleGame(Time.realtimeSinceStartup);
@@ -754,7 +754,7 @@ public class PhotonGameController : MonoBehaviour
                 DeathWall.instances[i].OnGameStarted(a_photonTime);
             }
         }
-        if ((bool)CircleDeathWall.instance)
+        if (CircleDeathWall.instance)
         {
             CircleDeathWall.instance.OnGameStarted(a_photonTime);
         }
@@ -773,11 +773,11 @@ public class PhotonGameController : MonoBehaviour
         PlayerController.localInstance.SetMovementLocked(true);
         HUDManager.instance.ShowGamePreEndedScreen();
         // Releases the sticks so that no held input carries past the round.
-        if ((bool)VirtualStick.weaponAimInstance)
+        if (VirtualStick.weaponAimInstance)
         {
             VirtualStick.weaponAimInstance.FingerReleased();
         }
-        if ((bool)VirtualStick.controlInstance)
+        if (VirtualStick.controlInstance)
         {
             VirtualStick.controlInstance.FingerReleased();
         }
@@ -786,7 +786,7 @@ public class PhotonGameController : MonoBehaviour
         {
             for (int i = 0; i < SpawnedAbility.instances.Count; i++)
             {
-                if ((bool)SpawnedAbility.instances[i])
+                if (SpawnedAbility.instances[i])
                 {
                     SpawnedAbility.instances[i].gameObject.SetActive(false);
                 }
@@ -796,7 +796,7 @@ public class PhotonGameController : MonoBehaviour
         {
             for (int j = 0; j < Hook.instances.Count; j++)
             {
-                if ((bool)Hook.instances[j])
+                if (Hook.instances[j])
                 {
                     Hook.instances[j].gameObject.SetActive(false);
                 }
@@ -806,7 +806,7 @@ public class PhotonGameController : MonoBehaviour
         {
             for (int k = 0; k < Fireball.instances.Count; k++)
             {
-                if ((bool)Fireball.instances[k])
+                if (Fireball.instances[k])
                 {
                     Fireball.instances[k].gameObject.SetActive(false);
                 }

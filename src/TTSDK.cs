@@ -31,7 +31,7 @@ public class TTSDK : MonoBehaviour
 	{
 		get
 		{
-			if (!(bool)sharedInstance)
+			if (!sharedInstance)
 			{
 				sharedInstance = (TTSDK)UnityEngine.Object.FindObjectOfType(typeof(TTSDK));
 			}
@@ -97,7 +97,7 @@ public class TTSDK : MonoBehaviour
 			}
 			// The jump is applied only while the main menu is on screen; otherwise jumpID stays
 			// set so it can be applied on a later call.
-			if (jumpID != PanelID.EOR && (bool)MenuManager.instance && PanelManager.Instance.IsScreenEnabled(PanelID.MainMenu))
+			if (jumpID != PanelID.EOR && MenuManager.instance && PanelManager.Instance.IsScreenEnabled(PanelID.MainMenu))
 			{
 				PanelManager.Instance.EnableScreen(jumpID);
 				jumpID = PanelID.EOR;

@@ -146,7 +146,7 @@ public class TutorialManager : MonoBehaviour
 	{
 		stepIdx++;
 		// Unity bool check: nothing is logged on the first call, when no step has been shown yet.
-		if ((bool)step)
+		if (step)
 		{
 			PlayfabManager.instance.LogEvent(step.onCompleteAnalyticsEventName);
 		}

@@ -20,7 +20,7 @@ public class TutorialStep_BlockBot : TutorialStep
 		yield return new WaitForSeconds(delayBeforeBotAttacks);
 		for (int i = 0; i < Controller.instances.Count; i++)
 		{
-			if (Controller.instances[i].isBot && (bool)Controller.instances[i].controlledPlayer)
+			if (Controller.instances[i].isBot && Controller.instances[i].controlledPlayer)
 			{
 				Controller.instances[i].controlledPlayer.Attack();
 				break;

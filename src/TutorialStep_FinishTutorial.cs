@@ -33,7 +33,7 @@ public class TutorialStep_FinishTutorial : TutorialStep
 
 	private void Update()
 	{
-		if ((bool)PlayerController.localInstance.controlledPlayer && (PlayerController.localInstance.controlledPlayer.position - pointPosition).sqrMagnitude < sqrRadius)
+		if (PlayerController.localInstance.controlledPlayer && (PlayerController.localInstance.controlledPlayer.position - pointPosition).sqrMagnitude < sqrRadius)
 		{
 			TutorialManager.instance.AnalyticsEvent5th();
 			pointArt.SetActive(false);

@@ -29,7 +29,7 @@ public class TutorialStep_HiddenBotWithDash : TutorialStep
 
 	private void Update()
 	{
-		if ((bool)PlayerController.localInstance.controlledPlayer && (PlayerController.localInstance.controlledPlayer.position - pointPosition).sqrMagnitude < sqrRadius)
+		if (PlayerController.localInstance.controlledPlayer && (PlayerController.localInstance.controlledPlayer.position - pointPosition).sqrMagnitude < sqrRadius)
 		{
 			// Reaching the marker after the dash counts as tutorial step 4.
 			TutorialManager.instance.AnalyticsEvent4th();

@@ -28,7 +28,7 @@ public class TutorialStep_MoveToPoint : TutorialStep
 
 	private void Update()
 	{
-		if ((bool)PlayerController.localInstance.controlledPlayer && (PlayerController.localInstance.controlledPlayer.position - pointPosition).sqrMagnitude < sqrRadius)
+		if (PlayerController.localInstance.controlledPlayer && (PlayerController.localInstance.controlledPlayer.position - pointPosition).sqrMagnitude < sqrRadius)
 		{
 			AnalyticsEvent();
 			pointArt.SetActive(false);
