@@ -25,8 +25,7 @@ public struct Config
     public int GetInt(object row, object column, int defaultValue = 0)
     {
         int result;
-        bool flag = int.TryParse(csvData[(int) row, (int) column], out result);
-        if (!flag)
+        if (!int.TryParse(csvData[(int) row, (int) column], out result))
         {
             return defaultValue;
         }
@@ -36,8 +35,7 @@ public struct Config
     public float GetFloat(object row, object column, float defaultValue = 0f)
     {
         float result;
-        bool flag = float.TryParse(csvData[(int) row, (int) column], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
-        if (!flag)
+        if (!float.TryParse(csvData[(int) row, (int) column], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
         {
             return defaultValue;
         }

@@ -60,17 +60,17 @@ public class HUDScoreboard : MonoBehaviour
 	/// </summary>
 	public static System.Comparison<Controller> BRComparison = delegate(Controller a, Controller b)
 	{
-		bool flag = a.controlledPlayer == null || a.controlledPlayer.isDead;
-		bool flag2 = b.controlledPlayer == null || b.controlledPlayer.isDead;
-		if (!(flag || flag2))
+		bool aIsOut = a.controlledPlayer == null || a.controlledPlayer.isDead;
+		bool bIsOut = b.controlledPlayer == null || b.controlledPlayer.isDead;
+		if (!(aIsOut || bIsOut))
 		{
 			return 0;
 		}
-		if (!flag)
+		if (!aIsOut)
 		{
 			return -1;
 		}
-		if (!flag2)
+		if (!bIsOut)
 		{
 			return 1;
 		}

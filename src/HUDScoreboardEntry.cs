@@ -77,8 +77,8 @@ public class HUDScoreboardEntry : MonoBehaviour
 		}
 		else if (GameModeManager.instance.teamsEnabled)
 		{
-			bool flag = controller.team == PlayerController.localInstance.team;
-			playerNameText.color = (flag ? Global.settings.allyNameColour : Global.settings.enemyNameColour);
+			bool isAlly = controller.team == PlayerController.localInstance.team;
+			playerNameText.color = (isAlly ? Global.settings.allyNameColour : Global.settings.enemyNameColour);
 		}
 		else
 		{

@@ -75,7 +75,7 @@ public class MedalsUI : MonoBehaviour
 	{
 		// New medals go straight to display only if nothing is shown or the display is full.
 		// Otherwise they wait until the queue drains.
-		bool flag = medalsToDisplay.Count == 0 || medalsToDisplay.Count >= maxMedals;
+		bool showAtOnce = medalsToDisplay.Count == 0 || medalsToDisplay.Count >= maxMedals;
 		for (int i = 0; i < medalsToAddAfterFrame.Count; i++)
 		{
 			SingleMedalUI singleMedalUI;
@@ -88,7 +88,7 @@ public class MedalsUI : MonoBehaviour
 			{
 				singleMedalUI = Object.Instantiate(medalUIPrefab, medalUIParent).GetComponent<SingleMedalUI>();
 			}
-			if (flag)
+			if (showAtOnce)
 			{
 				medalsToDisplay.Enqueue(singleMedalUI);
 				singleMedalUI.Populate(medalsToAddAfterFrame[i], wait: false, medalsToDisplay.Count - 1);
