@@ -48,16 +48,16 @@ public class ChestDrop : Singleton<ChestDrop>
 	{
 		CurrencyTypes _chest = CurrencyTypes.RareChests;
 
-		// The upper bound of the int Range is exclusive, so num runs from 1 to WeightSum
+		// The upper bound of the int Range is exclusive, so roll runs from 1 to WeightSum
 		// inclusive.
-		int num = UnityEngine.Random.Range(1, WeightSum + 1);
+		int roll = UnityEngine.Random.Range(1, WeightSum + 1);
 
 		for (int i = 0; i < AllData.Count; i++)
 		{
 			// Each entry takes the next slice of the range. With weights 5, 3 and 2, a roll of 7
 			// passes the first entry (7 > 5), leaves 2, and lands in the second entry (2 <= 3). An
 			// entry with weight 0 is never picked.
-			if (num <= AllData[i].Weight)
+			if (roll <= AllData[i].Weight)
 			{
 				// The name must match a CurrencyTypes member exactly, including case, or
 				// Enum.Parse throws.
@@ -65,7 +65,7 @@ public class ChestDrop : Singleton<ChestDrop>
 				return _chest;
 			}
 			else
-				num -= AllData[i].Weight;
+				roll -= AllData[i].Weight;
 		}
 		// This is reached only when no weight covers the roll, for example when every weight is 0.
 		return _chest;

@@ -34,25 +34,25 @@ public class HUDScoreboard : MonoBehaviour
 	/// </summary>
 	public static System.Comparison<Controller> ScoreComparison = delegate(Controller x, Controller y)
 	{
-		int num = y.score.CompareTo(x.score);
-		if (num == 0)
+		int order = y.score.CompareTo(x.score);
+		if (order == 0)
 		{
-			num = y.level.CompareTo(x.level);
-			if (num == 0)
+			order = y.level.CompareTo(x.level);
+			if (order == 0)
 			{
-				num = y.xp.CompareTo(x.xp);
-				if (num == 0 && y.controlledPlayer != null && x.controlledPlayer != null)
+				order = y.xp.CompareTo(x.xp);
+				if (order == 0 && y.controlledPlayer != null && x.controlledPlayer != null)
 				{
 					// Each step compares y against x, so higher values sort earlier.
-					num = y.controlledPlayer.health.CompareTo(x.controlledPlayer.health);
-					if (num == 0)
+					order = y.controlledPlayer.health.CompareTo(x.controlledPlayer.health);
+					if (order == 0)
 					{
-						num = y.PlayerId.CompareTo(x.PlayerId);
+						order = y.PlayerId.CompareTo(x.PlayerId);
 					}
 				}
 			}
 		}
-		return num;
+		return order;
 	};
 	/// <summary>
 	/// Living players sort ahead of dead or player-less ones. Two living players compare as equal.
@@ -111,9 +111,9 @@ public class HUDScoreboard : MonoBehaviour
 		{
 			// The int overload excludes the upper bound, so part1 falls between 0 and value-1.
 			// When value is 0, both parts are 0.
-			int num = UnityEngine.Random.Range(0, value);
-			ownTeamsScore_part1 = num;
-			ownTeamsScore_part2 = value - num;
+			int part1 = UnityEngine.Random.Range(0, value);
+			ownTeamsScore_part1 = part1;
+			ownTeamsScore_part2 = value - part1;
 		}
 	}
 	internal int otherTeamsScore;

@@ -150,7 +150,7 @@ public class MedalsUI : MonoBehaviour
 
 	private void Update()
 	{
-		float num = Time.time - stateStartTime;
+		float timeInState = Time.time - stateStartTime;
 		switch (state)
 		{
 		case ScrollStates.Scrolling:
@@ -161,7 +161,7 @@ public class MedalsUI : MonoBehaviour
 				enumerator.MoveNext();
 				// t is not clamped, so positions and alpha can pass 1 on the last frame before the
 				// state changes.
-				float t = num / timeToScroll;
+				float t = timeInState / timeToScroll;
 				enumerator.Current.SetPosition(i, t);
 				// The top medal fades out while the medal entering at medalsShownOnScreen fades
 				// in.
@@ -174,7 +174,7 @@ public class MedalsUI : MonoBehaviour
 					enumerator.Current.cg.alpha = t;
 				}
 			}
-			if (num > timeToScroll)
+			if (timeInState > timeToScroll)
 			{
 				// If only the departing medal remains, the state goes to NoMedals, which then
 				// promotes any waiting medals.
@@ -184,7 +184,7 @@ public class MedalsUI : MonoBehaviour
 		}
 		case ScrollStates.Stopped:
 		{
-			if (num > delayOnShowing)
+			if (timeInState > delayOnShowing)
 			{
 				SetScrollState(ScrollStates.Scrolling);
 			}

@@ -56,15 +56,15 @@ public class NetworkPingIndicator : MonoBehaviour
 		// The readout refreshes once every refreshFrequency seconds, not every frame.
 		nextTimeToRefresh = Time.time + refreshFrequency;
 		// The int overload excludes the maximum, so the shown value ranges from 20 to 79 ms.
-		int num = Random.Range(20, 80);
-		pingTextLabel.text = string.Format("{0} ms", num);
+		int ping = Random.Range(20, 80);
+		pingTextLabel.text = string.Format("{0} ms", ping);
 		Speeds speeds;
 		// Bounds are exclusive. With the defaults, 49 counts as Good and 50 counts as Average.
-		if (num < goodSpeedMax)
+		if (ping < goodSpeedMax)
 		{
 			speeds = Speeds.Good;
 		}
-		else if (num < averageSpeedMax)
+		else if (ping < averageSpeedMax)
 		{
 			speeds = Speeds.Average;
 		}

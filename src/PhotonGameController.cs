@@ -270,43 +270,43 @@ public class PhotonGameController : MonoBehaviour
 
     public void SetGameDuration(GameModeManager.GameMode a_mode)
     {
-        int num = 0;
-        int num2 = 0;
+        int gameTime = 0;
+        int pregameTime = 0;
         switch (a_mode)
         {
             case GameModeManager.GameMode.TEAM_2V2:
             case GameModeManager.GameMode.TEAM_5V5:
-                num = DefaultVariables.Instance.GetInt("GameTime5v5");
-                num2 = DefaultVariables.Instance.GetInt("PregameTime5v5");
+                gameTime = DefaultVariables.Instance.GetInt("GameTime5v5");
+                pregameTime = DefaultVariables.Instance.GetInt("PregameTime5v5");
                 break;
             case GameModeManager.GameMode.FREE_FOR_ALL:
             case GameModeManager.GameMode.FFA_TUTORIAL:
             case GameModeManager.GameMode.CHALLENGE_BOSS:
-                num = Yodo1OnlineManager.GameTotalTimeConfig;
+                gameTime = Yodo1OnlineManager.GameTotalTimeConfig;
                 break;
             case GameModeManager.GameMode.TUTORIAL:
-                num = DefaultVariables.Instance.GetInt("GameTimeTutorial");
-                num2 = 0;
+                gameTime = DefaultVariables.Instance.GetInt("GameTimeTutorial");
+                pregameTime = 0;
                 break;
             // A one-second duration. A battle royale round ends on the survivor count in Update,
             // not on time.
             case GameModeManager.GameMode.BATTLE_ROYALE:
-                num = 1;
-                num2 = DefaultVariables.Instance.GetInt("PregameTimeBR");
+                gameTime = 1;
+                pregameTime = DefaultVariables.Instance.GetInt("PregameTimeBR");
                 break;
             case GameModeManager.GameMode.INFINITI:
-                num = Yodo1OnlineManager.GameTotalTimeInInfinitiMode;
+                gameTime = Yodo1OnlineManager.GameTotalTimeInInfinitiMode;
                 break;
             case GameModeManager.GameMode.SKILLTRYPLAY:
-                num = Yodo1OnlineManager.GameTotalTimeInSkillTryPlayMode;
+                gameTime = Yodo1OnlineManager.GameTotalTimeInSkillTryPlayMode;
                 break;
         }
         // For example, with a game time of 120 and a pregame of 30: the countdown threshold is
         // 120, the pregame-almost-ended threshold is 121, and the total is 151.
-        m_gameDuration = num;
+        m_gameDuration = gameTime;
         m_countdown = m_gameDuration;
         m_preGameAlmostEndedCountdown = m_countdown + 1f;
-        m_gameDurationWithPreGame = m_preGameAlmostEndedCountdown + num2;
+        m_gameDurationWithPreGame = m_preGameAlmostEndedCountdown + pregameTime;
     }
 
     private void MasterClientStartGameTimer()
@@ -369,20 +369,20 @@ public class PhotonGameController : MonoBehaviour
                     {
                         // Counting stops at two living controllers, which is enough to keep the
                         // round going.
-                        int num = 0;
+                        int alive = 0;
                         for (int i = 0; i < Controller.instances.Count; i++)
                         {
                             if (!Controller.instances[i].isDead)
                             {
-                                num++;
-                                if (num > 1)
+                                alive++;
+                                if (alive > 1)
                                 {
                                     break;
                                 }
                             }
                         }
                         // With one or no controllers alive, the round ends.
-                        if (num > 1)
+                        if (alive > 1)
                         {
                             break;
                         }

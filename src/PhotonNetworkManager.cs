@@ -224,26 +224,26 @@ public class PhotonNetworkManager : MonoBehaviour
 				{
 					// Random.Range with ints excludes the upper bound. An empty map list gives
 					// index 0 and throws.
-					int num = UnityEngine.Random.Range(0, room2v2.Length);
-					StartCoroutine(LoadScene(room2v2[num]));
+					int mapIndex = UnityEngine.Random.Range(0, room2v2.Length);
+					StartCoroutine(LoadScene(room2v2[mapIndex]));
 					break;
 				}
 			case GameModeManager.GameMode.TEAM_5V5:
 				{
-					int num3 = UnityEngine.Random.Range(0, room5v5.Length);
-					StartCoroutine(LoadScene(room5v5[num3]));
+					int mapIndex = UnityEngine.Random.Range(0, room5v5.Length);
+					StartCoroutine(LoadScene(room5v5[mapIndex]));
 					break;
 				}
 			case GameModeManager.GameMode.FREE_FOR_ALL:
 				{
-					int num4 = UnityEngine.Random.Range(0, roomFFA.Length);
-					StartCoroutine(LoadScene(roomFFA[num4]));
+					int mapIndex = UnityEngine.Random.Range(0, roomFFA.Length);
+					StartCoroutine(LoadScene(roomFFA[mapIndex]));
 					break;
 				}
 			case GameModeManager.GameMode.BATTLE_ROYALE:
 				{
-					int num5 = UnityEngine.Random.Range(0, roomBattleRoyale.Length);
-					StartCoroutine(LoadScene(roomBattleRoyale[num5]));
+					int mapIndex = UnityEngine.Random.Range(0, roomBattleRoyale.Length);
+					StartCoroutine(LoadScene(roomBattleRoyale[mapIndex]));
 					break;
 				}
 			case GameModeManager.GameMode.NOVICETUTORIAL:

@@ -797,9 +797,9 @@ public class SaveGamePlayerStats : SaveGameBase<SaveGamePlayerStats>
         {
             try
             {
-                int num = int.Parse(m_stats[a_key]);
-                num += a_value;
-                m_stats[a_key] = num.ToString();
+                int total = int.Parse(m_stats[a_key]);
+                total += a_value;
+                m_stats[a_key] = total.ToString();
                 return;
             }
             catch
