@@ -128,28 +128,27 @@ public class TTSDK : MonoBehaviour
 	{
 		// Strips JSON punctuation and splits on commas, so only the first comma-separated piece
 		// that mentions extra_str is searched.
-		string empty = string.Empty;
 		msg = msg.Replace("\"", "");
 		msg = msg.Replace("{", "");
 		msg = msg.Replace("\\", "");
 		msg = msg.Replace("}", "");
-		string[] array = msg.ToLower().Split(',');
-		for (int i = 0; i < array.Length; i++)
+		string[] segments = msg.ToLower().Split(',');
+		for (int i = 0; i < segments.Length; i++)
 		{
-			if (array[i].Contains("extra_str"))
+			if (segments[i].Contains("extra_str"))
 			{
-				string[] array2 = array[i].Split(':');
-				for (int j = 0; j < array2.Length; j++)
+				string[] fields = segments[i].Split(':');
+				for (int j = 0; j < fields.Length; j++)
 				{
-					if (array2[j].Contains("push_timereward_page"))
+					if (fields[j].Contains("push_timereward_page"))
 					{
 						jumpID = PanelID.TimeReward;
 					}
-					else if (array2[j].Contains("push_mysterious_page"))
+					else if (fields[j].Contains("push_mysterious_page"))
 					{
 						jumpID = PanelID.MysteriousGiftPanel;
 					}
-					else if (array2[j].Contains("push_dr_"))
+					else if (fields[j].Contains("push_dr_"))
 					{
 						jumpID = PanelID.DailyRward;
 					}
