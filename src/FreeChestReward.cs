@@ -48,7 +48,7 @@ public class FreeChestReward : MonoBehaviour
 	LootBox lootBoxScript;
 
 	// Rewards
-	ChestRewardCard[] rewardCards = new ChestRewardCard[3];
+	ChestRewardCard[] rewardCards = new ChestRewardCard[NUM_REWARDS_FROM_CHEST];
 
 	// States
 	States state;
@@ -60,7 +60,7 @@ public class FreeChestReward : MonoBehaviour
 	float zoomedInOrthoSize = 2.5f;
 	float cameraStartingOrthoSize;
 
-	ChestRewardScreen.Reward[] rewards = new ChestRewardScreen.Reward[3];
+	ChestRewardScreen.Reward[] rewards = new ChestRewardScreen.Reward[NUM_REWARDS_FROM_CHEST];
 
 	PanelSwitchNotifier panelSwitchNotifier;
 

@@ -153,7 +153,7 @@ public class HUDScoreboardEntry : MonoBehaviour
 				controller.controlledPlayer.m_crownObj.transform.localPosition = new Vector3(0f, 3f, 0f);
 				controller.controlledPlayer.m_crownObj.transform.localScale = Vector3.one * 2f;
 			}
-			controller.controlledPlayer.m_crownObj.SetActive(position == 0 && controller.score >= 50);
+			controller.controlledPlayer.m_crownObj.SetActive(position == 0 && controller.score >= minCrownScore);
 		}
 	}
 
