@@ -16,6 +16,7 @@ public class SetNickName : MonoBehaviour
     /// </summary>
     public void NameSubmitted()
     {
+        // Static, so the word list loads once and all instances share it.
         if (limitArray == null || limitArray.Length == 0)
         {
             StartCoroutine(SubmitWhenLoaded(new WWW(Path.Combine(Path.Combine(Application.streamingAssetsPath, "Config"), "Mod.txt"))));
@@ -34,19 +35,6 @@ public class SetNickName : MonoBehaviour
 
         if (!string.IsNullOrEmpty(nickName))
         {
-            // Static, so the word list loads once and all instances share it.
-            if (limitArray == null || limitArray.Length == 0)
-            {
-                WWW modFile = new WWW(Path.Combine(Path.Combine(Application.streamingAssetsPath, "Config"), "Mod.txt"));
-                if (!modFile.isDone)
-                {
-                    StartCoroutine(SubmitWhenLoaded(modFile));
-                    return;
-                }
-                // Mod.txt holds the filtered words separated by the ideographic comma.
-                limitArray = Regex.Split(modFile.text, "、");
-
-            }
             foreach (string stt in limitArray)
             {
                 // Empty pieces are skipped because Contains("") is true for every name. Any match
