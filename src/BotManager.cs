@@ -73,16 +73,11 @@ public class BotManager : MonoBehaviour
 
         for (int i = 0; i < noOfBotsToSpawn; i++)
         {
-            Instantiate(t_botObj, Vector3.zero, Quaternion.identity);
+            GameObject bot = Instantiate(t_botObj, Vector3.zero, Quaternion.identity) as GameObject;
             if (GameModeManager.instance.inTutorial)
             {
-                for (int j = 0; j < Controller.instances.Count; j++)
-                {
-                    if (Controller.instances[j] && Controller.instances[j].isBot == true)
-                    {
-                        Controller.instances[j].disableInitialSpawn = true;
-                    }
-                }
+                // As FillGameWithBots does for the bots there at its call, so later ones too hold their first spawn.
+                bot.GetComponent<Controller>().disableInitialSpawn = true;
             }
             yield return null;
         }
