@@ -13,9 +13,6 @@ public class NotiIconWithChildren : NotiIcon
     [SerializeField] Text totalText;
     [SerializeField] GameObject warnningTotal;
     public static Action<NotiIconWithChildren> InitDelegate;
-    void Start()
-    {
-    }
     void OnEnable()
     {
         // Subscribed while enabled; OnDisable removes only this subscriber.
